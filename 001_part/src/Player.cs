@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
+
+ /// <summary>
+ /// Plain data holder. Strings, Data and ProfilePic stay null and Score stays zero until assigned.
+ /// </summary>
+ public class Player
+{
+	public string FirstName;
+	public string Name;
+	public string FacebookId;
+	public Texture ProfilePic;
+	public int Score;
+	public Dictionary<string, string> Data;
+	
+	public Player()
+	{
+		
+	}
+	
+	public void setProfilePic(Texture pic){
+		ProfilePic = pic;
+	}
+
+}

@@ -1,0 +1,6 @@
+namespace CyraRel
+{
+	public class HTEmpty
+	{
+	}
+}

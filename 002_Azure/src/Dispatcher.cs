@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Dispatcher {
+	/// <summary>
+	/// Delivery goes through Unity's SendMessage to any ProcessMessage on the receiver's object.
+	/// </summary>
+	public static void SendMessage(MonoBehaviour from, MonoBehaviour to, Hash msg)
+	{
+		SendMessage(from, to, msg, null);
+	}
+	
+	
+	
+	/// <summary>
+	/// The receiver must not be null. A missing ProcessMessage only logs an error from Unity.
+	/// </summary>
+	public static void SendMessage(MonoBehaviour from, MonoBehaviour to, Hash msg, Object data)
+	{
+		Message pevent = new Message();
+		pevent.m_Data = data;
+		pevent.m_Sender = from;
+		pevent.m_Receiver = to;
+		pevent.m_Hash = msg;
+		
+		to.gameObject.SendMessage("ProcessMessage", pevent);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Values are explicit, so reordering members keeps each number unchanged.
+/// </summary>
+public enum GameCirclePopupLocation
+{
+	BOTTOM_LEFT = 0,
+    BOTTOM_CENTER = 1,
+    BOTTOM_RIGHT = 2,
+    TOP_LEFT = 3,
+    TOP_CENTER = 4,
+    TOP_RIGHT = 5
+}

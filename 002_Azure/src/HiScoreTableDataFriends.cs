@@ -1,0 +1,6 @@
+public class HiScoreTableDataFriends : HiScoreTableData
+{
+    public HiScoreTableDataFriends()
+    {
+    }
+}
