@@ -3,9 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PlayHaven;
 
-using AGS;
 using UnityEngine.SocialPlatforms;
-using Prime31;
 
 /// <summary>
 /// Front-end menu for choosing a court and game mode. It also drives leaderboard requests, location
@@ -315,7 +313,7 @@ public class PlayMenuScript : MonoBehaviour
 
 		// Updates for tables other than the current mode, or with errors, are ignored. This keeps
 		// a late reply for another mode from overwriting the shown scores.
-		if( tableData == m_hiscoreTables[(int)Settings.GameType] && tableData.Errors == HiScoreTableData.ErrorCodes.None)
+		if( tableData == m_hiscoreTables[(int)Settings.GameType] && tableData.Errors == HiScoreTableData.ErrorCodes.Success)
 		{	
 			if(m_hiscoreTableUI != null)
 			{
@@ -470,7 +468,7 @@ public class PlayMenuScript : MonoBehaviour
 		// After a failed request, up to two retries are made. A mode change or a fresh first
 		// request resets the counter.
 		if (AzurePlatform.Instance.localUser.authenticated && 
-			m_hiscoreTables[(int)Settings.GameType].Errors != HiScoreTableData.ErrorCodes.None &&
+			m_hiscoreTables[(int)Settings.GameType].Errors != HiScoreTableData.ErrorCodes.Success &&
 			m_retries < 2)
 		{
 			m_retries++;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Facebook.MiniJSON;
 
  /// <summary>
  /// Plain data holder. Strings, Data and ProfilePic stay null and Score stays zero until assigned.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using AGS;
-using AGS.API;
 using UnityEngine.SocialPlatforms;
 using Debug = UnityEngine.Debug;
 
@@ -124,6 +122,16 @@ public class PlayerRank : MonoBehaviour
 
 	void getTodaysRank(bool todays)
 	{
+		m_todays = todays;
+		m_succeeded = false;
+		m_failed = false;
+		GameSocial.Instance.OnLocalPlayerScoreSuccess -= HandleAGSLeaderboardsClientRequestLocalPlayerScoreSucceededEvent;
+		GameSocial.Instance.OnLocalPlayerScoreSuccess += HandleAGSLeaderboardsClientRequestLocalPlayerScoreSucceededEvent;
+		GameSocial.Instance.OnLocalPlayerScoreFailed -= HandleAGSLeaderboardsClientRequestLocalPlayerScoreFailedEvent;
+		GameSocial.Instance.OnLocalPlayerScoreFailed += HandleAGSLeaderboardsClientRequestLocalPlayerScoreFailedEvent;
+
+		string board = m_current == Settings.GameTypes.Arcade ? "arcade_leaderboard" : (m_current == Settings.GameTypes.Survival ? "survival_leaderboard" : "25shots_leaderboard");
+		GameSocial.Instance.RequestScores(board, todays ? TimeScope.Today : TimeScope.AllTime, 1, 1);
 	}
 
 	void HandleAGSLeaderboardsClientRequestLocalPlayerScoreFailedEvent (string board, string error)

@@ -56,6 +56,8 @@ public class RankingScript : UnityEngine.MonoBehaviour
             // not add the handlers twice.
             GameSocial.Instance.OnScoresSuccess += OnScoresSuccess;
             GameSocial.Instance.OnScoresFailed += OnScoresFailed;
+            GameSocial.Instance.OnLocalPlayerScoreSuccess += OnLocalPlayerScoreSuccess;
+            GameSocial.Instance.OnLocalPlayerScoreFailed += OnLocalPlayerScoreFailed;
         }
     }
 
@@ -65,6 +67,8 @@ public class RankingScript : UnityEngine.MonoBehaviour
         {
             GameSocial.Instance.OnScoresSuccess -= OnScoresSuccess;
             GameSocial.Instance.OnScoresFailed -= OnScoresFailed;
+            GameSocial.Instance.OnLocalPlayerScoreSuccess -= OnLocalPlayerScoreSuccess;
+            GameSocial.Instance.OnLocalPlayerScoreFailed -= OnLocalPlayerScoreFailed;
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook;
 using Azure;
 using PlayHaven;
 

@@ -97,7 +97,7 @@ public class TutorialItemScript : JourneyItem
 
 	public override string Description {
 		get {
-			return m_textId.Translate("Tutorials");
+			return TextTranslateScript.Translate(m_textId, "Tutorials");
 		}
 	}
 

@@ -18,6 +18,8 @@ public abstract class GameSocial : MonoBehaviour
     public System.Action OnSignedIn;
     public System.Action OnSignInFailed;
     public System.Action OnSignedOut;
+    public System.Action<string, int, long> OnLocalPlayerScoreSuccess;
+    public System.Action<string, string> OnLocalPlayerScoreFailed;
 
 	//---------------------------------------------------------
 	// properties
@@ -172,7 +174,7 @@ public abstract class GameSocial : MonoBehaviour
 
     //---------------------------------------------------------
 	// Achievements Only
-	public void ReportAchievement(string id, float progress, Action<bool> func)
+	public void ReportAchievement(string id, float progress, Action<bool> func = null)
 	{
 		// check if complete
 		float storedProg = MD5Util.GetFloat(id, 0.0f);

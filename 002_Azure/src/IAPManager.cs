@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Display;
 using System;
 
 public abstract class IAPManager : MonoBehaviour {

@@ -57,6 +57,8 @@ public class AzurePlatform : MonoBehaviour, ISocialPlatform
 			// The device identifier serves as the local user id until something else replaces it.
 			m_localUser.id = SystemInfo.deviceUniqueIdentifier;
 			m_localUser.userName = "Unknown";
+			// Signs in: looks the profile up, and creates it when there is none.
+			m_localUser.Authenticate(null);
 
 		} else {
 			Destroy(gameObject);

@@ -1,0 +1,92 @@
+// Stand-in for Unity 4's UnityEngine.Physics, RaycastHit, Collision and ForceMode: raycasts against live colliders' shapes.
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5
+	}
+
+	public struct RaycastHit
+	{
+		Collider m_collider;
+		Vector3 m_point;
+		Vector3 m_normal;
+		float m_distance;
+
+		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		{
+			m_collider = collider;
+			m_point = point;
+			m_normal = normal;
+			m_distance = distance;
+		}
+
+		public Collider collider { get { return m_collider; } }
+		public Vector3 point { get { return m_point; } }
+		public Vector3 normal { get { return m_normal; } }
+		public float distance { get { return m_distance; } }
+		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
+	}
+
+	// What OnCollisionEnter receives. Nothing here makes contacts; a host or test may send one.
+	public class Collision
+	{
+		Collider m_collider;
+		Vector3 m_relativeVelocity;
+
+		public Collision(Collider collider, Vector3 relativeVelocity)
+		{
+			m_collider = collider;
+			m_relativeVelocity = relativeVelocity;
+		}
+
+		public Collider collider { get { return m_collider; } }
+		public Vector3 relativeVelocity { get { return m_relativeVelocity; } }
+	}
+
+	public class Physics
+	{
+		// Every layer but Ignore Raycast (2).
+		public const int DefaultRaycastLayers = ~(1 << 2);
+
+		static Vector3 s_gravity = new Vector3(0f, -9.81f, 0f);
+
+		public static Vector3 gravity
+		{
+			get { return s_gravity; }
+			set { s_gravity = value; }
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
+		}
+
+		// The nearest enabled collider on an active object whose layer is in the mask.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			float best = distance;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+				{
+					continue;
+				}
+				float d;
+				Vector3 n;
+				if (c.Intersect(ray, out d, out n) && d <= best)
+				{
+					best = d;
+					hitInfo = new RaycastHit(c, ray.GetPoint(d), n, d);
+					found = true;
+				}
+			}
+			return found;
+		}
+	}
+}
