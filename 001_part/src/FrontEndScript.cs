@@ -112,4 +112,9 @@ public class FrontEndScript : MonoBehaviour
 	{
 		item.gotoPanel("MainMenu");
 	}
+	
+	void OnProfiles(FrontEndItem item)
+	{
+		item.gotoPanel("ProfileSelect");
+	}
 }

@@ -1258,9 +1258,6 @@ public class Game_Script : BaseGameScript<Game_Script>
 				HudEventsScript.Instance.Message.StartMessage( MessageScript.HudMessage.Rebound );
 			}
 			
-			// Update the counter
-			Settings.Statistics.DistanceScored[m_DistanceIndex]++;
-
 			// Consider the current distance
 			scoreValue = (int)(scoreValue * ball.m_fDificulty);
 

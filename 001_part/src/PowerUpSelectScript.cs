@@ -32,9 +32,7 @@ public class PowerUpSelectScript : MonoBehaviour {
 		newPowerUpList.Add( new PowerUp( PowerUpType.Simplify ));
 		m_powerUps.Add( Settings.GameTypes.Arcade, newPowerUpList);	// arcade mode elements
 
-		// Clearing the same list object used for Arcade would empty that entry too, so both modes
-		// end up sharing one list holding the five Survival entries.
-		newPowerUpList.Clear();
+		newPowerUpList = new List<PowerUp>();
 		newPowerUpList.Add( new PowerUp( PowerUpType.Fire ));
 		newPowerUpList.Add( new PowerUp( PowerUpType.Magic ));
 		newPowerUpList.Add( new PowerUp( PowerUpType.ExtraLife ));
@@ -98,12 +96,13 @@ public class PowerUpSelectScript : MonoBehaviour {
             int sumOfDivisor = 0;
 
             bool flip = true;
-            // Index 4 is assumed to exist; a list with fewer than five entries throws here.
-            int abilityBoost = list[4].m_bias;
-	        // Its weight is zeroed only for this draw and put back after the pick.
-	        if (LivesScript.Instance.NumLives >= 10) {
+            // The extra-life entry (Survival's) has its weight zeroed only for this draw and put
+            // back after the pick.
+            PowerUp extraLife = list.Find(p => p.m_Type == PowerUpType.ExtraLife);
+            int abilityBoost = extraLife != null ? extraLife.m_bias : 0;
+	        if (extraLife != null && LivesScript.Instance.NumLives >= 10) {
                 // no more extra life power-ups after 10
-		        list[4].m_bias = 0;
+		        extraLife.m_bias = 0;
 	        }
             for (int i = 0; i < list.Count; i++)
             {
@@ -130,7 +129,7 @@ public class PowerUpSelectScript : MonoBehaviour {
 				    break;
 			    }
             }
-            list[4].m_bias = abilityBoost;
+            if (extraLife != null) extraLife.m_bias = abilityBoost;
 		    for (int i = 0; i < list.Count; i++) {
                 if (i != chosen) {
 				    // Every entry not chosen doubles its weight, so a type that keeps missing

@@ -15,6 +15,7 @@ public class FrontEndPage : FrontEndItem
 
     public override void Start()
     {
+        base.Start();
         m_box = GetComponent<BoxCollider>();
         // These are world points one pixel inside the top and bottom screen edges, used for the
         // page's anchor and the visible span.

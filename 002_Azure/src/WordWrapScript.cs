@@ -1,15 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the translated text of TextID on this object's TextMesh, broken into lines at spaces so
-/// that no line is wider than m_lineWidth (world units, measured from the rendered bounds). A
-/// single word wider than that keeps a line of its own. Setting TextID wraps at once, so the
-/// renderer's bounds fit the new text as soon as the setter returns.
+/// Shows the translated text of TextID (from the language sheet m_sheet) on this object's
+/// TextMesh, broken into lines at spaces so that no line is wider than m_lineWidth (world units,
+/// measured from the rendered bounds). A single word wider than that keeps a line of its own.
+/// Setting TextID wraps at once, so the renderer's bounds fit the new text as soon as the setter
+/// returns.
 /// </summary>
 [AddComponentMenu("CyraRel/Text/Word Wrap")]
 public class WordWrapScript : MonoBehaviour
 {
 	[SerializeField] private string m_textId;
+	[SerializeField] private string m_sheet = "Default";
 	[SerializeField] private float m_lineWidth = 300.0f;
 
 	public string TextID
@@ -36,7 +38,7 @@ public class WordWrapScript : MonoBehaviour
 		}
 
 		TextMesh textMesh = GetComponent<TextMesh>();
-		string text = TextTranslateScript.Translate(m_textId);
+		string text = TextTranslateScript.Translate(m_textId, m_sheet);
 
 		// Lines already broken in the text stay broken; each is wrapped on its own.
 		string wrapped = string.Empty;

@@ -191,6 +191,8 @@ namespace Host
 				return Type(line.Trim().Substring(4).Trim()) ? string.Empty : "no keyboard open\n";
 			case "show":
 				return Show();
+			case "ball":
+				return Scenes.Aim();
 			default:
 				return "unknown command '" + words[0] + "'\n";
 			}

@@ -19,6 +19,23 @@ namespace Host
 			{ "Frontend Scene", Frontend },
 		};
 
+		static Scenes()
+		{
+			RegisterVenues(s_builders);
+			RegisterScores(s_builders);
+		}
+
+		// Each part of the game adds its scenes and its front-end panels in a file of its own.
+		static partial void RegisterVenues(Dictionary<string, Action> builders);
+		static partial void RegisterScores(Dictionary<string, Action> builders);
+		static partial void FrontendServices(Transform root);
+		static partial void FrontendSocial(Transform root, Camera cam);
+		static partial void FrontendJourneys(Transform root);
+		static partial void FrontendPlay(Transform root, Camera cam);
+		static partial void FrontendRewards(Transform root, Camera cam);
+		static partial void FrontendProfiles(Transform root, Camera cam);
+		static partial void VenueTutorials(Transform root, Camera hudCamera);
+
 		public static bool Build(string name)
 		{
 			Action build;
@@ -102,6 +119,12 @@ namespace Host
 			Button("QuitGame", quit.transform, 0, 0, "fe_yes");
 			Button("Back", quit.transform, 0, -0.8f, "fe_no");
 
+			FrontendServices(root.transform);
+			FrontendSocial(root.transform, cam);
+			FrontendJourneys(root.transform);
+			FrontendPlay(root.transform, cam);
+			FrontendRewards(root.transform, cam);
+			FrontendProfiles(root.transform, cam);
 			manager.getPanels();
 		}
 	}

@@ -40,8 +40,9 @@ namespace AndroidStandIns
 	/// queryItemsSucceeded {"products":[{"productId","price","title","description","type"}]},
 	/// buyProductSucceeded (purchase JSON) / buyProductFailed (reason),
 	/// consumeSucceeded (sku) / consumeFailed (reason),
-	/// getPurchasesSucceeded {"purchases":["purchase JSON", ...]} for getPurchases (in-app items)
-	/// and getSubscriptions (skus queried as "subs" or bought by buySubscription).
+	/// getPurchasesSucceeded {"purchases":["purchase JSON", ...]} for getPurchases and for
+	/// getSubscriptions alike: everything owned (GoogleIAP has one handler for both, and its list
+	/// takes the last answer whole).
 	/// Purchase JSON: {"orderId","packageName","productId","purchaseTime","purchaseState",
 	/// "developerPayload","purchaseToken"}.
 	/// </summary>
@@ -61,7 +62,6 @@ namespace AndroidStandIns
 		}
 
 		private static Dictionary<string, Owned> m_owned = new Dictionary<string, Owned>();
-		private static Dictionary<string, string> m_types = new Dictionary<string, string>();
 		private static int m_orders;
 		private static JsonSerializerOptions m_json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -77,11 +77,10 @@ namespace AndroidStandIns
 			m_owned[sku] = owned;
 		}
 
-		/// <summary>Stand-in only: nothing owned, no sku types known.</summary>
+		/// <summary>Stand-in only: nothing owned.</summary>
 		public static void TestReset()
 		{
 			m_owned.Clear();
-			m_types.Clear();
 			m_orders = 0;
 		}
 
@@ -90,7 +89,6 @@ namespace AndroidStandIns
 			List<Dictionary<string, string>> products = new List<Dictionary<string, string>>();
 			foreach (string sku in skus.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				m_types[sku] = type;
 				Dictionary<string, string> product = new Dictionary<string, string>();
 				product["productId"] = sku;
 				product["price"] = Price;
@@ -104,12 +102,12 @@ namespace AndroidStandIns
 
 		public void buyProduct(string sku, string payload)
 		{
-			Buy(sku, payload, "inapp");
+			Buy(sku, payload);
 		}
 
 		public void buySubscription(string sku, string payload)
 		{
-			Buy(sku, payload, "subs");
+			Buy(sku, payload);
 		}
 
 		public void consumePurchase(string sku, string token)
@@ -128,17 +126,16 @@ namespace AndroidStandIns
 
 		public void getPurchases()
 		{
-			SendOwned(false);
+			SendOwned();
 		}
 
 		public void getSubscriptions()
 		{
-			SendOwned(true);
+			SendOwned();
 		}
 
-		private void Buy(string sku, string payload, string type)
+		private void Buy(string sku, string payload)
 		{
-			m_types[sku] = type;
 			Owned owned;
 			if (m_owned.TryGetValue(sku, out owned))
 			{
@@ -151,17 +148,12 @@ namespace AndroidStandIns
 			}
 		}
 
-		private void SendOwned(bool subscriptions)
+		private void SendOwned()
 		{
 			List<string> purchases = new List<string>();
 			foreach (KeyValuePair<string, Owned> pair in m_owned)
 			{
-				string type;
-				bool subscription = m_types.TryGetValue(pair.Key, out type) && type == "subs";
-				if (subscription == subscriptions)
-				{
-					purchases.Add(PurchaseJson(pair.Key, pair.Value));
-				}
+				purchases.Add(PurchaseJson(pair.Key, pair.Value));
 			}
 			Send("getPurchasesSucceeded", JsonSerializer.Serialize(new Dictionary<string, object> { { "purchases", purchases } }, m_json));
 		}

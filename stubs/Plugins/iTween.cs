@@ -7,8 +7,8 @@ using UnityEngine;
 /// MoveTo / RotateTo add one of these to the target; it moves or turns the target over "time"
 /// seconds of Time.deltaTime with the chosen easing, then sends "oncomplete" to
 /// "oncompletetarget" (or the target itself) and removes itself. Argument names ignore case.
-/// Keys read: position / rotation (Vector3, or a Transform to copy), time, easetype, looptype,
-/// islocal, oncomplete, oncompletetarget.
+/// Keys read: position / rotation (Vector3, or a Transform to copy), time, easetype, islocal,
+/// oncomplete, oncompletetarget; looptype can only be none (one pass).
 /// </summary>
 public class iTween : MonoBehaviour
 {

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -8,9 +11,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Each test starts from a fresh engine and an empty prefs file of its own.</summary>
+	/// <summary>
+	/// Each test starts as a fresh start of the program would: a fresh engine, the game's static
+	/// state as it was at load, and an empty prefs file of its own.
+	/// </summary>
 	public abstract class GameTest : IDisposable
 	{
+		static List<KeyValuePair<FieldInfo, object>> s_statics;
 		readonly string m_prefs;
 
 		protected GameTest()
@@ -18,12 +25,44 @@ namespace Game.Tests
 			m_prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
 			Engine.PrefsPath = m_prefs;
 			Engine.Reset();
+			ResetStatics();
 		}
 
 		public virtual void Dispose()
 		{
 			Engine.Reset();
 			File.Delete(m_prefs);
+		}
+
+		/// <summary>Puts back every static field of the game and its plugins to its value at load.</summary>
+		protected static void ResetStatics()
+		{
+			if(s_statics == null)
+			{
+				s_statics = new List<KeyValuePair<FieldInfo, object>>();
+				foreach(Assembly assembly in new Assembly[] { typeof(Settings).Assembly, typeof(iTween).Assembly })
+				{
+					foreach(Type type in assembly.GetTypes())
+					{
+						if(type.IsGenericTypeDefinition)
+						{
+							continue;
+						}
+						RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+						foreach(FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+						{
+							if(!field.IsLiteral && !field.IsInitOnly)
+							{
+								s_statics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+							}
+						}
+					}
+				}
+			}
+			foreach(KeyValuePair<FieldInfo, object> saved in s_statics)
+			{
+				saved.Key.SetValue(null, saved.Value);
+			}
 		}
 	}
 }

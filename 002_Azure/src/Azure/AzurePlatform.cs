@@ -47,6 +47,7 @@ public class AzurePlatform : MonoBehaviour, ISocialPlatform
 	{
 		if (Instance == null) {
 			Instance = this;
+			DontDestroyOnLoad(gameObject);
 			// Initialzise Azure mobile services.
 			m_leaderboard = CreateLeaderboard() as Leaderboard;
 			m_service = new AzureMobileServices(CyraRelSettings.Instance.AzureUrl,

@@ -1,10 +1,12 @@
-// Stand-in for Unity 4's UnityEngine.Collider, BoxCollider and PhysicMaterial: shapes for raycasts and bounds, no contacts.
+// Stand-in for Unity 4's UnityEngine.Collider, BoxCollider and PhysicMaterial: shapes for raycasts, bounds and the rigidbody's plain contact.
 using System;
 
 namespace UnityEngine
 {
 	public class PhysicMaterial : Object
 	{
+		public float bounciness;
+
 		public PhysicMaterial()
 		{
 		}

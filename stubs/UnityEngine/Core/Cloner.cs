@@ -17,6 +17,10 @@ namespace UnityEngine
 
 		internal static Object Instantiate(Object original)
 		{
+			if (Object.IsNull(original))
+			{
+				throw new ArgumentException("The thing you want to instantiate is null.");
+			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			Component component = original as Component;
 			GameObject go = component != null ? component.m_gameObject : original as GameObject;
@@ -112,9 +116,24 @@ namespace UnityEngine
 			}
 		}
 
+		// Unity's serializer never leaves a script's serialized array or list null: it holds an empty one.
+		internal static void FillSerialized(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if (!f.IsLiteral && f.GetValue(c) == null && IsSerialized(f) && (f.FieldType.IsArray || f.FieldType.IsGenericType))
+					{
+						f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+					}
+				}
+			}
+		}
+
 		private static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsNotSerialized)
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
 			{
 				return false;
 			}

@@ -38,8 +38,8 @@ namespace UnityEngine
 		static partial void OnResetRender();
 		static partial void OnResetServices();
 
-		// Destroys every object (scene, DontDestroyOnLoad, prefabs) and sets the clock, input and
-		// level back to their start.
+		// Destroys every object (scene, DontDestroyOnLoad, prefabs) and sets the clock, input,
+		// random sequence and level back to their start.
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
@@ -65,6 +65,7 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			Time.Reset();
 			Input.Reset();
+			Random.seed = 0;
 			Application.s_loadedLevelName = "";
 			QuitRequested = false;
 			LastUrl = null;
@@ -92,7 +93,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			MonoBehaviour[] pending = s_pendingLoad.ToArray();
+			List<MonoBehaviour> pending = Ordered(s_pendingLoad);
 			s_pendingLoad.Clear();
 			foreach (MonoBehaviour mb in pending)
 			{
@@ -322,6 +323,7 @@ namespace UnityEngine
 			}
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			CollectActiveScripts(go.m_transform, scripts);
+			scripts = Ordered(scripts);
 			foreach (MonoBehaviour mb in scripts)
 			{
 				if (mb.m_destroyed || mb.m_pendingLoad)
@@ -393,7 +395,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			return list;
+			return Ordered(list);
 		}
 
 		private static List<Component> ActiveEngineComponents()
@@ -653,6 +655,9 @@ namespace UnityEngine
 			{
 				EndLoad();
 			}
+			// What the new scene destroyed in Awake (a duplicate singleton) goes before any Start
+			// or Update, as in Unity.
+			ProcessDestroys();
 			if (!known)
 			{
 				Application.s_loadedLevelName = previous;

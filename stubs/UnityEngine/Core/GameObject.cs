@@ -93,6 +93,7 @@ namespace UnityEngine
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			Cloner.FillSerialized(c);
 			c.m_gameObject = this;
 			m_components.Add(c);
 			Engine.OnComponentAdded(c);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs: int/float/string values kept in a JSON file (Engine.PrefsPath),
-// loaded on first use and written by every Set, Delete and Save.
+// loaded on first use and written by every Set that changes a value, Delete and Save.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Encodings.Web;
@@ -81,6 +81,11 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value)
 		{
+			int old;
+			if (Data.ints.TryGetValue(key, out old) && old == value)
+			{
+				return;
+			}
 			Remove(key);
 			Data.ints[key] = value;
 			Save();
@@ -88,6 +93,11 @@ namespace UnityEngine
 
 		public static void SetFloat(string key, float value)
 		{
+			float old;
+			if (Data.floats.TryGetValue(key, out old) && old == value)
+			{
+				return;
+			}
 			Remove(key);
 			Data.floats[key] = value;
 			Save();
@@ -95,6 +105,11 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value)
 		{
+			string old;
+			if (Data.strings.TryGetValue(key, out old) && old == value)
+			{
+				return;
+			}
 			Remove(key);
 			Data.strings[key] = value;
 			Save();
