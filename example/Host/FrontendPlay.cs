@@ -87,27 +87,6 @@ namespace Host
 			FrontEndPanel loading = Panel<FrontEndPanel>("LoadingMenu", root);
 			loading.gameObject.AddComponent<LoadingMenuScript>();
 			Label("LoadingText", loading.transform, 0, 0, "fe_loading");
-
-			foreach(string name in new string[] { "PlayMenu", "PurchasePopup", "GamesWallUI", "LevelMenu", "ArenaMenu", "PreGameMenu", "LoadingMenu" })
-			{
-				AsLoaded(root.Find(name));
-			}
-		}
-
-		/// <summary>
-		/// A scene file holds each item's child list as an empty array until the item starts (Unity
-		/// loads a serialized array empty, never null); items hidden before their first Start, such
-		/// as the more-games button, rely on it.
-		/// </summary>
-		static void AsLoaded(Transform panel)
-		{
-			foreach(FrontEndItem item in panel.GetComponentsInChildren<FrontEndItem>(true))
-			{
-				if(item.m_Children == null)
-				{
-					item.m_Children = new FrontEndItem[0];
-				}
-			}
 		}
 
 		/// <summary>A court: its picture is the button that plays it, or offers its unlock.</summary>

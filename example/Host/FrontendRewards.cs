@@ -21,11 +21,6 @@ namespace Host
 				Label(name + "Text", offer.transform, 0, 0.5f, name == "BuyBagPopup" ? "fe_buy_bag_text" : "fe_buy_balls_text");
 				Button("Back", offer.transform, 0, -1.0f, "fe_back");
 			}
-
-			foreach(string name in new string[] { "Facebook_popup", "Rate_reward", "BuyBagPopup", "BuyBallsPopup" })
-			{
-				AsLoaded(root.Find(name));
-			}
 		}
 
 		/// <summary>

@@ -34,9 +34,8 @@ namespace Host
 
 			FrontEndPanel panel = Panel<FrontEndPanel>("GooglePlay", root);
 			Label("GooglePlayTitle", panel.transform, 0, 3.0f, "fe_google_play");
-			// One of the two is hidden before it ever starts: its child list is the scene's empty one.
-			GameObject signIn = Set(Button("SignInPressed", panel.transform, 0, 2.2f, "fe_sign_in"), "m_Children", new FrontEndItem[0]).gameObject;
-			GameObject signOut = Set(Button("SignOutPressed", panel.transform, 0, 2.2f, "fe_sign_out"), "m_Children", new FrontEndItem[0]).gameObject;
+			GameObject signIn = Button("SignInPressed", panel.transform, 0, 2.2f, "fe_sign_in").gameObject;
+			GameObject signOut = Button("SignOutPressed", panel.transform, 0, 2.2f, "fe_sign_out").gameObject;
 			FrontEndItemState leaderboards = Dimmable(Button("LeaderboardsPressed", panel.transform, 0, 1.4f, "fe_leaderboards"));
 			FrontEndItemState achievements = Dimmable(Button("AchievementsPressed", panel.transform, 0, 0.7f, "fe_achievements"));
 			RankingCard(panel.transform, 0, -0.7f);

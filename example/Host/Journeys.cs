@@ -35,8 +35,9 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The prompts sit in front of the HUD camera, on its layer, laid out in screen pixels. The first journey
-		/// teaches the throw (its items all in a first round); the second tells each mode once.
+		/// The prompts sit in front of the HUD camera, on its layer, laid out in screen pixels. The
+		/// first journey teaches the throw (its steps all in a first round); the second tells each
+		/// mode once, and the multiplier's first level.
 		/// </summary>
 		static partial void VenueTutorials(Transform root, Camera hudCamera)
 		{

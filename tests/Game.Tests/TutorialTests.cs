@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -120,7 +119,7 @@ namespace Game.Tests
 
 			// After a restart (the game's statics as at load, the prefs kept), steps already seen stay
 			// away: the round goes straight to the throw.
-			typeof(GameTest).GetMethod("ResetStatics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+			ResetStatics();
 			StartRound();
 			Assert.Equal("Gym Scene", Application.loadedLevelName);
 			Assert.Null(Driver.TextOf("BallPromptText"));
