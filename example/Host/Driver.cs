@@ -70,7 +70,7 @@ namespace Host
 		/// <summary>Types into the open on-screen keyboard and closes it; false when none is open.</summary>
 		public static bool Type(string text)
 		{
-			if(Engine.Keyboard == null)
+			if(Engine.Keyboard == null || !Engine.Keyboard.active)
 			{
 				return false;
 			}

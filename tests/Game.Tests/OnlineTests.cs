@@ -16,22 +16,6 @@ namespace Game.Tests
 	{
 		const string Key = "local-dev-key";
 
-		/// <summary>The server on the settings' port; another test run on this machine may hold it a moment.</summary>
-		static Server.StubServer Serve(string key)
-		{
-			for(int tries = 0; ; tries++)
-			{
-				try
-				{
-					return Server.StubServer.Start(5080, key);
-				}
-				catch(System.Net.HttpListenerException) when(tries < 240)
-				{
-					Thread.Sleep(250);
-				}
-			}
-		}
-
 		/// <summary>Runs frames until the condition holds (the server answers in real time).</summary>
 		static void Until(Func<bool> condition)
 		{
@@ -129,7 +113,7 @@ namespace Game.Tests
 		[Fact]
 		public void SignsInReportsAndShowsTheTopFiveWithThePlayersOwnRow()
 		{
-			using(Server.StubServer server = Serve(Key))
+			using(Server.StubServer server = StartServer(Key))
 			{
 				for(int i = 1; i <= 6; i++)
 				{
@@ -159,7 +143,7 @@ namespace Game.Tests
 		[Fact]
 		public void RankWindowsFollowThePlayersRankWithinTheBoard()
 		{
-			using(Server.StubServer server = Serve(Key))
+			using(Server.StubServer server = StartServer(Key))
 			{
 				for(int i = 1; i <= 17; i++)
 				{
@@ -201,7 +185,7 @@ namespace Game.Tests
 		[Fact]
 		public void FriendScopeRanksOnlyFriendsAndThePlayer()
 		{
-			using(Server.StubServer server = Serve(Key))
+			using(Server.StubServer server = StartServer(Key))
 			{
 				Player("ann", "arcade_leaderboard", 300);
 				Player("bob", "arcade_leaderboard", 200);
@@ -231,7 +215,7 @@ namespace Game.Tests
 		public void AFailingReplyLeavesThePlayerSignedOutAndTheBoardEmpty()
 		{
 			// A wrong key: the lookup is refused, so no profile is made.
-			using(Server.StubServer server = Serve("another-key"))
+			using(Server.StubServer server = StartServer("another-key"))
 			{
 				Driver.Start();
 				Driver.Wait(6.0f);

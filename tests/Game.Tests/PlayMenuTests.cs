@@ -213,23 +213,6 @@ namespace Game.Tests
 			Assert.Equal("Park Scene", Application.loadedLevelName);
 		}
 
-		// The settings asset names port 5080; another run on this machine may hold it a while.
-		static Server.StubServer StartServer()
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while(true)
-			{
-				try
-				{
-					return Server.StubServer.Start(5080, "local-dev-key");
-				}
-				catch(HttpListenerException) when(watch.ElapsedMilliseconds < 60000)
-				{
-					Thread.Sleep(250);
-				}
-			}
-		}
-
 		/// <summary>Posts each (name, score) to the board; a name is its own id, except the player's id, named Sam.</summary>
 		static void Seed(Server.StubServer server, string board, params object[] entries)
 		{

@@ -34,6 +34,25 @@ namespace Game.Tests
 			File.Delete(m_prefs);
 		}
 
+		/// <summary>
+		/// The server stand-in on the port the settings asset names; another test run on this
+		/// machine may hold that port a moment.
+		/// </summary>
+		protected static Server.StubServer StartServer(string key = "local-dev-key")
+		{
+			for(int tries = 0; ; tries++)
+			{
+				try
+				{
+					return Server.StubServer.Start(5080, key);
+				}
+				catch(System.Net.HttpListenerException) when(tries < 240)
+				{
+					System.Threading.Thread.Sleep(250);
+				}
+			}
+		}
+
 		/// <summary>Puts back every static field of the game and its plugins to its value at load.</summary>
 		protected static void ResetStatics()
 		{

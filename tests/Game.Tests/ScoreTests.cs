@@ -1,0 +1,245 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The score screen after a round, on the services the front end starts.</summary>
+	public class ScoreTests : GameTest
+	{
+		readonly Server.StubServer m_server = StartServer();
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			m_server.Dispose();
+		}
+
+		/// <summary>Starts the program into the front end, which makes the persistent services, and waits for the Azure sign-in.</summary>
+		static void StartIntoFrontend()
+		{
+			Driver.Start();
+			Driver.Wait(6.0f);
+			Until(() => ((Azure.LocalUser)AzurePlatform.Instance.localUser).authenticated);
+		}
+
+		/// <summary>Shows the score screen as a round of that mode would leave it.</summary>
+		static void ShowScores(Settings.GameTypes mode, int score, int hoops, int shots)
+		{
+			Settings.GameType = mode;
+			GameStatistics stats = Settings.Statistics;
+			stats.Reset();
+			stats.ArcadeScore = score;
+			stats.HoopsScored = hoops;
+			stats.ShotsTaken = shots;
+			Application.LoadLevel("Scores Scene");
+			Driver.Wait(0.1f);
+			Assert.Equal("Scores Scene", Application.loadedLevelName);
+		}
+
+		/// <summary>Runs frames until the condition holds (answers from the server come in real time).</summary>
+		static void Until(Func<bool> condition)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while(!condition())
+			{
+				Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
+				Thread.Sleep(5);
+				Engine.Frame();
+			}
+		}
+
+		string Get(string path)
+		{
+			using(HttpClient client = new HttpClient())
+			{
+				client.DefaultRequestHeaders.Add("X-ZUMO-APPLICATION", "local-dev-key");
+				return client.GetStringAsync(m_server.Url + path).Result;
+			}
+		}
+
+		/// <summary>Plays the round until the score screen: the wanted swipe for each hoop, short ones after.</summary>
+		static void PlayRound(int hoops)
+		{
+			for(int i = 0; i < 200 && Application.loadedLevelName != "Scores Scene"; i++)
+			{
+				string[] aim = Driver.Command("ball").Split(' ');
+				if(aim[0] != "ball:")
+				{
+					Driver.Tap(240, 400);
+					Driver.Wait(0.5f);
+					continue;
+				}
+				float x = float.Parse(aim[1], CultureInfo.InvariantCulture);
+				float y = float.Parse(aim[2], CultureInfo.InvariantCulture);
+				float length = float.Parse(aim[4], CultureInfo.InvariantCulture) * (hoops-- > 0 ? 1.0f : 0.6f);
+				Driver.Swipe(x, y, x, y + length, 0.3f);
+				Driver.Wait(4.0f);
+			}
+			Driver.Wait(1.5f);
+		}
+
+		[Fact]
+		public void TheScreenAfterARound()
+		{
+			Driver.Start();
+			Driver.Wait(6.0f);
+			Driver.Tap("TitleLogo");
+			Driver.Wait(0.5f);
+			Driver.Tap("Play");
+			Driver.Wait(0.5f);
+			Assert.True(Driver.Tap("PlayGame"));
+			PlayRound(1);
+
+			// Survival, five balls: one perfect hoop, then five misses.
+			Assert.Equal("Scores Scene", Application.loadedLevelName);
+			Assert.Equal("1", Driver.TextOf("HoopsEarningsCount"));
+			Assert.Equal("1", Driver.TextOf("PerfectEarningsCount"));
+			Assert.Equal("30", Driver.TextOf("GameEarningsGold"));
+			Assert.Equal("30", Driver.TextOf("TotalEarningsGold"));
+			Assert.Equal("6", Driver.TextOf("ShotsCount"));
+			Assert.Equal("16%", Driver.TextOf("SuccessCount"));
+			Assert.Equal("5", Driver.TextOf("BallsUsedCount"));
+			Assert.Equal("4,500", Driver.TextOf("ScoreCount"));
+			Assert.Equal("500", Driver.TextOf("ShareBonusText"));
+			Assert.False(Driver.Type("Nobody"));
+			string id = AzurePlatform.Instance.localUser.id;
+			Until(() => Get("api/userscore?leaderboardid=survival_leaderboard&userid=" + id).Contains("\"value\":4500"));
+
+			Assert.True(Driver.Tap("Share"));
+			Driver.Wait(0.2f);
+			Assert.Equal("530", Driver.TextOf("TotalEarningsGold"));
+			Assert.True(Driver.Tap("PlayAgain"));
+			Driver.Wait(0.5f);
+			Assert.Equal("Gym Scene", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void EarningsAreSummedAndAddedToTheTotalOnce()
+		{
+			StartIntoFrontend();
+			Settings.TotalEarnings = 1000;
+			int owned = BallManager.Instance.OwnedBalls.Value;
+			Settings.GameType = Settings.GameTypes.Arcade;
+			GameStatistics stats = Settings.Statistics;
+			stats.Reset();
+			stats.ArcadeScore = 1234;
+			stats.ShotsTaken = 10;
+			stats.HoopsScored = 7;
+			stats.DistanceScored[2] = 3;
+			stats.Rebounds = 2;
+			stats.PerfectHoops = 1;
+			stats.LostBalls = 3;
+			Application.LoadLevel("Scores Scene");
+			Driver.Wait(2.0f);
+
+			// Rows of 10, 25, 5 and 20 gold a unit.
+			Assert.Equal("70", Driver.TextOf("HoopsEarningsGold"));
+			Assert.Equal("75", Driver.TextOf("ThreePointersEarningsGold"));
+			Assert.Equal("10", Driver.TextOf("ReboundEarningsGold"));
+			Assert.Equal("20", Driver.TextOf("PerfectEarningsGold"));
+			Assert.Equal("175", Driver.TextOf("GameEarningsGold"));
+			Assert.Equal("1,175", Driver.TextOf("TotalEarningsGold"));
+			Assert.Equal(1175, Settings.TotalEarnings);
+			Assert.Equal("10", Driver.TextOf("ShotsCount"));
+			Assert.Equal("7", Driver.TextOf("HoopsCount"));
+			Assert.Equal("70%", Driver.TextOf("SuccessCount"));
+			Assert.Equal("3", Driver.TextOf("BallsUsedCount"));
+			Assert.Equal("1,234", Driver.TextOf("ScoreCount"));
+			Assert.Equal(owned - 3, BallManager.Instance.OwnedBalls.Value);
+
+			// Reported to the signed-in social platform and to Azure.
+			long reported = 0;
+			Social.Active.LoadScores("gp_arcade_leaderboard", scores => reported = scores.Length > 0 ? scores[0].value : 0);
+			Assert.Equal(1234, reported);
+			string id = AzurePlatform.Instance.localUser.id;
+			Until(() => Get("api/userscore?leaderboardid=arcade_leaderboard&userid=" + id).Contains("\"value\":1234"));
+
+			// The 25-shot mode scores its hoops.
+			ShowScores(Settings.GameTypes.Traditional, 999, 12, 25);
+			Assert.Equal("12", Driver.TextOf("ScoreCount"));
+			Assert.Equal("1,295", Driver.TextOf("TotalEarningsGold"));
+		}
+
+		[Fact]
+		public void ANewBestPerLeaderboardAsksForTheNameCutTo16()
+		{
+			StartIntoFrontend();
+			((GooglePlaySocial)GameSocial.Instance).signOut();
+			string id = AzurePlatform.Instance.localUser.id;
+
+			ShowScores(Settings.GameTypes.Arcade, 500, 5, 10);
+			Assert.True(Driver.Type("ABCDEFGHIJKLMNOPQRST"));
+			Assert.Equal("ABCDEFGHIJKLMNOP", Settings.getDefaultName());
+			Until(() => Get("api/profiles?id=" + id).Contains("\"ABCDEFGHIJKLMNOP\""));
+			Until(() => Get("api/userscore?leaderboardid=arcade_leaderboard&userid=" + id).Contains("\"value\":500"));
+			Assert.Equal(500, PlayerPrefs.GetInt("hiscore_arcade_leaderboard", 0));
+
+			// Each mode keeps its own best: a first Survival score is one, a lower Arcade score is not.
+			ShowScores(Settings.GameTypes.Survival, 100, 1, 10);
+			Assert.Equal("ABCDEFGHIJKLMNOP", Engine.Keyboard.text);
+			Assert.True(Driver.Type("Sam"));
+			ShowScores(Settings.GameTypes.Arcade, 400, 4, 10);
+			Assert.False(Driver.Type("Nobody"));
+			Assert.Equal(500, PlayerPrefs.GetInt("hiscore_arcade_leaderboard", 0));
+			Until(() => Get("api/profiles?id=" + id).Contains("\"Sam\""));
+		}
+
+		[Fact]
+		public void ShareCreditsTheBonusOncePerScreen()
+		{
+			StartIntoFrontend();
+			ShowScores(Settings.GameTypes.Arcade, 100, 1, 10);
+			Driver.Wait(1.5f);
+			Assert.Equal("500", Driver.TextOf("ShareBonusText"));
+			int before = Settings.TotalEarnings;
+			int posts = 0;
+			GameFacebook.OnShare += result => posts++;
+
+			Assert.True(Driver.Tap("Share"));
+			Driver.Wait(0.2f);
+			Assert.True(Driver.Tap("Share"));
+			Driver.Wait(0.2f);
+			Assert.Equal(2, posts);
+			Assert.Equal(before + Currency.ShareBonus, Settings.TotalEarnings);
+			Assert.Null(Driver.TextOf("ShareBonusText"));
+
+			ShowScores(Settings.GameTypes.Arcade, 100, 0, 10);
+			Driver.Wait(1.5f);
+			Assert.True(Driver.Tap("Share"));
+			Assert.Equal(before + 2 * Currency.ShareBonus, Settings.TotalEarnings);
+		}
+
+		[Fact]
+		public void PlayAgainNeedsBallsAndQuitOrEscapeLeadsToTheFrontEnd()
+		{
+			StartIntoFrontend();
+			ShowScores(Settings.GameTypes.Arcade, 100, 1, 10);
+			Assert.True(Driver.Tap("Quit"));
+			Driver.Wait(0.1f);
+			Assert.Equal("Frontend Scene", Application.loadedLevelName);
+
+			ShowScores(Settings.GameTypes.Arcade, 100, 1, 10);
+			Driver.Key(KeyCode.Escape);
+			Driver.Wait(0.1f);
+			Assert.Equal("Frontend Scene", Application.loadedLevelName);
+
+			BallManager.Instance.OwnedBalls.Value = 0;
+			ShowScores(Settings.GameTypes.Survival, 100, 1, 10);
+			Assert.True(Driver.Tap("PlayAgain"));
+			Driver.Wait(0.1f);
+			Assert.Equal("Scores Scene", Application.loadedLevelName);
+
+			BallManager.Instance.OwnedBalls.Value = 8;
+			Assert.True(Driver.Tap("PlayAgain"));
+			Driver.Wait(0.1f);
+			Assert.Equal("Gym Scene", Application.loadedLevelName);
+		}
+	}
+}
