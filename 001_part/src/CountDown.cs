@@ -2,23 +2,19 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The HUD's big centre text. setTime starts a count-in that shows the whole seconds left
-/// ("3", "2", "1") until it reaches zero; setText shows a message instead and stops any count.
+/// The HUD's big centre text, on this object's TextMesh. setTime starts a count-in that shows the
+/// whole seconds left ("3", "2", "1") until it reaches zero; setText shows a message instead and
+/// stops any count.
 /// </summary>
 public class CountDown : MonoBehaviour
 {
-	[SerializeField]
-	private TextMesh m_text = null;
-
+	private TextMesh m_text;
 	private float m_time = 0.0f;
 	private bool m_counting = false;
 
 	private void Awake()
 	{
-		if (m_text == null)
-		{
-			m_text = GetComponent<TextMesh>();
-		}
+		m_text = GetComponent<TextMesh>();
 	}
 
 	private void Update()

@@ -39,15 +39,9 @@ public class LivesScript : MonoBehaviour
 		m_numLives = (numLives > 0) ? numLives : 0;
 		Amnesty = 0;
 
-		if (m_lives != null)
+		for (int i = 0; i < m_lives.Length; ++i)
 		{
-			for (int i = 0; i < m_lives.Length; ++i)
-			{
-				if (m_lives[i] != null)
-				{
-					m_lives[i].gameObject.SetActive(i < m_numLives);
-				}
-			}
+			m_lives[i].gameObject.SetActive(i < m_numLives);
 		}
 	}
 
@@ -76,7 +70,7 @@ public class LivesScript : MonoBehaviour
 
 	private LifeScript GetLife(int index)
 	{
-		if (m_lives != null && index < m_lives.Length)
+		if (index < m_lives.Length)
 		{
 			return m_lives[index];
 		}

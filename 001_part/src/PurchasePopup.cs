@@ -39,7 +39,7 @@ public class PurchasePopup : MonoBehaviour
 
 	private void Update()
 	{
-		if (m_location != null && m_coinsButton != null && m_coinsButton.activeSelf != m_location.CanUnLock)
+		if (m_location != null && m_coinsButton.activeSelf != m_location.CanUnLock)
 		{
 			m_coinsButton.SetActive(m_location.CanUnLock);
 		}
@@ -47,34 +47,16 @@ public class PurchasePopup : MonoBehaviour
 
 	private void Refresh()
 	{
-		if (m_location == null || m_location.Product == null)
-		{
-			return;
-		}
-
 		ProductData product = m_location.Product;
-
-		if (m_title != null)
-		{
-			m_title.text = product.title;
-		}
-		if (m_description != null)
-		{
-			m_description.text = product.description;
-		}
-		if (m_coinPrice != null)
-		{
-			m_coinPrice.Value = product.virtualPrice;
-		}
-		if (m_coinsButton != null)
-		{
-			m_coinsButton.SetActive(m_location.CanUnLock);
-		}
+		m_title.text = product.title;
+		m_description.text = product.description;
+		m_coinPrice.Value = product.virtualPrice;
+		m_coinsButton.SetActive(m_location.CanUnLock);
 	}
 
 	private void OnUnlockWithCoins(FrontEndItem item)
 	{
-		if (m_location != null && m_location.BuyWithCoins())
+		if (m_location.BuyWithCoins())
 		{
 			item.goBack();
 		}
@@ -82,10 +64,7 @@ public class PurchasePopup : MonoBehaviour
 
 	private void OnUnlockPurchase(FrontEndItem item)
 	{
-		if (m_location != null)
-		{
-			m_location.Purchase();
-		}
+		m_location.Purchase();
 		item.goBack();
 	}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The HUD scoreboard: score, clock and shots of the running game, refreshed every frame. Each
-/// label is optional. The 25-shot and Marathon modes score hoops and show shots against their
+/// The HUD scoreboard: score, clock and shots of the running game, refreshed every frame. The
+/// 25-shot and Marathon modes score hoops and show shots against their
 /// target; the others show the points and the hoops scored.
 /// </summary>
 public class ScoreboardScript : MonoBehaviour
@@ -27,29 +27,20 @@ public class ScoreboardScript : MonoBehaviour
 
 		bool shotTarget = Settings.GameType == Settings.GameTypes.Traditional || Settings.GameType == Settings.GameTypes.Marathon;
 
-		if (m_score != null)
-		{
-			int score = shotTarget ? GameScript.getHoopsScored() : GameScript.getTotalScore();
-			m_score.text = score.ToString("#,##0");
-		}
+		int score = shotTarget ? GameScript.getHoopsScored() : GameScript.getTotalScore();
+		m_score.text = score.ToString("#,##0");
 
-		if (m_time != null)
-		{
-			// Arcade counts down and the other modes count up; below zero shows 0:00.
-			int seconds = (int)Mathf.Max(0.0f, GameScript.getGameTime());
-			m_time.text = string.Format("{0}:{1:00}", seconds / 60, seconds % 60);
-		}
+		// Arcade counts down and the other modes count up; below zero shows 0:00.
+		int seconds = (int)Mathf.Max(0.0f, GameScript.getGameTime());
+		m_time.text = string.Format("{0}:{1:00}", seconds / 60, seconds % 60);
 
-		if (m_shots != null)
+		if (shotTarget)
 		{
-			if (shotTarget)
-			{
-				m_shots.text = string.Format("{0}/{1}", GameScript.getShotsTaken(), GameScript.getTargetShots());
-			}
-			else
-			{
-				m_shots.text = string.Format("{0}/{1}", GameScript.getHoopsScored(), GameScript.getShotsTaken());
-			}
+			m_shots.text = string.Format("{0}/{1}", GameScript.getShotsTaken(), GameScript.getTargetShots());
+		}
+		else
+		{
+			m_shots.text = string.Format("{0}/{1}", GameScript.getHoopsScored(), GameScript.getShotsTaken());
 		}
 	}
 }

@@ -24,9 +24,12 @@ public class GooglePlaySocial : GameSocial, ISignInOut
 		get { return "google"; }
 	}
 
+	/// <summary>
+	/// Signing out only leaves the game's session: the platform's user stays authenticated.
+	/// </summary>
 	public override bool isSignedIn
 	{
-		get { return Social.localUser.authenticated; }
+		get { return Authenticated && Social.localUser.authenticated; }
 	}
 
 	public override string UserName
@@ -80,7 +83,6 @@ public class GooglePlaySocial : GameSocial, ISignInOut
 	public void signOut()
 	{
 		Users.Remove(Social.localUser.id);
-		Engine.SocialSignOut();
 		Authenticated = false;
 
 		if (OnSignedOut != null)
@@ -129,6 +131,9 @@ public class GooglePlaySocial : GameSocial, ISignInOut
 	// scores
 	public override void ReportScore(string leaderboardid, long score)
 	{
+		if (!isSignedIn)
+			return;
+
 		Social.ReportScore(score, GetContentId(leaderboardid), success =>
 		{
 			if (m_log != null) m_log.Log("ReportScore - " + leaderboardid + " " + score + " " + success);

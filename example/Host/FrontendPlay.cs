@@ -206,21 +206,6 @@ namespace Host
 			return button;
 		}
 
-		/// <summary>A gold amount with its coin, and a title when titleKey is given.</summary>
-		static GoldValue GoldBox(string name, Transform parent, float x, float y, Camera cam, string titleKey)
-		{
-			GoldValue gold = Make(name, parent, x, y).AddComponent<GoldValue>();
-			if(titleKey != null)
-			{
-				Set(gold, "m_title", Text(name + "Title", gold.transform, -0.6f, 0, string.Empty));
-				Set(gold, "m_titleId", titleKey);
-			}
-			Set(gold, "m_text", Text(name + "Text", gold.transform, 0.3f, 0, "0"));
-			Set(gold, "m_coin", Sprite(name + "Coin", gold.transform, -0.3f, 0, cam));
-			Set(gold, "m_spacing", 0.1f);
-			return gold;
-		}
-
 		static Material PlayMaterial(string name)
 		{
 			Material material = new Material(Shader.Find("Unlit/Transparent"));

@@ -27,7 +27,7 @@ namespace Host
 		/// A reward popup: its text, the gold it pays, OK (opens the page, pays once) and Not now.
 		/// destination indexes RewardPopup's pages: 0 Facebook, 1 store, 2 rate, 3 Google+.
 		/// </summary>
-		static RewardPopup RewardPanel(string name, Transform root, Camera cam, int destination, string eventName, string textKey)
+		static void RewardPanel(string name, Transform root, Camera cam, int destination, string eventName, string textKey)
 		{
 			FrontEndPanel panel = PlayPopup(name, root);
 			Transform p = panel.transform;
@@ -39,15 +39,14 @@ namespace Host
 			Button("NotNow", p, 0, -1.3f, "fe_not_now");
 
 			RewardPopup reward = panel.gameObject.AddComponent<RewardPopup>();
-			System.Reflection.FieldInfo url = typeof(RewardPopup).GetField("m_url", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			Set(reward, "m_url", System.Enum.ToObject(url.FieldType, destination));
+			// The field's enum type is private to RewardPopup.
+			Set(reward, "m_url", System.Enum.ToObject(Get(reward, "m_url").GetType(), destination));
 			Set(reward, "m_content", text);
 			Set(reward, "m_gold", gold);
 			Set(reward, "m_goldShadow", shadow);
 			Set(reward, "m_contentId", textKey);
 			Set(reward, "m_event", eventName);
 			Set(reward, "m_reward", 1000);
-			return reward;
 		}
 	}
 }

@@ -87,7 +87,7 @@ namespace Host
 		/// <summary>A button that greys out: its renderers need materials to tint.</summary>
 		static FrontEndItemState Dimmable(FrontEndButton button)
 		{
-			Material material = new Material(Shader.Find("Unlit/Transparent"));
+			Material material = PlayMaterial(button.name);
 			button.upMaterial = material;
 			foreach(MeshRenderer r in button.GetComponentsInChildren<MeshRenderer>(true))
 			{
@@ -100,7 +100,7 @@ namespace Host
 		/// A card that turns over every three seconds, showing one board at a time (mode, today or
 		/// all time): the best score, the player's score and rank.
 		/// </summary>
-		static RankingScript RankingCard(Transform parent, float x, float y)
+		static void RankingCard(Transform parent, float x, float y)
 		{
 			GameObject card = Make("RankingCard", parent, x, y);
 			RankingScript ranking = card.AddComponent<RankingScript>();
@@ -112,23 +112,20 @@ namespace Host
 			Label("RankingRankLabel", card.transform, 1.2f, 0, "fe_your_rank");
 			ranking.m_yourRank = Text("RankingRank", card.transform, 1.2f, -0.4f, string.Empty);
 
-			AnimationClip turn = new AnimationClip();
-			turn.name = "ranking_turn";
-			turn.length = 3.0f;
+			AnimationClip turn = Clip("ranking_turn", 3.0f);
 			turn.wrapMode = WrapMode.Loop;
 			turn.AddEvent(new AnimationEvent() { functionName = "AnimationStart", time = 0.1f });
 			turn.AddEvent(new AnimationEvent() { functionName = "AnimationEnd", time = 2.9f });
 			Animation animation = card.AddComponent<Animation>();
 			animation.AddClip(turn, turn.name);
 			animation.clip = turn;
-			return ranking;
 		}
 
 		/// <summary>
 		/// The player's rank and score today and all time on the board of the chosen mode, as the
 		/// play menu shows it.
 		/// </summary>
-		public static PlayerRank PlayerRankBox(Transform parent, float x, float y)
+		static void PlayerRankBox(Transform parent, float x, float y)
 		{
 			GameObject box = Make("PlayerRank", parent, x, y);
 			Label("TodayLabel", box.transform, -1.2f, 0.3f, "fe_today");
@@ -138,7 +135,6 @@ namespace Host
 			Set(rank, "m_todaysScore", Text("TodaysScore", box.transform, -0.8f, 0, "?"));
 			Set(rank, "m_allTimeRank", Text("AllTimeRank", box.transform, 0.8f, 0, "?"));
 			Set(rank, "m_allTimeScore", Text("AllTimeScore", box.transform, 1.6f, 0, "?"));
-			return rank;
 		}
 	}
 }

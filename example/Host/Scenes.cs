@@ -88,11 +88,7 @@ namespace Host
 			FrontEndScript script = root.AddComponent<FrontEndScript>();
 			script.licenceStatus = Text("LicenceStatus", root.transform, 0, -3.8f, string.Empty);
 
-			GoldValue gold = Make("Gold", root.transform, 0, 3.6f).AddComponent<GoldValue>();
-			Set(gold, "m_text", Text("GoldText", gold.transform, 0.3f, 0, "0"));
-			Set(gold, "m_coin", Sprite("GoldCoin", gold.transform, -0.3f, 0, cam));
-			Set(gold, "m_spacing", 0.1f);
-			Set(script, "m_gold", gold);
+			Set(script, "m_gold", GoldBox("Gold", root.transform, 0, 3.6f, cam, null));
 
 			FrontEndPanel title = Panel<FrontEndPanel>("TitleMenu", root.transform);
 			Button("TitleLogo", title.transform, 0, 0.5f, "fe_title");

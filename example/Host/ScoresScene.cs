@@ -43,17 +43,9 @@ namespace Host
 			GameObject bonus = Make("BonusRoot", scores.transform, 0, -1.65f);
 			bonus.SetActive(false);
 			Set(script, "m_bonusRoot", bonus.transform);
-			GoldValue shareBonus = Make("ShareBonus", bonus.transform, 0, 0).AddComponent<GoldValue>();
-			Set(shareBonus, "m_title", Text("ShareBonusTitle", shareBonus.transform, 0, 0, string.Empty));
-			Set(shareBonus, "m_titleId", "sc_share_bonus");
-			Set(shareBonus, "m_text", Text("ShareBonusText", shareBonus.transform, 0, 0, "0"));
-			Set(shareBonus, "m_coin", Sprite("ShareBonusCoin", shareBonus.transform, 0, 0, cam));
-			Set(shareBonus, "m_spacing", 0.1f);
-			Set(script, "m_shareBonus", shareBonus);
+			Set(script, "m_shareBonus", GoldBox("ShareBonus", bonus.transform, 0, 0, cam, "sc_share_bonus"));
 
-			AnimationClip countIn = new AnimationClip();
-			countIn.name = "scores_in";
-			countIn.length = 1.0f;
+			AnimationClip countIn = Clip("scores_in", 1.0f);
 			countIn.AddEvent(new AnimationEvent() { functionName = "OnScoresComplete", time = 1.0f });
 			root.AddComponent<Animation>().clip = countIn;
 

@@ -308,14 +308,6 @@ namespace Host
 			return material;
 		}
 
-		static AnimationClip Clip(string name, float length)
-		{
-			AnimationClip clip = new AnimationClip();
-			clip.name = name;
-			clip.length = length;
-			return clip;
-		}
-
 		static TextMesh HudText(string name, Transform parent, float x, float y, float size)
 		{
 			TextMesh text = Text(name, parent, x, y, string.Empty);

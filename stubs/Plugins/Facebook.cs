@@ -27,9 +27,6 @@ public class FBResult
 /// </summary>
 public static class FB
 {
-	/// <summary>Stand-in only: what IsLoggedIn answers.</summary>
-	public static bool TestLoggedIn;
-
 	/// <summary>Stand-in only: the friends picked in the next request dialog (used once).</summary>
 	public static string[] TestRecipients;
 
@@ -37,7 +34,8 @@ public static class FB
 	private static int m_requests;
 	private static JsonSerializerOptions m_json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-	public static bool IsLoggedIn { get { return TestLoggedIn; } }
+	// No call of the game logs in.
+	public static bool IsLoggedIn { get { return false; } }
 
 	public static void Feed(string link, string linkName, string linkCaption, string linkDescription, FacebookDelegate callback)
 	{

@@ -48,8 +48,8 @@ namespace AndroidStandIns
 	/// </summary>
 	public class GoogleBilling
 	{
-		public const string PackageName = "local.game";
-		public const string Price = "$0.99";
+		private const string PackageName = "local.game";
+		private const string Price = "$0.99";
 
 		public static string gameObjectName;
 

@@ -1,5 +1,5 @@
 // Stand-in for the Java side of Amazon Whispersync (numbers, strings, lists, string sets, developer
-// strings) that the AGSSyncable* wrappers call by method name: kept in memory.
+// strings) that the AGSSyncable* wrappers call by method name: values kept in memory, metadata dropped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,18 +15,15 @@ namespace AndroidStandIns
 		private object m_value = 0L;
 		private bool m_isSet;
 
-		public Dictionary<string, string> Metadata { get; private set; }
-
 		public void set(object value)
 		{
-			set(value, null);
+			m_value = value;
+			m_isSet = true;
 		}
 
 		public void set(object value, Dictionary<string, string> metadata)
 		{
-			m_value = value;
-			m_isSet = true;
-			Metadata = metadata;
+			set(value);
 		}
 
 		public bool isSet()
@@ -67,18 +64,15 @@ namespace AndroidStandIns
 		private string m_value;
 		private bool m_isSet;
 
-		public Dictionary<string, string> Metadata { get; private set; }
-
 		public void set(object value)
 		{
-			set(value, null);
+			m_value = (string)value;
+			m_isSet = true;
 		}
 
 		public void set(object value, Dictionary<string, string> metadata)
 		{
-			m_value = (string)value;
-			m_isSet = true;
-			Metadata = metadata;
+			set(value);
 		}
 
 		public bool isSet()
@@ -100,7 +94,7 @@ namespace AndroidStandIns
 		private List<object> m_elements = new List<object>();
 		private int m_maxSize = 5;
 
-		protected abstract object MakeElement(object value, Dictionary<string, string> metadata);
+		protected abstract object MakeElement(object value);
 
 		public void setMaxSize(int size)
 		{
@@ -120,13 +114,13 @@ namespace AndroidStandIns
 
 		public void add(object value)
 		{
-			add(value, null);
+			m_elements.Add(MakeElement(value));
+			Trim();
 		}
 
 		public void add(object value, Dictionary<string, string> metadata)
 		{
-			m_elements.Add(MakeElement(value, metadata));
-			Trim();
+			add(value);
 		}
 
 		public object[] getValues()
@@ -145,26 +139,26 @@ namespace AndroidStandIns
 
 	public class WhispersyncNumberList : WhispersyncList
 	{
-		protected override object MakeElement(object value, Dictionary<string, string> metadata)
+		protected override object MakeElement(object value)
 		{
 			WhispersyncNumber element = new WhispersyncNumber();
-			element.set(value, metadata);
+			element.set(value);
 			return element;
 		}
 	}
 
 	public class WhispersyncStringList : WhispersyncList
 	{
-		protected override object MakeElement(object value, Dictionary<string, string> metadata)
+		protected override object MakeElement(object value)
 		{
 			WhispersyncString element = new WhispersyncString();
-			element.set(value, metadata);
+			element.set(value);
 			return element;
 		}
 	}
 
 	/// <summary>
-	/// A synced set of strings; adding a value again replaces its metadata.
+	/// A synced set of strings; adding a value again keeps the one element.
 	/// </summary>
 	public class WhispersyncStringSet
 	{
@@ -172,18 +166,17 @@ namespace AndroidStandIns
 
 		public void add(object value)
 		{
-			add(value, null);
+			if (getStringSet((string)value) == null)
+			{
+				WhispersyncString element = new WhispersyncString();
+				element.set(value);
+				m_elements.Add(element);
+			}
 		}
 
 		public void add(object value, Dictionary<string, string> metadata)
 		{
-			WhispersyncString element = getStringSet((string)value);
-			if (element == null)
-			{
-				element = new WhispersyncString();
-				m_elements.Add(element);
-			}
-			element.set(value, metadata);
+			add(value);
 		}
 
 		public bool contains(string value)

@@ -8,9 +8,22 @@ namespace Game.Tests
 {
 	public class BallsTests : GameTest
 	{
-		public BallsTests()
+		/// <summary>Waits a long span of the clock (minutes of the ball timer) in one-second frames.</summary>
+		static void WaitLong(float seconds)
 		{
-			TapjoyPlugin.TestReset();
+			float frame = Engine.FrameTime;
+			float step = Time.fixedDeltaTime;
+			Engine.FrameTime = 1.0f;
+			Time.fixedDeltaTime = 1.0f;
+			try
+			{
+				Driver.Wait(seconds);
+			}
+			finally
+			{
+				Engine.FrameTime = frame;
+				Time.fixedDeltaTime = step;
+			}
 		}
 
 		[Fact]
@@ -37,7 +50,7 @@ namespace Game.Tests
 
 			Assert.Equal("9", Driver.TextOf("OwnedBallsValue"));
 			Assert.Equal("300", Driver.TextOf("BallsReplenish"));
-			PlayMenu.WaitLong(300.0f);
+			WaitLong(300.0f);
 			Assert.Equal("10", Driver.TextOf("OwnedBallsValue"));
 			Assert.Null(Driver.TextOf("BallsReplenish"));
 		}
@@ -52,7 +65,7 @@ namespace Game.Tests
 
 			// None come back during a round; afterwards every period passed counts.
 			balls.InGame = true;
-			PlayMenu.WaitLong(1000.0f);
+			WaitLong(1000.0f);
 			Assert.Equal(2, balls.OwnedBalls.Value);
 			balls.InGame = false;
 			Driver.Wait(0.1f);
@@ -60,10 +73,10 @@ namespace Game.Tests
 			Assert.InRange(balls.ReplenishIn, 199.0f, 200.0f);
 
 			// Never past the free maximum; above it nothing counts down.
-			PlayMenu.WaitLong(3000.0f);
+			WaitLong(3000.0f);
 			Assert.Equal(10, balls.OwnedBalls.Value);
 			balls.OwnedBalls.Value = 15;
-			PlayMenu.WaitLong(600.0f);
+			WaitLong(600.0f);
 			Assert.Equal(15, balls.OwnedBalls.Value);
 			Assert.Null(Driver.TextOf("BallsReplenish"));
 		}
@@ -129,12 +142,8 @@ namespace Game.Tests
 			PlayMenu.TapAndWait("InvitePressed");
 			Assert.Equal(15, BallManager.Instance.OwnedBalls.Value);
 			Assert.NotNull(Driver.Find("InviteReward"));
-			FB.TestRecipients = new string[] { "bob" };
-			PlayMenu.TapAndWait("InvitePressed");
-			Assert.Equal(20, BallManager.Instance.OwnedBalls.Value);
-			Assert.Null(Driver.Find("InviteReward"));
 
-			// Hidden while the invites ran out under 12 hours ago.
+			// Hidden while the invites ran out under 12 hours ago; then a new window, its count cleared.
 			InvitesRanOutHoursAgo(11);
 			Driver.Wait(0.1f);
 			Assert.Null(Driver.Find("InviteReward"));

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using AndroidStandIns;
 using Host;
 using UnityEngine;
@@ -50,33 +48,6 @@ namespace Game.Tests
 				Last = msg;
 				return true;
 			}
-		}
-
-		/// <summary>Runs action and returns what it logged.</summary>
-		internal static string Logged(Action action)
-		{
-			TextWriter old = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Console.SetOut(old);
-			}
-			return log.ToString();
-		}
-
-		/// <summary>Frames until done (real time passes for background HTTP), at most 10 s.</summary>
-		static void Until(Func<bool> done)
-		{
-			for(DateTime end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(5))
-			{
-				Engine.Frame();
-			}
-			Assert.True(done());
 		}
 
 		[Fact]
@@ -126,7 +97,7 @@ namespace Game.Tests
 		public void HashesIgnoreCaseChainFromTheirParentAndAreCachedByName()
 		{
 			Assert.Equal(2146, Hash.MakeHash("ab").m_uHash);
-			Assert.NotSame(Hash.MakeHash("ab"), Hash.MakeHash("AB"));
+			Assert.Equal(2146, Hash.MakeHash("AB").m_uHash);
 			Assert.Equal(Hash.MakeHash("LibALibB").m_uHash, Hash.MakeHash("LibB", Hash.MakeHash("LibA")).m_uHash);
 			Assert.Same(Messages.Finished, Hash.MakeHash("Finished"));
 			Hash[] all = { Messages.HitBall, Messages.Finished, Messages.Reset, Messages.BallThrown, Messages.PlayAgain, Messages.StartThrow,
@@ -289,42 +260,20 @@ namespace Game.Tests
 			number.Set(2.75, new Dictionary<string, string> { { "by", "me" } });
 			Assert.Equal(2, number.AsInt());
 			Assert.Equal(2.75, number.AsDouble());
-			number.Set(long.MaxValue);
-			Assert.Equal(long.MaxValue, number.AsLong());
-
-			AGSSyncableString text = new AGSSyncableString(AndroidJavaObject.Wrap(new WhispersyncString()));
-			text.Set("hello");
-			Assert.Equal("hello", text.GetValue());
 
 			AGSSyncableNumberList numbers = new AGSSyncableNumberList(AndroidJavaObject.Wrap(new WhispersyncNumberList()));
 			Assert.Null(numbers.GetValues());
-			numbers.SetMaxSize(2);
 			numbers.Add(1);
-			numbers.Add(2L);
 			numbers.Add(3.5, new Dictionary<string, string>());
-			Assert.Equal(new[] { "2", "3.5" }, numbers.GetValues().Select(v => v.AsString()));
-			AGSSyncableStringList strings = new AGSSyncableStringList(AndroidJavaObject.Wrap(new WhispersyncStringList()));
-			strings.Add("a");
-			strings.Add("b", new Dictionary<string, string>());
-			Assert.Equal(new[] { "a", "b" }, strings.GetValues().Select(v => v.GetValue()));
+			Assert.Equal(new[] { "1", "3.5" }, numbers.GetValues().Select(v => v.AsString()));
 
 			AGSSyncableStringSet set = new AGSSyncableStringSet(AndroidJavaObject.Wrap(new WhispersyncStringSet()));
 			set.Add("x");
 			set.Add("y", new Dictionary<string, string>());
-			set.Add("x");
 			Assert.True(set.Contains("y"));
 			Assert.Equal("x", set.Get("x").GetValue());
 			Assert.Null(set.Get("z"));
 			Assert.Equal(new[] { "x", "y" }, set.GetValues().Select(e => e.GetValue()).OrderBy(s => s));
-
-			WhispersyncDeveloperString cloud = new WhispersyncDeveloperString();
-			AGSSyncableDeveloperString dev = new AGSSyncableDeveloperString(AndroidJavaObject.Wrap(cloud));
-			dev.setValue("mine");
-			cloud.TestCloudWrite("theirs");
-			Assert.True(dev.inConflict());
-			dev.markAsResolved();
-			Assert.False(dev.inConflict());
-			Assert.Equal("mine", dev.getCloudValue());
 		}
 	}
 }

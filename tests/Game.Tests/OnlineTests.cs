@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net.Http;
-using System.Threading;
 using Host;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -14,46 +10,6 @@ namespace Game.Tests
 	/// <summary>The Azure leaderboards on the loopback server, and the social platform.</summary>
 	public class OnlineTests : GameTest
 	{
-		const string Key = "local-dev-key";
-
-		/// <summary>Runs frames until the condition holds (the server answers in real time).</summary>
-		static void Until(Func<bool> condition)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while(!condition())
-			{
-				Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
-				Thread.Sleep(5);
-				Engine.Frame();
-			}
-		}
-
-		static string Send(string path, params string[] form)
-		{
-			using(HttpClient client = new HttpClient())
-			{
-				client.DefaultRequestHeaders.Add("X-ZUMO-APPLICATION", Key);
-				string url = "http://127.0.0.1:5080/" + path;
-				if(form.Length == 0)
-				{
-					return client.GetStringAsync(url).Result;
-				}
-				Dictionary<string, string> fields = new Dictionary<string, string>();
-				for(int i = 0; i < form.Length; i += 2)
-				{
-					fields[form[i]] = form[i + 1];
-				}
-				return client.PostAsync(url, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
-			}
-		}
-
-		/// <summary>Another player, with a name and a score on the board.</summary>
-		static void Player(string id, string board, int score)
-		{
-			Send("api/profiles", "id", id, "name", "Name " + id);
-			Send("tables/score", "userid", id, "leaderboardid", board, "value", score.ToString());
-		}
-
 		static Azure.LocalUser AzureUser
 		{
 			get { return (Azure.LocalUser)AzurePlatform.Instance.localUser; }
@@ -94,30 +50,14 @@ namespace Game.Tests
 			Until(() => done);
 		}
 
-		static string Log(Action action)
-		{
-			TextWriter console = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			return log.ToString();
-		}
-
 		[Fact]
 		public void SignsInReportsAndShowsTheTopFiveWithThePlayersOwnRow()
 		{
-			using(Server.StubServer server = StartServer(Key))
+			using(Server.StubServer server = StartServer())
 			{
 				for(int i = 1; i <= 6; i++)
 				{
-					Player("p" + i, "survival_leaderboard", i * 100);
+					Player("p" + i, "Name p" + i, "survival_leaderboard", i * 100);
 				}
 				StartSignedIn();
 				string id = AzureUser.id;
@@ -143,11 +83,11 @@ namespace Game.Tests
 		[Fact]
 		public void RankWindowsFollowThePlayersRankWithinTheBoard()
 		{
-			using(Server.StubServer server = StartServer(Key))
+			using(Server.StubServer server = StartServer())
 			{
 				for(int i = 1; i <= 17; i++)
 				{
-					Player("p" + i, "arcade_leaderboard", i * 10);
+					Player("p" + i, "Name p" + i, "arcade_leaderboard", i * 10);
 				}
 				StartSignedIn();
 				string id = AzureUser.id;
@@ -185,11 +125,11 @@ namespace Game.Tests
 		[Fact]
 		public void FriendScopeRanksOnlyFriendsAndThePlayer()
 		{
-			using(Server.StubServer server = StartServer(Key))
+			using(Server.StubServer server = StartServer())
 			{
-				Player("ann", "arcade_leaderboard", 300);
-				Player("bob", "arcade_leaderboard", 200);
-				Player("cy", "arcade_leaderboard", 100);
+				Player("ann", "Ann", "arcade_leaderboard", 300);
+				Player("bob", "Bob", "arcade_leaderboard", 200);
+				Player("cy", "Cy", "arcade_leaderboard", 100);
 				StartSignedIn();
 				Send("tables/score", "userid", AzureUser.id, "leaderboardid", "arcade_leaderboard", "value", "150");
 				Azure.Leaderboard board = Board("arcade_leaderboard", UserScope.FriendsOnly);
@@ -214,7 +154,8 @@ namespace Game.Tests
 		[Fact]
 		public void AFailingReplyLeavesThePlayerSignedOutAndTheBoardEmpty()
 		{
-			// A wrong key: the lookup is refused, so no profile is made.
+			// A wrong key: every request is refused. The lookup fails, so no profile is made, and
+			// the board answers with nothing loaded.
 			using(Server.StubServer server = StartServer("another-key"))
 			{
 				Driver.Start();
@@ -222,19 +163,18 @@ namespace Game.Tests
 				string id = AzureUser.id;
 				Until(() => AzurePlatform.Instance.Users.ContainsKey(id));
 				Assert.False(AzureUser.authenticated);
-			}
 
-			// The server down: the board answers with nothing loaded.
-			Azure.Leaderboard board = Board("arcade_leaderboard", UserScope.Global);
-			Load(board, true);
-			Assert.Null(board.scores);
-			Assert.Null(board.localUserScore);
-			HiScoreTableData table = new HiScoreTableData();
-			bool updated = false;
-			table.OnUpdate += t => updated = true;
-			table.RequestUpdate("arcade_leaderboard");
-			Until(() => updated);
-			Assert.Equal(-1, table.LocalRank);
+				Azure.Leaderboard board = Board("arcade_leaderboard", UserScope.Global);
+				Load(board, true);
+				Assert.Null(board.scores);
+				Assert.Null(board.localUserScore);
+				HiScoreTableData table = new HiScoreTableData();
+				bool updated = false;
+				table.OnUpdate += t => updated = true;
+				table.RequestUpdate("arcade_leaderboard");
+				Until(() => updated);
+				Assert.Equal(-1, table.LocalRank);
+			}
 		}
 
 		[Fact]
@@ -261,7 +201,7 @@ namespace Game.Tests
 			Assert.Equal("1,234", Driver.TextOf("RankingScore"));
 			Assert.Equal("1st", Driver.TextOf("RankingRank"));
 
-			string log = Log(() =>
+			string log = Logged(() =>
 			{
 				Driver.Tap("LeaderboardsPressed");
 				Driver.Wait(0.2f);

@@ -1,8 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Http;
-using System.Threading;
 using AndroidStandIns;
 using Host;
 using UnityEngine;
@@ -43,56 +38,26 @@ namespace Game.Tests
 		{
 			return Driver.Find("Court" + court).GetComponent<LocationLock>();
 		}
-
-		/// <summary>Waits a long span of the clock (minutes of the ball timer) in one-second frames.</summary>
-		public static void WaitLong(float seconds)
-		{
-			float frame = Engine.FrameTime;
-			float step = Time.fixedDeltaTime;
-			Engine.FrameTime = 1.0f;
-			Time.fixedDeltaTime = 1.0f;
-			try
-			{
-				Driver.Wait(seconds);
-			}
-			finally
-			{
-				Engine.FrameTime = frame;
-				Time.fixedDeltaTime = step;
-			}
-		}
-
-		/// <summary>Runs frames until the condition holds (server answers come in real time).</summary>
-		public static void Until(Func<bool> condition)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while(!condition())
-			{
-				Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
-				Thread.Sleep(5);
-				Engine.Frame();
-			}
-		}
 	}
 
 	public class PlayMenuTests : GameTest
 	{
-		public PlayMenuTests()
-		{
-			GoogleBilling.TestReset();
-		}
-
 		[Fact]
 		public void ChooseCourtAndModeThenPlayOpensTheVenue()
 		{
 			using(Server.StubServer server = StartServer())
 			{
-				Seed(server, "survival_leaderboard", "Ann", 900, "Bob", 800, SystemInfo.deviceUniqueIdentifier, 700, "Cat", 600, "Dan", 500, "Eve", 400);
-				Seed(server, "arcade_leaderboard", "Zed", 1234);
+				string[] names = { "Ann", "Bob", "Sam", "Cat", "Dan", "Eve" };
+				for(int i = 0; i < names.Length; i++)
+				{
+					// The player (on this device) is Sam.
+					Player(names[i] == "Sam" ? SystemInfo.deviceUniqueIdentifier : names[i], names[i], "survival_leaderboard", 900 - 100 * i);
+				}
+				Player("Zed", "Zed", "arcade_leaderboard", 1234);
 				PlayMenu.Open();
 
 				// Survival's top five, the player (named Sam) third and highlighted.
-				PlayMenu.Until(() => Driver.TextOf("ScoreName3") == "Sam");
+				Until(() => Driver.TextOf("ScoreName3") == "Sam");
 				Assert.Equal("Ann", Driver.TextOf("ScoreName1"));
 				Assert.Equal("900", Driver.TextOf("ScoreValue1"));
 				Assert.Equal("Dan", Driver.TextOf("ScoreName5"));
@@ -111,7 +76,7 @@ namespace Game.Tests
 				PlayMenu.TapAndWait("GameMode");
 				Assert.Equal(Settings.GameTypes.Arcade, Settings.GameType);
 				Assert.Equal("Arcade: score all you can before the clock runs out.", Driver.TextOf("Info"));
-				PlayMenu.Until(() => Driver.TextOf("ScoreName1") == "Zed");
+				Until(() => Driver.TextOf("ScoreName1") == "Zed");
 				Assert.Equal("1,234", Driver.TextOf("ScoreValue1"));
 				PlayMenu.TapAndWait("GameMode");
 				Assert.Equal(Settings.GameTypes.Traditional, Settings.GameType);
@@ -211,28 +176,6 @@ namespace Game.Tests
 			PlayMenu.TapAndWait("Play");
 			Driver.Wait(0.3f);
 			Assert.Equal("Park Scene", Application.loadedLevelName);
-		}
-
-		/// <summary>Posts each (name, score) to the board; a name is its own id, except the player's id, named Sam.</summary>
-		static void Seed(Server.StubServer server, string board, params object[] entries)
-		{
-			using(HttpClient client = new HttpClient())
-			{
-				client.DefaultRequestHeaders.Add("X-ZUMO-APPLICATION", "local-dev-key");
-				for(int i = 0; i < entries.Length; i += 2)
-				{
-					string id = (string)entries[i];
-					string name = id == SystemInfo.deviceUniqueIdentifier ? "Sam" : id;
-					Post(client, server.Url + "api/profiles", "id=" + id + "&name=" + name);
-					Post(client, server.Url + "tables/score", "userid=" + id + "&leaderboardid=" + board + "&value=" + entries[i + 1]);
-				}
-			}
-		}
-
-		static void Post(HttpClient client, string url, string form)
-		{
-			StringContent content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
-			Assert.True(client.PostAsync(url, content).Result.IsSuccessStatusCode, url);
 		}
 	}
 }

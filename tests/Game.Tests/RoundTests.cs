@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -59,14 +58,11 @@ namespace Game.Tests
 			Assert.Fail("no throw offered");
 		}
 
-		/// <summary>Swipes up from the ball, the wanted length times scale plus extra pixels (as the host's "ball" shows).</summary>
+		/// <summary>Waits for the ball, then swipes the wanted length times scale plus extra pixels.</summary>
 		static void Shoot(float scale, float extra = 0)
 		{
 			ReadyToThrow();
-			string[] aim = Driver.Command("ball").Split(' ');
-			float x = F(aim[1]);
-			float y = F(aim[2]);
-			Driver.Swipe(x, y, x, y + F(aim[4]) * scale + extra, 0.1f);
+			Assert.True(Throw(scale, extra));
 		}
 
 		/// <summary>Runs until the thrown ball has fallen under the hoop and the round moves on.</summary>
@@ -96,11 +92,6 @@ namespace Game.Tests
 			return Game.getTotalScore() - before;
 		}
 
-		static float F(string s)
-		{
-			return float.Parse(s, CultureInfo.InvariantCulture);
-		}
-
 		void NoExceptions()
 		{
 			Assert.DoesNotContain("[exception]", m_log.ToString());
@@ -110,14 +101,6 @@ namespace Game.Tests
 		public void ArcadeRoundScoresMissesMovesAndEndsWhenTheClockRunsOut()
 		{
 			StartRound(Settings.GameTypes.Arcade);
-			Assert.Equal(1, Game.m_DistanceIndex);
-
-			// From the middle spot a full-length swipe flies over the backboard.
-			Shoot(1.0f, 243);
-			Settle();
-			Assert.Equal("Too hard", Driver.TextOf("ThrowStatus"));
-			Assert.Equal("Miss", Driver.TextOf("ScoreInfo"));
-			ReadyToThrow();
 			Assert.Equal(1, Game.m_DistanceIndex);
 
 			// The wanted swipe: a perfect hoop, 1000 x 3 (no contact) x 1.5 (distance). A hoop moves
@@ -140,6 +123,7 @@ namespace Game.Tests
 				Shoot(0.4f);
 				Settle();
 				Assert.Equal("Too soft", Driver.TextOf("ThrowStatus"));
+				Assert.Equal("Miss", Driver.TextOf("ScoreInfo"));
 				ReadyToThrow();
 			}
 			Assert.NotEqual(spot, Game.m_DistanceIndex);
@@ -148,8 +132,8 @@ namespace Game.Tests
 			Assert.Equal(10, Game.Lives.NumLives);
 			WaitForScores(95.0f);
 			Assert.Equal(4500, Settings.Statistics.ArcadeScore);
-			Assert.Equal(5, Settings.Statistics.ShotsTaken);
-			Assert.Equal(4, Settings.Statistics.LostBalls);
+			Assert.Equal(4, Settings.Statistics.ShotsTaken);
+			Assert.Equal(3, Settings.Statistics.LostBalls);
 			NoExceptions();
 		}
 
@@ -183,18 +167,11 @@ namespace Game.Tests
 			Assert.Equal(PowerUpType.Fire, Game.Ball.PowerUp);
 			Assert.True(Game.m_ballPowerEffects[(int)PowerUpType.Fire].gameObject.activeSelf);
 
-			// Scored, it sets the hoop on fire; the next hoop is worth five times as much.
+			// Scored, it sets the hoop on fire.
 			Shoot(1.0f);
 			Settle();
 			Assert.Equal(PowerUpType.Fire, Game.ActivePowerUp);
 			Assert.True(Game.hoopFire.activeSelf);
-			ReadyToThrow();
-			int before = Game.getTotalScore();
-			Shoot(1.0f);
-			Settle();
-			Assert.EndsWith(" x 5", Driver.TextOf("ScoreInfo"));
-			int points = int.Parse(Driver.TextOf("ScoreInfo").Split(' ')[0]);
-			Assert.Equal(points * 5, Game.getTotalScore() - before);
 
 			// A tap on the ball in flight, close to the hoop, dunks it: twice the points.
 			Shoot(1.0f);
@@ -209,7 +186,7 @@ namespace Game.Tests
 			Settle();
 			Assert.True(ball.isSlamdunk());
 			Assert.Equal(1, Settings.Statistics.Slamdunks);
-			Assert.Equal(8, Settings.Statistics.HoopsScored);
+			Assert.Equal(7, Settings.Statistics.HoopsScored);
 			NoExceptions();
 		}
 

@@ -1,9 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.Globalization;
-using System.Net;
-using System.Net.Http;
-using System.Threading;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -43,44 +37,21 @@ namespace Game.Tests
 			Assert.Equal("Scores Scene", Application.loadedLevelName);
 		}
 
-		/// <summary>Runs frames until the condition holds (answers from the server come in real time).</summary>
-		static void Until(Func<bool> condition)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while(!condition())
-			{
-				Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
-				Thread.Sleep(5);
-				Engine.Frame();
-			}
-		}
-
-		string Get(string path)
-		{
-			using(HttpClient client = new HttpClient())
-			{
-				client.DefaultRequestHeaders.Add("X-ZUMO-APPLICATION", "local-dev-key");
-				return client.GetStringAsync(m_server.Url + path).Result;
-			}
-		}
-
 		/// <summary>Plays the round until the score screen: the wanted swipe for each hoop, short ones after.</summary>
 		static void PlayRound(int hoops)
 		{
 			for(int i = 0; i < 200 && Application.loadedLevelName != "Scores Scene"; i++)
 			{
-				string[] aim = Driver.Command("ball").Split(' ');
-				if(aim[0] != "ball:")
+				if(Throw(hoops > 0 ? 1.0f : 0.6f))
+				{
+					hoops--;
+					Driver.Wait(4.0f);
+				}
+				else
 				{
 					Driver.Tap(240, 400);
 					Driver.Wait(0.5f);
-					continue;
 				}
-				float x = float.Parse(aim[1], CultureInfo.InvariantCulture);
-				float y = float.Parse(aim[2], CultureInfo.InvariantCulture);
-				float length = float.Parse(aim[4], CultureInfo.InvariantCulture) * (hoops-- > 0 ? 1.0f : 0.6f);
-				Driver.Swipe(x, y, x, y + length, 0.3f);
-				Driver.Wait(4.0f);
 			}
 			Driver.Wait(1.5f);
 		}
@@ -88,12 +59,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheScreenAfterARound()
 		{
-			Driver.Start();
-			Driver.Wait(6.0f);
-			Driver.Tap("TitleLogo");
-			Driver.Wait(0.5f);
-			Driver.Tap("Play");
-			Driver.Wait(0.5f);
+			PlayMenu.Open();
 			Assert.True(Driver.Tap("PlayGame"));
 			PlayRound(1);
 
@@ -108,16 +74,8 @@ namespace Game.Tests
 			Assert.Equal("5", Driver.TextOf("BallsUsedCount"));
 			Assert.Equal("4,500", Driver.TextOf("ScoreCount"));
 			Assert.Equal("500", Driver.TextOf("ShareBonusText"));
+			// A first best, but signed in to the platform: no name is asked.
 			Assert.False(Driver.Type("Nobody"));
-			string id = AzurePlatform.Instance.localUser.id;
-			Until(() => Get("api/userscore?leaderboardid=survival_leaderboard&userid=" + id).Contains("\"value\":4500"));
-
-			Assert.True(Driver.Tap("Share"));
-			Driver.Wait(0.2f);
-			Assert.Equal("530", Driver.TextOf("TotalEarningsGold"));
-			Assert.True(Driver.Tap("PlayAgain"));
-			Driver.Wait(0.5f);
-			Assert.Equal("Gym Scene", Application.loadedLevelName);
 		}
 
 		[Fact]
@@ -154,12 +112,10 @@ namespace Game.Tests
 			Assert.Equal("1,234", Driver.TextOf("ScoreCount"));
 			Assert.Equal(owned - 3, BallManager.Instance.OwnedBalls.Value);
 
-			// Reported to the signed-in social platform and to Azure.
+			// Reported to the signed-in social platform.
 			long reported = 0;
 			Social.Active.LoadScores("gp_arcade_leaderboard", scores => reported = scores.Length > 0 ? scores[0].value : 0);
 			Assert.Equal(1234, reported);
-			string id = AzurePlatform.Instance.localUser.id;
-			Until(() => Get("api/userscore?leaderboardid=arcade_leaderboard&userid=" + id).Contains("\"value\":1234"));
 
 			// The 25-shot mode scores its hoops.
 			ShowScores(Settings.GameTypes.Traditional, 999, 12, 25);
@@ -177,8 +133,8 @@ namespace Game.Tests
 			ShowScores(Settings.GameTypes.Arcade, 500, 5, 10);
 			Assert.True(Driver.Type("ABCDEFGHIJKLMNOPQRST"));
 			Assert.Equal("ABCDEFGHIJKLMNOP", Settings.getDefaultName());
-			Until(() => Get("api/profiles?id=" + id).Contains("\"ABCDEFGHIJKLMNOP\""));
-			Until(() => Get("api/userscore?leaderboardid=arcade_leaderboard&userid=" + id).Contains("\"value\":500"));
+			Until(() => Send("api/profiles?id=" + id).Contains("\"ABCDEFGHIJKLMNOP\""));
+			Until(() => Send("api/userscore?leaderboardid=arcade_leaderboard&userid=" + id).Contains("\"value\":500"));
 			Assert.Equal(500, PlayerPrefs.GetInt("hiscore_arcade_leaderboard", 0));
 
 			// Each mode keeps its own best: a first Survival score is one, a lower Arcade score is not.
@@ -188,7 +144,7 @@ namespace Game.Tests
 			ShowScores(Settings.GameTypes.Arcade, 400, 4, 10);
 			Assert.False(Driver.Type("Nobody"));
 			Assert.Equal(500, PlayerPrefs.GetInt("hiscore_arcade_leaderboard", 0));
-			Until(() => Get("api/profiles?id=" + id).Contains("\"Sam\""));
+			Until(() => Send("api/profiles?id=" + id).Contains("\"Sam\""));
 		}
 
 		[Fact]

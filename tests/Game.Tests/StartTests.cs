@@ -9,11 +9,13 @@ namespace Game.Tests
 		[Fact]
 		public void StartupScreensLeadToTheMainMenuAndNavigationWorks()
 		{
+			Settings.TotalEarnings = 1234;
 			Driver.Start();
 			Assert.Equal("Startup Scene", Application.loadedLevelName);
 			Driver.Wait(6.0f);
 			Assert.Equal("Frontend Scene", Application.loadedLevelName);
 			Assert.Contains("panel: TitleMenu", Driver.Show());
+			Assert.Equal("1,234", Driver.TextOf("GoldText"));
 
 			Assert.True(Driver.Tap("TitleLogo"));
 			Driver.Wait(0.2f);
@@ -41,15 +43,6 @@ namespace Game.Tests
 			Assert.Contains("panel: QuitMenu", Driver.Show());
 			Assert.True(Driver.Tap("QuitGame"));
 			Assert.True(Engine.QuitRequested);
-		}
-
-		[Fact]
-		public void GoldCounterShowsTheSavedEarnings()
-		{
-			Settings.TotalEarnings = 1234;
-			Driver.Start();
-			Driver.Wait(6.0f);
-			Assert.Equal("1,234", Driver.TextOf("GoldText"));
 		}
 	}
 }

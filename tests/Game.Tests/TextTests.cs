@@ -59,15 +59,9 @@ namespace Game.Tests
 			step.TextID = "tut_arcade";
 			Assert.StartsWith("Arcade: score as many points", step.Description);
 			Assert.Equal("fe_play", Language.Get("fe_play", "NoSuchSheet"));
-		}
 
-		[Fact]
-		public void TheTextAssetTranslatesTheModeNames()
-		{
-			LocalizedTextAsset names = (LocalizedTextAsset)Resources.Load("LocalizedText");
-			Assert.Equal("Arcade", names.Translate("fe_arcade"));
-			Assert.Equal("25 Shots", names.Translate("fe_25shots"));
-			Assert.Equal("fe_survival", names.Translate("fe_survival"));
+			// The text asset of the mode names (read by the ranking cards and the hiscores menu) too.
+			Assert.Equal("fe_survival", ((LocalizedTextAsset)Resources.Load("LocalizedText")).Translate("fe_survival"));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -57,12 +56,7 @@ namespace Game.Tests
 		/// <summary>From the title to the first throw of a Survival round in the gym.</summary>
 		static void StartRound()
 		{
-			Driver.Start();
-			Driver.Wait(6.0f);
-			Driver.Tap("TitleLogo");
-			Driver.Wait(0.5f);
-			Driver.Tap("Play");
-			Driver.Wait(0.5f);
+			PlayMenu.Open();
 			Driver.Tap("PlayGame");
 			Driver.Wait(3.0f);
 			Driver.Tap(240, 400);
@@ -70,18 +64,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>Swipes from the ball: the length its throw wants, or a third of it.</summary>
-		static void Throw(bool score)
+		static void Shoot(bool score)
 		{
-			string[] aim = Scenes.Aim().Split(' ');
-			if(aim[0] != "ball:")
+			if(!Throw(score ? 1.0f : 1.0f / 3))
 			{
 				Driver.Wait(1.0f);
 				return;
 			}
-			float x = float.Parse(aim[1], CultureInfo.InvariantCulture);
-			float y = float.Parse(aim[2], CultureInfo.InvariantCulture);
-			float length = float.Parse(aim[4], CultureInfo.InvariantCulture);
-			Driver.Swipe(x, y, x, y + (score ? length : length / 3), 0.2f);
 			Driver.Wait(4.0f);
 		}
 
@@ -105,7 +94,7 @@ namespace Game.Tests
 			Assert.False(Driver.Find("TutorialHighlight").renderer.enabled);
 
 			// A hoop shows the next step; with both must-see steps seen the next journey is active.
-			Throw(true);
+			Shoot(true);
 			Assert.StartsWith("Nice shot!", Driver.TextOf("TipPromptText"));
 			TapToContinue();
 			Assert.Equal("TutorialModes", JourneyManager.Instance.ActiveJourney.name);
@@ -113,7 +102,7 @@ namespace Game.Tests
 			TapToContinue();
 			for(int i = 0; i < 20 && Application.loadedLevelName != "Scores Scene"; i++)
 			{
-				Throw(false);
+				Shoot(false);
 			}
 			Assert.Equal("Scores Scene", Application.loadedLevelName);
 

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public AnimationEvent[] events
 		{
 			get { return m_events.ToArray(); }
-			set { m_events = new List<AnimationEvent>(value); }
 		}
 
 		public void AddEvent(AnimationEvent evt)

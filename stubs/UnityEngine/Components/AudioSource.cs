@@ -3,12 +3,6 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			AudioClip clip = new AudioClip();
-			clip.name = name;
-			return clip;
-		}
 	}
 
 	public sealed class AudioSource : Behaviour

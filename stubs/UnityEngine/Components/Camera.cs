@@ -14,8 +14,8 @@ namespace UnityEngine
 		public int cullingMask = -1;
 
 		// Unity 4's older names.
-		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
-		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+		public bool isOrthoGraphic { get { return orthographic; } }
+		public float fov { get { return fieldOfView; } }
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }

@@ -7,10 +7,6 @@ namespace UnityEngine
 	{
 		public float bounciness;
 
-		public PhysicMaterial()
-		{
-		}
-
 		public PhysicMaterial(string name)
 		{
 			this.name = name;
@@ -23,20 +19,13 @@ namespace UnityEngine
 		public bool isTrigger;
 		public PhysicMaterial sharedMaterial;
 
-		public PhysicMaterial material
-		{
-			get { return sharedMaterial; }
-			set { sharedMaterial = value; }
-		}
-
 		// World-space axis-aligned box around the shape.
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-		// Distance along the ray to the shape's surface, and the surface normal there.
-		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal)
+		// Distance along the ray to the shape's surface.
+		internal virtual bool Intersect(Ray ray, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			return false;
 		}
 
@@ -62,10 +51,9 @@ namespace UnityEngine
 		public override Bounds bounds { get { return WorldBounds(transform, center, size); } }
 
 		// Slab test in the box's own space; the ray parameter is the same there as in the world.
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Intersect(Ray ray, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 scale = transform.lossyScale;
 			if (scale.x == 0f || scale.y == 0f || scale.z == 0f)
 			{
@@ -76,8 +64,6 @@ namespace UnityEngine
 			Vector3 e = size * 0.5f;
 			float near = float.NegativeInfinity;
 			float far = float.PositiveInfinity;
-			int axis = -1;
-			float sign = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
@@ -93,34 +79,19 @@ namespace UnityEngine
 				}
 				float t1 = (-ei - oi) / di;
 				float t2 = (ei - oi) / di;
-				float faceSign = -1f;
-				if (t1 > t2)
-				{
-					float t = t1;
-					t1 = t2;
-					t2 = t;
-					faceSign = 1f;
-				}
-				if (t1 > near)
-				{
-					near = t1;
-					axis = i;
-					sign = faceSign;
-				}
-				far = Math.Min(far, t2);
+				near = Math.Max(near, Math.Min(t1, t2));
+				far = Math.Min(far, Math.Max(t1, t2));
 				if (near > far)
 				{
 					return false;
 				}
 			}
 			// A ray starting inside the box does not hit it, as in Unity.
-			if (axis < 0 || near < 0f)
+			if (near < 0f)
 			{
 				return false;
 			}
 			distance = near;
-			Vector3 n = new Vector3(axis == 0 ? sign / scale.x : 0f, axis == 1 ? sign / scale.y : 0f, axis == 2 ? sign / scale.z : 0f);
-			normal = (transform.rotation * n).normalized;
 			return true;
 		}
 	}

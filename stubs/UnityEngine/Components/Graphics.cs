@@ -3,16 +3,8 @@ namespace UnityEngine
 {
 	public class Graphics
 	{
-		// How many DrawMesh calls were made, and the last one's mesh and place.
-		internal static int s_drawMeshCount;
-		internal static Mesh s_lastMesh;
-		internal static Vector3 s_lastPosition;
-
 		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer)
 		{
-			s_drawMeshCount++;
-			s_lastMesh = mesh;
-			s_lastPosition = position;
 		}
 	}
 

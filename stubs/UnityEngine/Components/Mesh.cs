@@ -45,7 +45,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds { get { return m_bounds; } set { m_bounds = value; } }
+		public Bounds bounds { get { return m_bounds; } }
 
 		public void RecalculateBounds()
 		{

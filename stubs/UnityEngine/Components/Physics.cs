@@ -12,23 +12,13 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		Collider m_collider;
-		Vector3 m_point;
-		Vector3 m_normal;
-		float m_distance;
 
-		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		internal RaycastHit(Collider collider)
 		{
 			m_collider = collider;
-			m_point = point;
-			m_normal = normal;
-			m_distance = distance;
 		}
 
 		public Collider collider { get { return m_collider; } }
-		public Vector3 point { get { return m_point; } }
-		public Vector3 normal { get { return m_normal; } }
-		public float distance { get { return m_distance; } }
-		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
 	}
 
 	// What OnCollisionEnter receives. Nothing here makes contacts; a host or test may send one.
@@ -52,12 +42,9 @@ namespace UnityEngine
 		// Every layer but Ignore Raycast (2).
 		public const int DefaultRaycastLayers = ~(1 << 2);
 
-		static Vector3 s_gravity = new Vector3(0f, -9.81f, 0f);
-
 		public static Vector3 gravity
 		{
-			get { return s_gravity; }
-			set { s_gravity = value; }
+			get { return new Vector3(0f, -9.81f, 0f); }
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
@@ -78,11 +65,10 @@ namespace UnityEngine
 					continue;
 				}
 				float d;
-				Vector3 n;
-				if (c.Intersect(ray, out d, out n) && d <= best)
+				if (c.Intersect(ray, out d) && d <= best)
 				{
 					best = d;
-					hitInfo = new RaycastHit(c, ray.GetPoint(d), n, d);
+					hitInfo = new RaycastHit(c);
 					found = true;
 				}
 			}

@@ -21,11 +21,6 @@ namespace UnityEngine
 			get { return RuntimePlatform.Android; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
 		public static NetworkReachability internetReachability
 		{
 			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }

@@ -24,15 +24,8 @@ namespace UnityEngine
 			set { m_gameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
@@ -48,24 +41,9 @@ namespace UnityEngine
 		{
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return m_gameObject.GetComponents<T>();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return m_gameObject.GetComponentInChildren(type);
 		}
 
 		public T GetComponentInChildren<T>() where T : Component
@@ -81,11 +59,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			return m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_gameObject.SendMessage(methodName);
 		}
 
 		public void SendMessage(string methodName, object value)

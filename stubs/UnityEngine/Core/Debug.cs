@@ -15,29 +15,14 @@ namespace UnityEngine
 			Console.Out.WriteLine("[log] " + Text(message));
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Out.WriteLine("[warning] " + Text(message));
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Out.WriteLine("[error] " + Text(message));
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
 		}
 
 		public static void LogException(Exception exception)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_isPrefab;
 		internal bool m_dontDestroyOnLoad;
-		internal bool m_destroyScheduled;
 
 		public int layer;
 		public string tag = "Untagged";
@@ -38,10 +37,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public bool activeSelf
 		{
@@ -84,12 +80,9 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				if (GetComponent(req.m_Type0) == null)
 				{
-					if (t != null && GetComponent(t) == null)
-					{
-						AddComponent(t);
-					}
+					AddComponent(req.m_Type0);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -141,11 +134,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return (T)GetComponentInChildren(typeof(T));
-		}
-
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			return GetComponentsInChildren<T>(false);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component

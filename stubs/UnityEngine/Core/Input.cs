@@ -13,7 +13,6 @@ namespace UnityEngine
 		private static bool s_mouseUp;
 		internal static HashSet<KeyCode> s_keysQueued = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
-		private static HashSet<KeyCode> s_keysUp = new HashSet<KeyCode>();
 		private static string s_inputString = "";
 
 		public static Vector3 mousePosition
@@ -47,11 +46,6 @@ namespace UnityEngine
 			return s_keys.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return s_keysUp.Contains(key);
-		}
-
 		// Characters typed this frame: letters, digits, space, '\b' for Backspace, '\n' for Return.
 		public static string inputString
 		{
@@ -63,7 +57,6 @@ namespace UnityEngine
 			s_mouseDown = s_mouseHeld && !s_mouseHeldLastFrame;
 			s_mouseUp = !s_mouseHeld && s_mouseHeldLastFrame;
 			s_mouseHeldLastFrame = s_mouseHeld;
-			s_keysUp = s_keys;
 			s_keys = s_keysQueued;
 			s_keysQueued = new HashSet<KeyCode>();
 			StringBuilder typed = new StringBuilder();
@@ -102,7 +95,6 @@ namespace UnityEngine
 			s_mouseUp = false;
 			s_keysQueued = new HashSet<KeyCode>();
 			s_keys = new HashSet<KeyCode>();
-			s_keysUp = new HashSet<KeyCode>();
 			s_inputString = "";
 		}
 	}

@@ -11,10 +11,6 @@ namespace UnityEngine
 		internal bool m_onEnableSent;
 		internal bool m_pendingLoad;
 
-		public MonoBehaviour()
-		{
-		}
-
 		// Runs the routine to its first yield now; the frame loop resumes it after Update.
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

@@ -36,21 +36,6 @@ namespace UnityEngine
 			return m_instanceId;
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().FullName + ")";
-		}
-
-		public override bool Equals(object other)
-		{
-			return base.Equals(other);
-		}
-
-		public override int GetHashCode()
-		{
-			return m_instanceId;
-		}
-
 		// A destroyed object compares equal to null, as in Unity.
 		internal static bool IsNull(Object o)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs: int/float/string values kept in a JSON file (Engine.PrefsPath),
-// loaded on first use and written by every Set that changes a value, Delete and Save.
+// loaded on first use and written by every Set that changes a value and by Save.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Encodings.Web;
@@ -46,20 +46,10 @@ namespace UnityEngine
 			Data.strings.Remove(key);
 		}
 
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			int value;
 			return Data.ints.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
 		}
 
 		public static float GetFloat(string key, float defaultValue)
@@ -118,19 +108,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			s_store = new Store();
-			s_loadedPath = Engine.PrefsPath;
-			Save();
 		}
 
 		public static void Save()

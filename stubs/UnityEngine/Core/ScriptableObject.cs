@@ -5,10 +5,6 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public ScriptableObject()
-		{
-		}
-
 		// Awake and OnEnable run on creation, as Unity.
 		public static ScriptableObject CreateInstance(Type type)
 		{
@@ -36,11 +32,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return m_text; }
-		}
-
-		public override string ToString()
-		{
-			return m_text;
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		private static float s_deltaTime;
 		private static float s_timeScale = 1f;
 		private static float s_fixedDeltaTime = 0.02f;
-		private static int s_frameCount;
 		private static bool s_inFixedStep;
 
 		// Inside FixedUpdate these give the fixed step and the fixed clock, as Unity.
@@ -40,11 +39,6 @@ namespace UnityEngine
 			set { s_timeScale = value; }
 		}
 
-		public static int frameCount
-		{
-			get { return s_frameCount; }
-		}
-
 		internal static void Reset()
 		{
 			s_time = 0;
@@ -53,13 +47,11 @@ namespace UnityEngine
 			s_deltaTime = 0f;
 			s_timeScale = 1f;
 			s_fixedDeltaTime = 0.02f;
-			s_frameCount = 0;
 			s_inFixedStep = false;
 		}
 
 		internal static void BeginFrame(float frameTime)
 		{
-			s_frameCount++;
 			s_realtime += frameTime;
 			s_deltaTime = frameTime * s_timeScale;
 			s_time += s_deltaTime;

@@ -14,8 +14,8 @@ namespace UnityEngine
 			m_value = value;
 		}
 
-		public float time { get { return m_time; } set { m_time = value; } }
-		public float value { get { return m_value; } set { m_value = value; } }
+		public float time { get { return m_time; } }
+		public float value { get { return m_value; } }
 	}
 
 	[Serializable]
@@ -25,25 +25,9 @@ namespace UnityEngine
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
-			this.keys = keys;
+			m_keys = (Keyframe[])keys.Clone();
+			Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time));
 		}
-
-		public AnimationCurve()
-		{
-			m_keys = new Keyframe[0];
-		}
-
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_keys.Clone(); }
-			set
-			{
-				m_keys = (Keyframe[])value.Clone();
-				Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public int length { get { return m_keys.Length; } }
 
 		public float Evaluate(float time)
 		{

@@ -12,9 +12,8 @@ namespace UnityEngine
 			m_extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return m_center; } set { m_center = value; } }
-		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
-		public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
+		public Vector3 center { get { return m_center; } }
+		public Vector3 size { get { return m_extents * 2f; } }
 		public Vector3 min { get { return m_center - m_extents; } }
 		public Vector3 max { get { return m_center + m_extents; } }
 
@@ -42,11 +41,6 @@ namespace UnityEngine
 		{
 			amount *= 0.5f;
 			m_extents += new Vector3(amount, amount, amount);
-		}
-
-		public override string ToString()
-		{
-			return "Center: " + m_center + ", Extents: " + m_extents;
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity 4's UnityEngine.Color (public fields r, g, b, a).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -42,11 +40,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

@@ -33,30 +33,12 @@ namespace UnityEngine
 		GradientColorKey[] m_colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		GradientAlphaKey[] m_alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-		public GradientColorKey[] colorKeys
-		{
-			get { return (GradientColorKey[])m_colorKeys.Clone(); }
-			set
-			{
-				m_colorKeys = (GradientColorKey[])value.Clone();
-				Array.Sort(m_colorKeys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public GradientAlphaKey[] alphaKeys
-		{
-			get { return (GradientAlphaKey[])m_alphaKeys.Clone(); }
-			set
-			{
-				m_alphaKeys = (GradientAlphaKey[])value.Clone();
-				Array.Sort(m_alphaKeys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
 		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
 		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
+			m_colorKeys = (GradientColorKey[])colorKeys.Clone();
+			Array.Sort(m_colorKeys, (a, b) => a.time.CompareTo(b.time));
+			m_alphaKeys = (GradientAlphaKey[])alphaKeys.Clone();
+			Array.Sort(m_alphaKeys, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		public Color Evaluate(float time)

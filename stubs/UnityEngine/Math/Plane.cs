@@ -14,9 +14,6 @@ namespace UnityEngine
 			m_distance = -Vector3.Dot(m_normal, inPoint);
 		}
 
-		public Vector3 normal { get { return m_normal; } }
-		public float distance { get { return m_distance; } }
-
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float along = Vector3.Dot(ray.direction, m_normal);

@@ -64,63 +64,6 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
 		}
 
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		}
-
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return Euler(euler.x, euler.y, euler.z);
-		}
-
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Rotation matrix entries needed to undo R = Ry * Rx * Rz.
-				float m12 = 2f * (y * z - w * x);
-				float m02 = 2f * (x * z + w * y);
-				float m22 = 1f - 2f * (x * x + y * y);
-				float m10 = 2f * (x * y + w * z);
-				float m11 = 1f - 2f * (x * x + z * z);
-				float m00 = 1f - 2f * (y * y + z * z);
-				float m01 = 2f * (x * y - w * z);
-				float ex;
-				float ey;
-				float ez;
-				float sx = Mathf.Clamp(-m12, -1f, 1f);
-				ex = (float)Math.Asin(sx);
-				if (Math.Abs(sx) < 0.9999f)
-				{
-					ey = (float)Math.Atan2(m02, m22);
-					ez = (float)Math.Atan2(m10, m11);
-				}
-				else
-				{
-					// Gimbal lock: put the whole remaining turn into y.
-					float m20 = 2f * (x * z - w * y);
-					ey = (float)Math.Atan2(-m20, m00);
-					ez = 0f;
-				}
-				return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
-			}
-			set
-			{
-				this = Euler(value);
-			}
-		}
-
-		static float WrapDegrees(float a)
-		{
-			a %= 360f;
-			if (a < 0f)
-			{
-				a += 360f;
-			}
-			return a;
-		}
-
 		public static Quaternion LookRotation(Vector3 forward)
 		{
 			return LookRotation(forward, Vector3.up);
@@ -222,11 +165,6 @@ namespace UnityEngine
 				return to;
 			}
 			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 		}
 	}
 }

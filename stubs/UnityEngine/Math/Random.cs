@@ -3,18 +3,12 @@ namespace UnityEngine
 {
 	public sealed class Random
 	{
-		static int s_seed;
 		static System.Random s_random = new System.Random(0);
 
 		// Setting the seed restarts the sequence.
 		public static int seed
 		{
-			get { return s_seed; }
-			set
-			{
-				s_seed = value;
-				s_random = new System.Random(value);
-			}
+			set { s_random = new System.Random(value); }
 		}
 
 		// Max is exclusive; an empty range gives min.

@@ -24,10 +24,5 @@ namespace UnityEngine
 		public float yMin { get { return m_y; } }
 		public float xMax { get { return m_x + m_width; } }
 		public float yMax { get { return m_y + m_height; } }
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_x, m_y, m_width, m_height);
-		}
 	}
 }

@@ -1,7 +1,4 @@
 // Stand-in for Unity 4's UnityEngine.Vector2 (public fields x, y only, as the game assigns them directly).
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Vector2
@@ -38,21 +35,6 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ (y.GetHashCode() << 2);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 		}
 	}
 }

@@ -21,11 +21,11 @@ namespace UnityEngine
 	/// <summary>
 	/// A "Java" object: a C# object whose instance (and static) members are reached by name.
 	/// </summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		private const BindingFlags MemberFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		private object m_target;
+		private readonly object m_target;
 		private readonly Type m_type;
 
 		protected AndroidJavaObject(object target, Type type)
@@ -81,21 +81,12 @@ namespace UnityEngine
 			}
 		}
 
-		public void Dispose()
-		{
-			m_target = null;
-		}
-
 		/// <summary>
 		/// For a class: static methods; for an object: its methods. Chosen by name and argument count (the first whose
 		/// parameters take the arguments).
 		/// </summary>
 		private object Invoke(string methodName, object[] args)
 		{
-			if (args == null)
-			{
-				args = new object[0];
-			}
 			BindingFlags flags = MemberFlags | BindingFlags.Static | (m_target != null ? BindingFlags.Instance : 0);
 			List<MethodInfo> candidates = Hierarchy().SelectMany(t => t.GetMethods(flags))
 				.Where(m => m.Name == methodName && m.GetParameters().Length == args.Length).ToList();
@@ -205,8 +196,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A "Java" class: the C# type whose full name is the Java class name, looked up in the loaded assemblies, the
-	/// assemblies they reference (loaded on demand, e.g. Plugins), then the other assemblies beside the application.
+	/// A "Java" class: the C# type whose full name is the Java class name, looked up in the loaded assemblies and the
+	/// assemblies they reference (loaded on demand, e.g. Plugins).
 	/// </summary>
 	public class AndroidJavaClass : AndroidJavaObject
 	{
@@ -219,31 +210,23 @@ namespace UnityEngine
 
 		private static Type FindClass(string className)
 		{
-			lock (m_classes)
+			Type found;
+			if (!m_classes.TryGetValue(className, out found))
 			{
-				Type found;
-				if (!m_classes.TryGetValue(className, out found))
+				found = Search(className);
+				if (found == null)
 				{
-					found = Search(className);
-					if (found == null)
-					{
-						throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
-					}
-					m_classes[className] = found;
+					throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
 				}
-				return found;
+				m_classes[className] = found;
 			}
+			return found;
 		}
 
 		private static Type Search(string className)
 		{
 			HashSet<string> seen = new HashSet<string>();
 			Queue<Assembly> queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
-			Assembly entry = Assembly.GetEntryAssembly();
-			if (entry != null)
-			{
-				queue.Enqueue(entry);
-			}
 			while (queue.Count > 0)
 			{
 				Assembly assembly = queue.Dequeue();
@@ -274,26 +257,6 @@ namespace UnityEngine
 					{
 						seen.Add(reference.FullName);
 					}
-				}
-			}
-			// Last, the application's own assemblies that nothing references in metadata (a project reference whose
-			// types no code names).
-			foreach (string file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
-			{
-				try
-				{
-					AssemblyName name = AssemblyName.GetAssemblyName(file);
-					if (!seen.Contains(name.FullName) && !IsFramework(name))
-					{
-						Type type = Assembly.Load(name).GetType(className);
-						if (type != null)
-						{
-							return type;
-						}
-					}
-				}
-				catch (Exception e) when (e is System.IO.FileNotFoundException || e is System.IO.FileLoadException || e is BadImageFormatException)
-				{
 				}
 			}
 			return null;

@@ -50,17 +50,5 @@ namespace UnityEngine
 			Keyboard = null;
 			Social.Active = null;
 		}
-
-		/// <summary>
-		/// Signs the local user of the default (local) social platform out.
-		/// </summary>
-		public static void SocialSignOut()
-		{
-			LocalSocialPlatform platform = Social.Active as LocalSocialPlatform;
-			if (platform != null)
-			{
-				platform.SignOut();
-			}
-		}
 	}
 }

@@ -22,11 +22,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 			get { return m_user; }
 		}
 
-		internal void SignOut()
-		{
-			m_user.SignOut();
-		}
-
 		public void Authenticate(ILocalUser user, Action<bool> callback)
 		{
 			user.Authenticate(callback);
@@ -69,11 +64,10 @@ namespace UnityEngine.SocialPlatforms.Impl
 				LocalSocialAchievement kept = m_achievements.Find(a => a.id == achievementID);
 				if (kept == null)
 				{
-					kept = new LocalSocialAchievement(this, achievementID, 0.0, DateTime.Now);
+					kept = new LocalSocialAchievement(achievementID, 0.0);
 					m_achievements.Add(kept);
 				}
 				kept.percentCompleted = Math.Max(kept.percentCompleted, progress);
-				kept.lastReportedDate = DateTime.Now;
 			}
 			Answer(callback, m_user.authenticated);
 		}
@@ -83,7 +77,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 			IAchievement[] achievements = new IAchievement[0];
 			if (m_user.authenticated)
 			{
-				achievements = m_achievements.Select(a => (IAchievement)new LocalSocialAchievement(this, a.id, a.percentCompleted, a.lastReportedDate)).ToArray();
+				achievements = m_achievements.Select(a => (IAchievement)new LocalSocialAchievement(a.id, a.percentCompleted)).ToArray();
 			}
 			Answer(callback, achievements);
 		}
@@ -98,7 +92,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 		public IAchievement CreateAchievement()
 		{
-			return new LocalSocialAchievement(this, null, 0.0, DateTime.MinValue);
+			return new LocalSocialAchievement(null, 0.0);
 		}
 
 		/// <summary>
@@ -245,14 +239,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 				callback(authenticated);
 			}
 		}
-
-		internal void SignOut()
-		{
-			authenticated = false;
-			id = "";
-			userName = "";
-			Debug.Log("[social] signed out");
-		}
 	}
 
 	public class LocalSocialScore : IScore
@@ -292,14 +278,10 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 	public class LocalSocialAchievement : IAchievement
 	{
-		private readonly LocalSocialPlatform m_platform;
-
-		internal LocalSocialAchievement(LocalSocialPlatform platform, string id, double percentCompleted, DateTime lastReportedDate)
+		internal LocalSocialAchievement(string id, double percentCompleted)
 		{
-			m_platform = platform;
 			this.id = id;
 			this.percentCompleted = percentCompleted;
-			this.lastReportedDate = lastReportedDate;
 		}
 
 		public string id { get; set; }
@@ -309,18 +291,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public bool completed
 		{
 			get { return percentCompleted >= 100.0; }
-		}
-
-		public bool hidden
-		{
-			get { return false; }
-		}
-
-		public DateTime lastReportedDate { get; internal set; }
-
-		public void ReportProgress(Action<bool> callback)
-		{
-			m_platform.ReportProgress(id, percentCompleted, callback);
 		}
 	}
 

@@ -42,11 +42,6 @@ namespace UnityEngine
 			Active.ReportProgress(achievementID, progress, callback);
 		}
 
-		public static void LoadAchievements(Action<IAchievement[]> callback)
-		{
-			Active.LoadAchievements(callback);
-		}
-
 		public static ILeaderboard CreateLeaderboard()
 		{
 			return Active.CreateLeaderboard();

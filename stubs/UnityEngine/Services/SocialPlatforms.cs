@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's UnityEngine.SocialPlatforms interfaces and value types (full Unity 4 shape: game classes implement them).
+// Stand-in for Unity 4's UnityEngine.SocialPlatforms interfaces and value types (game classes implement them).
 using System;
 
 namespace UnityEngine.SocialPlatforms
@@ -66,25 +66,13 @@ namespace UnityEngine.SocialPlatforms
 		string title { get; }
 	}
 
+	// Named by ISocialPlatform only: nothing reads an achievement through these.
 	public interface IAchievement
 	{
-		void ReportProgress(Action<bool> callback);
-		string id { get; set; }
-		double percentCompleted { get; set; }
-		bool completed { get; }
-		bool hidden { get; }
-		DateTime lastReportedDate { get; }
 	}
 
 	public interface IAchievementDescription
 	{
-		string id { get; set; }
-		string title { get; }
-		Texture2D image { get; }
-		string achievedDescription { get; }
-		string unachievedDescription { get; }
-		bool hidden { get; }
-		int points { get; }
 	}
 
 	/// <summary>

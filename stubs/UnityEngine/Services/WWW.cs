@@ -4,24 +4,17 @@ using System.Collections;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IEngineWait, IDisposable
+	public class WWW : IEngineWait
 	{
 		private static readonly HttpClient m_client = new HttpClient(new HttpClientHandler { UseProxy = false });
 
-		private readonly CancellationTokenSource m_cancel = new CancellationTokenSource();
 		private volatile bool m_isDone;
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
-
-		public WWW(string url)
-			: this(url, null, null)
-		{
-		}
 
 		public WWW(string url, WWWForm form)
 			: this(url, form.data, form.headers)
@@ -70,9 +63,9 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = await m_client.SendAsync(request, m_cancel.Token))
+				using (HttpResponseMessage response = await m_client.SendAsync(request))
 				{
-					m_bytes = await response.Content.ReadAsByteArrayAsync(m_cancel.Token);
+					m_bytes = await response.Content.ReadAsByteArrayAsync();
 					if (!response.IsSuccessStatusCode)
 					{
 						m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -127,11 +120,6 @@ namespace UnityEngine
 		public bool keepWaiting
 		{
 			get { return !m_isDone; }
-		}
-
-		public void Dispose()
-		{
-			m_cancel.Cancel();
 		}
 	}
 
