@@ -32,6 +32,8 @@ namespace Host
 			Engine.Frame();
 			Engine.SetMouse(x, y, false);
 			Engine.Frame();
+			// The finger is off the screen a moment before the next touch.
+			Engine.Frame();
 		}
 
 		/// <summary>Taps an active object by name at its screen point; false when none is shown.</summary>
@@ -58,6 +60,7 @@ namespace Host
 				Engine.Frame();
 			}
 			Engine.SetMouse(x2, y2, false);
+			Engine.Frame();
 			Engine.Frame();
 		}
 
