@@ -134,6 +134,15 @@ public class PlayerRank : MonoBehaviour
 		GameSocial.Instance.RequestScores(board, todays ? TimeScope.Today : TimeScope.AllTime, 1, 1);
 	}
 
+	void OnDestroy()
+	{
+		if(GameSocial.Instance != null)
+		{
+			GameSocial.Instance.OnLocalPlayerScoreSuccess -= HandleAGSLeaderboardsClientRequestLocalPlayerScoreSucceededEvent;
+			GameSocial.Instance.OnLocalPlayerScoreFailed -= HandleAGSLeaderboardsClientRequestLocalPlayerScoreFailedEvent;
+		}
+	}
+
 	void HandleAGSLeaderboardsClientRequestLocalPlayerScoreFailedEvent (string board, string error)
 	{
 		m_failed = true;

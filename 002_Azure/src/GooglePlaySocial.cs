@@ -100,6 +100,9 @@ public class GooglePlaySocial : GameSocial, ISignInOut
 	// platform UI
 	public override void ShowLeaderboards()
 	{
+		if (!isSignedIn)
+			return;
+
 		Social.ShowLeaderboardUI();
 	}
 
@@ -108,11 +111,14 @@ public class GooglePlaySocial : GameSocial, ISignInOut
 	/// </summary>
 	public override void ShowLeaderboard(string leaderboard)
 	{
-		Social.ShowLeaderboardUI();
+		ShowLeaderboards();
 	}
 
 	public override void ShowAchievements()
 	{
+		if (!isSignedIn)
+			return;
+
 		Social.ShowAchievementsUI();
 	}
 
@@ -187,6 +193,13 @@ public class GooglePlaySocial : GameSocial, ISignInOut
 	// achievements
 	protected override void ReportProgress(string id, float percentage, Action<bool> callback)
 	{
+		if (!isSignedIn)
+		{
+			if (callback != null)
+				callback(false);
+			return;
+		}
+
 		Social.ReportProgress(GetContentId(id), percentage, success =>
 		{
 			if (callback != null)

@@ -168,27 +168,44 @@ namespace Host
 			{
 				return string.Empty;
 			}
+			float[] v;
 			switch(words[0])
 			{
 			case "wait":
-				Wait(F(words[1]));
+				if(!Numbers(words, 1, out v))
+				{
+					return "usage: wait <seconds>\n";
+				}
+				Wait(v[0]);
 				return string.Empty;
 			case "frame":
 				Engine.Frame();
 				return string.Empty;
 			case "tap":
-				if(words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
+				if(words.Length == 1)
 				{
-					Tap(x, F(words[2]));
+					return "usage: tap <object name> | tap <x> <y>\n";
+				}
+				if(words.Length == 3 && Numbers(words, 2, out v))
+				{
+					Tap(v[0], v[1]);
 					return string.Empty;
 				}
 				string name = line.Trim().Substring(4).Trim();
 				return Tap(name) ? string.Empty : "no object '" + name + "' on screen\n";
 			case "swipe":
-				Swipe(F(words[1]), F(words[2]), F(words[3]), F(words[4]), F(words[5]));
+				if(!Numbers(words, 5, out v))
+				{
+					return "usage: swipe <x1> <y1> <x2> <y2> <seconds>\n";
+				}
+				Swipe(v[0], v[1], v[2], v[3], v[4]);
 				return string.Empty;
 			case "key":
-				Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				if(words.Length < 2 || !Enum.TryParse(words[1], true, out KeyCode key))
+				{
+					return "usage: key <KeyCode>\n";
+				}
+				Key(key);
 				return string.Empty;
 			case "type":
 				return Type(line.Trim().Substring(4).Trim()) ? string.Empty : "no keyboard open\n";
@@ -201,9 +218,18 @@ namespace Host
 			}
 		}
 
-		static float F(string s)
+		/// <summary>The count numbers after the command; false when one is missing or unreadable.</summary>
+		static bool Numbers(string[] words, int count, out float[] values)
 		{
-			return float.Parse(s, CultureInfo.InvariantCulture);
+			values = new float[count];
+			for(int i = 0; i < count; i++)
+			{
+				if(i + 1 >= words.Length || !float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i]))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 	}
 }

@@ -23,7 +23,6 @@ namespace Host
 				slot.textItem = Text("Profile" + i + "Name", slot.transform, 0, 0, string.Empty);
 				script.profileNames[i] = slot.textItem;
 			}
-			Button("Back", panel.transform, 0, -2.5f, "fe_back");
 		}
 	}
 }

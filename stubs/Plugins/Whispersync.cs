@@ -212,17 +212,6 @@ namespace AndroidStandIns
 		private string m_cloudValue;
 		private bool m_isSet;
 
-		/// <summary>Stand-in only: another device writes the cloud value.</summary>
-		public void TestCloudWrite(string value)
-		{
-			m_cloudValue = value;
-			if (!m_isSet)
-			{
-				m_value = value;
-				m_isSet = true;
-			}
-		}
-
 		public void setValue(string value)
 		{
 			bool conflict = inConflict();

@@ -215,6 +215,16 @@ namespace Game.Tests
 			Driver.Wait(0.2f);
 			Assert.Null(Driver.Find("SignOutPressed"));
 			Assert.False(GameSocial.Instance.isSignedIn);
+			// Signed out, nothing reaches the platform.
+			bool? answered = null;
+			log = Logged(() =>
+			{
+				GameSocial.Instance.ReportAchievement("ach_ton_up", 10.0f, ok => answered = ok);
+				Assert.True(Driver.Tap("LeaderboardsPressed"));
+				Assert.True(Driver.Tap("AchievementsPressed"));
+			});
+			Assert.False(answered);
+			Assert.DoesNotContain("[social]", log);
 			Assert.True(Driver.Tap("SignInPressed"));
 			Driver.Wait(0.2f);
 			Assert.Null(Driver.Find("SignInPressed"));

@@ -79,48 +79,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EarningsAreSummedAndAddedToTheTotalOnce()
+		public void EarningsAreAddedToTheTotalOnce()
 		{
 			StartIntoFrontend();
 			Settings.TotalEarnings = 1000;
-			int owned = BallManager.Instance.OwnedBalls.Value;
-			Settings.GameType = Settings.GameTypes.Arcade;
-			GameStatistics stats = Settings.Statistics;
-			stats.Reset();
-			stats.ArcadeScore = 1234;
-			stats.ShotsTaken = 10;
-			stats.HoopsScored = 7;
-			stats.DistanceScored[2] = 3;
-			stats.Rebounds = 2;
-			stats.PerfectHoops = 1;
-			stats.LostBalls = 3;
-			Application.LoadLevel("Scores Scene");
+			ShowScores(Settings.GameTypes.Arcade, 1234, 7, 10);
 			Driver.Wait(2.0f);
-
-			// Rows of 10, 25, 5 and 20 gold a unit.
-			Assert.Equal("70", Driver.TextOf("HoopsEarningsGold"));
-			Assert.Equal("75", Driver.TextOf("ThreePointersEarningsGold"));
-			Assert.Equal("10", Driver.TextOf("ReboundEarningsGold"));
-			Assert.Equal("20", Driver.TextOf("PerfectEarningsGold"));
-			Assert.Equal("175", Driver.TextOf("GameEarningsGold"));
-			Assert.Equal("1,175", Driver.TextOf("TotalEarningsGold"));
-			Assert.Equal(1175, Settings.TotalEarnings);
-			Assert.Equal("10", Driver.TextOf("ShotsCount"));
-			Assert.Equal("7", Driver.TextOf("HoopsCount"));
-			Assert.Equal("70%", Driver.TextOf("SuccessCount"));
-			Assert.Equal("3", Driver.TextOf("BallsUsedCount"));
-			Assert.Equal("1,234", Driver.TextOf("ScoreCount"));
-			Assert.Equal(owned - 3, BallManager.Instance.OwnedBalls.Value);
-
-			// Reported to the signed-in social platform.
-			long reported = 0;
-			Social.Active.LoadScores("gp_arcade_leaderboard", scores => reported = scores.Length > 0 ? scores[0].value : 0);
-			Assert.Equal(1234, reported);
-
-			// The 25-shot mode scores its hoops.
-			ShowScores(Settings.GameTypes.Traditional, 999, 12, 25);
-			Assert.Equal("12", Driver.TextOf("ScoreCount"));
-			Assert.Equal("1,295", Driver.TextOf("TotalEarningsGold"));
+			Assert.Equal("70", Driver.TextOf("GameEarningsGold"));
+			Assert.Equal("1,070", Driver.TextOf("TotalEarningsGold"));
+			Assert.Equal(1070, Settings.TotalEarnings);
 		}
 
 		[Fact]

@@ -21,7 +21,7 @@ namespace UnityEngine
 		public Collider collider { get { return m_collider; } }
 	}
 
-	// What OnCollisionEnter receives. Nothing here makes contacts; a host or test may send one.
+	// What OnCollisionEnter receives; the rigidbody sends one when its move enters a solid box collider.
 	public class Collision
 	{
 		Collider m_collider;

@@ -35,7 +35,6 @@ namespace UnityEngine
 		private static List<Coroutine> s_coroutines = new List<Coroutine>();
 
 		// Other engine files reset their own state here.
-		static partial void OnResetRender();
 		static partial void OnResetServices();
 
 		// Destroys every object (scene, DontDestroyOnLoad, prefabs) and sets the clock, input,
@@ -71,7 +70,6 @@ namespace UnityEngine
 			LastUrl = null;
 			PlayerPrefs.Unload();
 			Resources.Unload();
-			OnResetRender();
 			OnResetServices();
 		}
 
