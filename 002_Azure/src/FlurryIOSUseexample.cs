@@ -29,7 +29,7 @@ public class FlurryIOSUseexample : MonoBehaviour {
 		
 		FlurryManager.logEvent("helloWorldEvent");
 		FlurryManager.logEvent("helloWorldEventTimed", true);
-		FlurryManager.logEventWihParams("MyParamsEvent", "who","me", "why", "test");
+		FlurryManager.logTimedEventWihParams("MyParamsEvent", "who","me", "why", "test");
 		// Ends a timed event once with no parameters and again with one pair and with two pairs.
 		FlurryManager.endTimedEvent("MyParamsEvent");
 		FlurryManager.endTimedEvent("MyParamsEvent","hello","params");

@@ -54,9 +54,8 @@ public class GUIPosScript : MonoBehaviour
 		
 		Camera cc = guiCamera;
 		
-		// Falls back to the camera tagged MainCamera; if no object has that tag, FindWithTag
-		// returns null and the GetComponent call throws.
-		if(cc == null) cc = GameObject.FindWithTag("MainCamera").GetComponent(typeof(Camera)) as Camera;
+		// Falls back to the camera tagged MainCamera; with none, the position stays zero.
+		if(cc == null) cc = Camera.main;
        
 		if(cc != null)
         {

@@ -79,9 +79,8 @@ public class StartupScreensScript : MonoBehaviour {
 		
 		while (index < m_sequence.Length)
 		{
-			// An inactive entry is shown anyway if it has no object, and then it only waits out
-			// its duration.
-			if (m_sequence[index].m_active == false && m_sequence[index].m_gameObject != null)
+			// Inactive entries are skipped.
+			if (m_sequence[index].m_active == false)
 			{
 				index++;
 			}
@@ -107,10 +106,8 @@ public class StartupScreensScript : MonoBehaviour {
 		if (sequence != null && sequence.m_gameObject != null)
 		{
 			sequence.m_gameObject.SetActive(true);
-			// The timer is reset only when the new entry has an object. An entry with none
-			// inherits the elapsed time.
-			this.timer = 0;
 		}
+		this.timer = 0;
 		
 		return false;
 	}
