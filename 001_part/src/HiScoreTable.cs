@@ -96,7 +96,7 @@ public class HiScoreTable : MonoBehaviour
 					}
 					else
 					{
-						userID = GameSocial.Instance.UserName;
+						userID = GameSocial.Instance.User.id;
 					}
 					numScore = data.LocalScore;
 				}
@@ -169,7 +169,7 @@ public class HiScoreTable : MonoBehaviour
 				}
 				else if(gameType == Settings.GameTypes.Arcade || gameType == Settings.GameTypes.Survival)
 				{
-					item.ScoreFormated = numScore.ToString("0,0");
+					item.ScoreFormated = numScore.ToString("#,0");
 				}
 
 				itemIndex++;

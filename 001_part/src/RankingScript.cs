@@ -212,8 +212,8 @@ public class RankingScript : UnityEngine.MonoBehaviour
             // -1 means no score has been stored yet.
             if (ranking.topScore != -1)
             {
-                // The "0,0" format adds group separators, so 1234567 becomes "1,234,567".
-                m_bestScore.text = ranking.topScore.ToString("0,0");
+                // The "#,0" format adds group separators, so 1234567 becomes "1,234,567" and 7 stays "7".
+                m_bestScore.text = ranking.topScore.ToString("#,0");
             }
             else
             {
@@ -225,7 +225,7 @@ public class RankingScript : UnityEngine.MonoBehaviour
         {
             if (ranking.rankScore != -1)
             {
-                m_yourScore.text = ranking.rankScore.ToString("0,0");
+                m_yourScore.text = ranking.rankScore.ToString("#,0");
             }
             else
             {

@@ -327,7 +327,7 @@ public class ScoreMenusScript : MonoBehaviour
 				FrontendLoader.Load();
 			}
 			
-			if(m_socialButton.gameObject.activeSelf != GameSocial.Instance.isReady)
+			if(GameSocial.Instance != null && m_socialButton.gameObject.activeSelf != GameSocial.Instance.isReady)
 			{
 				m_socialButton.gameObject.SetActive(GameSocial.Instance.isReady);
 			}
@@ -373,7 +373,7 @@ public class ScoreMenusScript : MonoBehaviour
 		// Lives for the next game come from the ball manager for the current mode.
 		Settings.NumLives.Value = BallManager.Instance.GetBalls(Settings.GameType);
 
-		if(BallManager.Instance.OwnedBalls.Value > 0 && !BallManager.Instance.InfiniteBalls)
+		if(BallManager.Instance.OwnedBalls.Value > 0 || BallManager.Instance.InfiniteBalls)
 		{
 			Settings.LoadVenue();
 		}

@@ -163,6 +163,14 @@ namespace Game.Tests
 			Assert.True(Driver.Tap("PlayAgain"));
 			Driver.Wait(0.1f);
 			Assert.Equal("Gym Scene", Application.loadedLevelName);
+
+			// Infinite balls play again with none owned.
+			SceneKit.Set(BallManager.Instance, "m_infiniteBalls", true);
+			BallManager.Instance.OwnedBalls.Value = 0;
+			ShowScores(Settings.GameTypes.Survival, 100, 1, 10);
+			Assert.True(Driver.Tap("PlayAgain"));
+			Driver.Wait(0.1f);
+			Assert.Equal("Gym Scene", Application.loadedLevelName);
 		}
 	}
 }
