@@ -295,7 +295,9 @@ public class FrontEndItem : MonoBehaviour
 		}
 		else if (bHit)
 		{
-			if ((activeItem == null) || IsGrandParent(activeItem))
+			// Hover takes ownership only with the button up; a press that began elsewhere gives
+			// none.
+			if (((activeItem == null) || IsGrandParent(activeItem)) && !Input.GetMouseButton(0))
 			{
 				activeItem = this;
 			}

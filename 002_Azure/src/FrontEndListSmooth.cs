@@ -172,9 +172,8 @@ public class FrontEndListSmooth : FrontEndItem
                 m_topIndex = 0;
             }
         }
-        // This sets the current offset but not the target offset, so if they differ, the next
-        // Update eases the list back toward the target.
         m_scrollOffset = m_topIndex * m_rowHeight;
+        m_desiredScrollOffset = m_scrollOffset;
     }
 
     public Vector3 getPosition()

@@ -26,8 +26,8 @@ public class FrontEndPage : FrontEndItem
         if (m_box != null)
         {
             // The scroll range is the collider height minus the visible span in world units,
-            // truncated to a whole number. If the page fits on screen, this is negative.
-            maxScroll = (int)(m_box.size.y - (screenTop.y - screenBottom.y));
+            // truncated to a whole number, and zero if the page fits on screen.
+            maxScroll = Mathf.Max(0, (int)(m_box.size.y - (screenTop.y - screenBottom.y)));
         }
     }
 
@@ -77,8 +77,7 @@ public class FrontEndPage : FrontEndItem
         delta = pos - lastPos;
         scrollOffset += delta.y;
         lastPos = pos;
-        // The drag offset is clamped to 0..maxScroll. When maxScroll is negative, the second test
-        // wins, so the offset ends at maxScroll.
+        // The drag offset is clamped to 0..maxScroll.
         if (scrollOffset < 0)
         {
             scrollOffset = 0;

@@ -49,8 +49,7 @@ public class FrontEndPanelManager : MonoBehaviour
     FrontEndPanel modalPanel  = null;
 
     /// <summary>
-    /// Fixed capacity of 100 entries; gotoPanel writes without a bounds check, so more than 100
-    /// forward moves without goBack or resetHistory would index past the end.
+    /// Fixed capacity of 100 entries; once full, gotoPanel drops the oldest entry to make room.
     /// </summary>
     FrontEndPanel[] m_History = new FrontEndPanel[100];
 
@@ -233,9 +232,7 @@ public class FrontEndPanelManager : MonoBehaviour
     
     public Camera GetCamera(FrontEndItem item)
     {
-        // The layer number is shifted left by one rather than turned into a one-bit mask, so for
-        // layer 3 the value is 6, which tests layers 1 and 2 of each culling mask.
-        int nLayer = item.gameObject.layer << 1;
+        int nLayer = 1 << item.gameObject.layer;
         
         foreach (Camera cam in panelCameras)
         {
@@ -335,6 +332,11 @@ public class FrontEndPanelManager : MonoBehaviour
             }
             
             // remember where we came from
+            if (m_CurrentIndex == m_History.Length)
+            {
+                Array.Copy(m_History, 1, m_History, 0, m_History.Length - 1);
+                m_CurrentIndex--;
+            }
             m_History[m_CurrentIndex] = LeavingPanel;
             m_CurrentIndex ++;
         }

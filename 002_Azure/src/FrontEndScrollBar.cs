@@ -267,7 +267,7 @@ public class FrontEndScrollBar : MonoBehaviour
 
             // Ratio of how far the thumb has travelled along its free length; e.g. travel 1.5 on a
             // track of 4 with thumb 1 gives 0.5.
-            scrollRatio = Mathf.Abs((TrackPos - ThumbPos) / (trackSize - thumbSize));
+            scrollRatio = (m_scrollRange > 0.0f) ? Mathf.Abs((TrackPos - ThumbPos) / (trackSize - thumbSize)) : 0.0f;
         }
         else
         {
@@ -280,7 +280,7 @@ public class FrontEndScrollBar : MonoBehaviour
                 ThumbPos = TrackPos + trackSize - thumbSize;
             }
 
-            scrollRatio = Mathf.Abs((TrackPos - ThumbPos) / (trackSize - thumbSize));
+            scrollRatio = (m_scrollRange > 0.0f) ? Mathf.Abs((TrackPos - ThumbPos) / (trackSize - thumbSize)) : 0.0f;
         }
     }
 }

@@ -140,6 +140,9 @@ namespace Game.Tests
 			Driver.Swipe(240, 400, 240, 560, 0.2f);
 			Driver.Wait(0.5f);
 			Assert.Equal("Row2 Row3 Row4 Row5", Rows(smooth));
+			smooth.jumpTo(7);
+			Driver.Wait(0.5f);
+			Assert.Equal("Row5 Row6 Row7 Row8", Rows(smooth));
 			Driver.Wait(0.1f);
 
 			Driver.Swipe(400, 400, 400, 460, 0.2f);
@@ -151,12 +154,19 @@ namespace Game.Tests
 			// A page hangs from the screen top and drags within its length.
 			Engine.Reset();
 			FrontEndPage tall = null;
+			FrontEndPage low = null;
 			Scene(400, (root, cam) =>
 			{
 				tall = Item<FrontEndPage>("Tall", Panel<FrontEndPanel>("Page", root), 0, 0, 480, 1600, -1);
 				tall.cam = cam;
 				tall.GetComponent<BoxCollider>().center = new Vector3(0, -800, -1);
+				// A page shorter than the screen, in front of the tall one at its left.
+				low = Item<FrontEndPage>("Low", tall.transform.parent, -190, 0, 100, 400, -2);
+				low.cam = cam;
+				low.GetComponent<BoxCollider>().center = new Vector3(0, -200, -2);
 			});
+			Driver.Swipe(50, 500, 50, 700, 0.2f);
+			Assert.Equal(401, low.transform.position.y, 3);
 			Assert.Equal(401, tall.transform.position.y, 3);
 			Driver.Swipe(240, 200, 240, 500, 0.2f);
 			Assert.Equal(701, tall.transform.position.y, 3);
@@ -172,11 +182,17 @@ namespace Game.Tests
 		{
 			FrontEndScrollBar bar = null;
 			Transform card = null;
-			Scene(4, (root, cam) =>
+			Action<float> scene = contentHeight => Scene(4, (root, cam) =>
 			{
+				// A court camera elsewhere, of another scale, draws all but the HUD layer of the drag handle.
+				Camera court = UICamera("Court", root, 8);
+				court.transform.position = new Vector3(100, 0, -10);
+				court.cullingMask = ~(1 << Scenes.HudLayer);
+				court.depth = -1;
+				root.GetComponent<FrontEndPanelManager>().panelCameras = new[] { court, cam };
 				FrontEndPanel page = Panel<FrontEndPanel>("Page", root);
 				bar = Item<FrontEndScrollBar>("Scroller", page, -0.3f, 0.5f, 3, 4, 0.5f);
-				bar.m_content = Item<BoxCollider>("Content", bar, 0, 0, 3, 12, 0.5f);
+				bar.m_content = Item<BoxCollider>("Content", bar, 0, 0, 3, contentHeight, 0.5f);
 				bar.m_track = Item<BoxCollider>("Track", bar, 1.8f, 0, 0.3f, 4, 0.5f);
 				FrontEndDragItem thumb = Item<FrontEndDragItem>("Thumb", bar, 1.8f, 0, 0.3f, 4.0f / 3.0f);
 				thumb.uiCamera = cam;
@@ -186,10 +202,17 @@ namespace Game.Tests
 				Button("StepForward", bar.transform, 0, -2.7f, null);
 
 				card = Make("Card", page, -1.5f, -3.3f).AddComponent<DragTarget>().transform;
-				Item<FrontEndDragItem>("Handle", card, 0, 0, 0.5f, 0.5f).target = card.GetComponent<DragTarget>();
+				FrontEndDragItem handle = Item<FrontEndDragItem>("Handle", card, 0, 0, 0.5f, 0.5f);
+				handle.target = card.GetComponent<DragTarget>();
+				handle.gameObject.layer = Scenes.HudLayer;
 			});
+			scene(12);
 			Transform thumbAt = Driver.Find("Thumb").transform;
 			Assert.Equal(2.5f, bar.m_content.bounds.max.y, 3);
+
+			// A press on the content that slides onto a button and lifts there is no step.
+			Driver.Swipe(210, 450, 210, 250, 0.2f);
+			Assert.Equal(0, bar.scrollPos, 3);
 
 			// A step is three quarters of the view (4): content and thumb move by its share of 8.
 			Driver.Tap("StepBack");
@@ -219,6 +242,13 @@ namespace Game.Tests
 			Driver.Swipe(p.x, p.y, p.x + 50, p.y + 20, 0.2f);
 			Assert.Equal(-1.0f, card.position.x, 3);
 			Assert.Equal(-3.1f, card.position.y, 3);
+
+			// Content that just fits the view: the thumb fills the track and a drag leaves it in place.
+			Engine.Reset();
+			scene(4);
+			Driver.ScreenPoint("Thumb", out p);
+			Driver.Swipe(p.x, p.y, p.x, p.y - 100, 0.2f);
+			Assert.Equal(2.5f, bar.m_content.bounds.max.y, 3);
 		}
 
 		[Fact]
@@ -334,6 +364,16 @@ namespace Game.Tests
 			Assert.Null(manager.ActivePanel);
 			Driver.Wait(0.3f);
 			Assert.Equal("Animated", manager.ActivePanel.name);
+
+			// A long walk forward still goes back to the panel before the last.
+			for (int i = 0; i < 120; i++)
+			{
+				manager.gotoPanel(i % 2 == 0 ? "Home" : "Animated");
+			}
+			Driver.Wait(0.6f);
+			manager.goBack();
+			Driver.Wait(0.1f);
+			Assert.Equal("Home", manager.ActivePanel.name);
 		}
 
 		[Fact]
