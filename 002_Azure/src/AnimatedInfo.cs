@@ -35,7 +35,7 @@ public class AnimatedInfo : StateMachine<AnimatedInfo>
         m_Color = TargetColor;
         m_Color.a = m_fAlpha;
         if (renderer!=null)
-            renderer.sharedMaterial.color = m_Color;
+            renderer.material.color = m_Color;
     }
 
     public void Show(string text, Color color, Camera hudCamera) {

@@ -24,14 +24,16 @@ public class BillboardInstance : MonoBehaviour
 		float dist = Vector3.Dot(transform.position - cam.transform.position, cam.transform.forward );
 		if (dist >= 150f)
 		{
-			m_source.renderer.enabled = false;
+			if (m_source != null)
+				m_source.renderer.enabled = false;
 			m_billboardElevations[0].renderer.enabled = true;
 		
 			m_billboardElevations[0].transform.forward = direction;
 		}
 		else
 		{
-			m_source.renderer.enabled = true;
+			if (m_source != null)
+				m_source.renderer.enabled = true;
 			m_billboardElevations[0].renderer.enabled = false;
 		}
 	}

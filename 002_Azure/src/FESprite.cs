@@ -518,6 +518,8 @@ public class FESprite : MonoBehaviour
         {
             mesh = new Mesh();
         }
+        // A reused 3x3 mesh's triangles would reach past these 4 vertices.
+        mesh.triangles = new int[0];
         mesh.vertices = verts;
         mesh.uv = uvs;
         mesh.triangles = indices;
@@ -533,16 +535,16 @@ public class FESprite : MonoBehaviour
         return mesh;
     }
 
-    /*0---1---2---3
-      |   |   |   |
-      |   |   |   |
-      4---5---6---7
+    /*12--13--14--15
       |   |   |   |
       |   |   |   |
       8---9---10--11
       |   |   |   |
       |   |   |   |
-      12--13--14--15
+      4---5---6---7
+      |   |   |   |
+      |   |   |   |
+      0---1---2---3
     */
     private Mesh Make3x3(Vector2 planeSize)
     {
@@ -648,9 +650,9 @@ public class FESprite : MonoBehaviour
         }
 
         float[] cols = new float[] { 0, col1, col2, width };
-        float[] rows = new float[] { 0, row1, row2, height };
+        float[] rows = new float[] { 0, height - row2, height - row1, height };
         float[] _u = new float[] { 0, u1, u2, 1 };
-        float[] _v = new float[] { 0, v1, v2, 1 };
+        float[] _v = new float[] { 0, 1 - v2, 1 - v1, 1 };
 
         int count = 0;
         // The vertex index is row * 4 + col, which matches the diagram and the corner indices used
@@ -701,8 +703,8 @@ public class FESprite : MonoBehaviour
             }
         }
 
-        // Each of the 9 cells takes two triangles, so 9 * 6 = 54 indices. a and b are the upper
-        // corners of a cell, and c and d are the ones below them.
+        // Each of the 9 cells takes two triangles, so 9 * 6 = 54 indices. a and b are the lower
+        // corners of a cell, and c and d are the ones above them.
         int index = 0;
         for (int row = 0; row < 3; ++row)
         {
@@ -777,45 +779,45 @@ public class FESprite : MonoBehaviour
                 sliceUvs[i].y = uvs[i].y;
             }
 
-            // Finds the band that holds xPos, moves the later vertices onto the cut and
-            // interpolates their u. This keeps the texture from being squeezed.
+            // Finds the column band that holds xPos, moves the vertices of the later columns onto
+            // the cut and interpolates their u. This keeps the texture from being squeezed.
             if (xPos >= verts[0].x && xPos < verts[1].x)
             {
-                for (int i = 4; i < 16; ++i)
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceVerts[i].x = xPos;
+                    sliceVerts[i + 1].x = sliceVerts[i + 2].x = sliceVerts[i + 3].x = xPos;
                 }
-                fRatio = (xPos - verts[0].x) / (verts[4].x - verts[0].x);
-                float vetPos = (uvs[4].x - uvs[0].x) * fRatio + uvs[0].x;
-                for (int i = 4; i < 16; ++i)
+                fRatio = (xPos - verts[0].x) / (verts[1].x - verts[0].x);
+                float vetPos = (uvs[1].x - uvs[0].x) * fRatio + uvs[0].x;
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i].x = vetPos;
+                    sliceUvs[i + 1].x = sliceUvs[i + 2].x = sliceUvs[i + 3].x = vetPos;
                 }
             }
             else if (xPos >= verts[1].x && xPos <= verts[2].x)
             {
-                for (int i = 8; i < 16; ++i)
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceVerts[i].x = xPos;
+                    sliceVerts[i + 2].x = sliceVerts[i + 3].x = xPos;
                 }
-                fRatio = (xPos - verts[4].x) / (verts[8].x - verts[4].x);
-                float vetPos = (uvs[8].x - uvs[4].x) * fRatio + uvs[4].x;
-                for (int i = 8; i < 16; ++i)
+                fRatio = (xPos - verts[1].x) / (verts[2].x - verts[1].x);
+                float vetPos = (uvs[2].x - uvs[1].x) * fRatio + uvs[1].x;
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i].x = vetPos;
+                    sliceUvs[i + 2].x = sliceUvs[i + 3].x = vetPos;
                 }
             }
             else
             {
-                for (int i = 12; i < 16; ++i)
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceVerts[i].x = xPos;
+                    sliceVerts[i + 3].x = xPos;
                 }
-                fRatio = (xPos - verts[8].x) / (verts[12].x - verts[8].x);
-                float vetPos = (uvs[12].x - uvs[8].x) * fRatio + uvs[8].x;
-                for (int i = 12; i < 16; ++i)
+                fRatio = (xPos - verts[2].x) / (verts[3].x - verts[2].x);
+                float vetPos = (uvs[3].x - uvs[2].x) * fRatio + uvs[2].x;
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i].x = vetPos;
+                    sliceUvs[i + 3].x = vetPos;
                 }
             }
 
@@ -826,6 +828,7 @@ public class FESprite : MonoBehaviour
             Mesh mesh = mf.mesh;
             mesh.vertices = sliceVerts;
             mesh.uv = sliceUvs;
+            mesh.triangles = indices;
         }
         else
         {
@@ -918,6 +921,7 @@ public class FESprite : MonoBehaviour
             Mesh mesh = mf.mesh;
             mesh.vertices = sliceVerts;
             mesh.uv = sliceUvs;
+            mesh.triangles = indices;
         }
     }
 

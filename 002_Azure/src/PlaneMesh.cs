@@ -490,6 +490,8 @@ public class PlaneMesh : MonoBehaviour
             mesh = new Mesh();
         }
 
+        // A reused 3x3 mesh's triangles would reach past these 4 vertices.
+        mesh.triangles = new int[0];
         mesh.vertices = verts;
         mesh.normals = normals;
         mesh.uv = uvs;
@@ -583,10 +585,10 @@ public class PlaneMesh : MonoBehaviour
         }
 
         float[] siX = new float[] { 0.0f, xLeft, xRight, xExtent };
-        float[] siY = new float[] { 0.0f, yTop, yBottom, yExtent };
+        float[] siY = new float[] { 0.0f, yExtent - yBottom, yExtent - yTop, yExtent };
 
         float[] siU = new float[] { 0.0f, uLeft, uRight, 1.0f };
-        float[] siV = new float[] { 0.0f, vTop, vBottom, 1.0f };
+        float[] siV = new float[] { 0.0f, 1.0f - vBottom, 1.0f - vTop, 1.0f };
 
         int i = 0;
 
@@ -681,7 +683,7 @@ public class PlaneMesh : MonoBehaviour
 
         mesh.RecalculateBounds();
         // Optimize may reorder the vertices, and horizontalSlice and verticalSlice later write 16
-        // vertices by the pre-optimize index order.
+        // vertices by the pre-optimize index order, so they set these triangles again with them.
         mesh.Optimize();
 
 		if (collider != null) collider.bounds.Encapsulate(mesh.bounds);
@@ -720,52 +722,52 @@ public class PlaneMesh : MonoBehaviour
                 sliceUvs[i].y = uvs[i].y;
             }
 
-            // 2nd Row
+            // 2nd Column
             if (xPosSlice >= verts[0].x && xPosSlice < verts[1].x)
             {
-                for (int i = 4; i < 16; i++)
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceVerts[i].x = xPosSlice;
+                    sliceVerts[i + 1].x = sliceVerts[i + 2].x = sliceVerts[i + 3].x = xPosSlice;
                 }
 
-                fRatio = (xPosSlice - verts[0].x) / (verts[4].x - verts[0].x);
+                fRatio = (xPosSlice - verts[0].x) / (verts[1].x - verts[0].x);
 
-                float tmpUV = ((uvs[4].x - uvs[0].x) * fRatio) + uvs[0].x;
-                for (int i = 4; i < 16; i++)
+                float tmpUV = ((uvs[1].x - uvs[0].x) * fRatio) + uvs[0].x;
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i].x = tmpUV;
+                    sliceUvs[i + 1].x = sliceUvs[i + 2].x = sliceUvs[i + 3].x = tmpUV;
                 }
             }
-                // 3rd Row
+                // 3rd Column
             else if (xPosSlice >= verts[1].x && xPosSlice <= verts[2].x)
             {
-                for (int i = 8; i < 16; i++)
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceVerts[i].x = xPosSlice;
+                    sliceVerts[i + 2].x = sliceVerts[i + 3].x = xPosSlice;
                 }
 
-                fRatio = (xPosSlice - verts[4].x) / (verts[8].x - verts[4].x);
+                fRatio = (xPosSlice - verts[1].x) / (verts[2].x - verts[1].x);
 
-                float tmpUV = ((uvs[8].x - uvs[4].x) * fRatio) + uvs[4].x;
-                for (int i = 8; i < 16; i++)
+                float tmpUV = ((uvs[2].x - uvs[1].x) * fRatio) + uvs[1].x;
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i].x = tmpUV;
+                    sliceUvs[i + 2].x = sliceUvs[i + 3].x = tmpUV;
                 }
             }
-                // 4th Row
+                // 4th Column
             else
             {
-                for (int i = 12; i < 16; i++)
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceVerts[i].x = xPosSlice;
+                    sliceVerts[i + 3].x = xPosSlice;
                 }
 
-                fRatio = (xPosSlice - verts[8].x) / (verts[12].x - verts[8].x);
+                fRatio = (xPosSlice - verts[2].x) / (verts[3].x - verts[2].x);
 
-                float tmpUV = ((uvs[12].x - uvs[8].x) * fRatio) + uvs[8].x;
-                for (int i = 12; i < 16; i++)
+                float tmpUV = ((uvs[3].x - uvs[2].x) * fRatio) + uvs[2].x;
+                for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i].x = tmpUV;
+                    sliceUvs[i + 3].x = tmpUV;
                 }
             }
 
@@ -776,6 +778,7 @@ public class PlaneMesh : MonoBehaviour
 
             mesh.vertices = sliceVerts;
             mesh.uv = sliceUvs;
+            mesh.triangles = indices;
         }
             // 1x1
         else
@@ -879,6 +882,7 @@ public class PlaneMesh : MonoBehaviour
 
             mesh.vertices = sliceVerts;
             mesh.uv = sliceUvs;
+            mesh.triangles = indices;
         }
     }
 

@@ -102,6 +102,11 @@ namespace Game.Tests
 			BillboardInstance instance = SceneKit.Make("instance", null, 200, 0).AddComponent<BillboardInstance>();
 			instance.m_source = source;
 			instance.m_billboardElevations = new List<GameObject> { flat };
+			// An instance with only its billboard (no source object) still swaps it by distance.
+			GameObject lone = new GameObject("lone");
+			lone.AddComponent<MeshRenderer>();
+			BillboardInstance bare = SceneKit.Make("bare", null, 0, 0).AddComponent<BillboardInstance>();
+			bare.m_billboardElevations = new List<GameObject> { lone };
 			Engine.EndLoad();
 
 			// Looking along +x (90 degrees round): frame 1, blending towards frame 2.
@@ -118,6 +123,11 @@ namespace Game.Tests
 			instance.setDirection(cam, new Vector3(-1, 0, 0));
 			Assert.True(source.renderer.enabled);
 			Assert.False(flat.renderer.enabled);
+			bare.setDirection(cam, new Vector3(-1, 0, 0));
+			Assert.False(lone.renderer.enabled);
+			bare.transform.position = new Vector3(200, 0, 0);
+			bare.setDirection(cam, new Vector3(-1, 0, 0));
+			Assert.True(lone.renderer.enabled);
 		}
 
 		[Fact]

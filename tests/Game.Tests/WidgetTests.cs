@@ -480,5 +480,64 @@ namespace Game.Tests
 			Driver.Wait(0.1f);
 			Assert.Equal("25 Shots", Driver.TextOf("ModeText"));
 		}
+
+		[Fact]
+		public void NineSlicedSpriteAndPlaneKeepTheirBordersAndClipByColumn()
+		{
+			FESprite sprite = null;
+			PlaneMesh plane = null;
+			Scene(400, (root, cam) =>
+			{
+				// 100x50 over a 64-pixel texture with borders of 8 left and right, 16 top and 4 bottom.
+				Material skin = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(64, 64) };
+				sprite = Sprite("Frame", root, 0, 0, cam);
+				sprite.SizeMode = FESprite.SizeModes.Pixels;
+				sprite.renderer.sharedMaterial = skin;
+				Set(sprite, "m_width", 100.0f);
+				Set(sprite, "m_height", 50.0f);
+				Set(sprite, "m_slices", new FESprite.Slices { m_left = 8, m_right = 8, m_top = 16, m_bottom = 4 });
+				plane = Make("Box", root, 0, 0).AddComponent<PlaneMesh>();
+				plane.renderer.sharedMaterial = skin;
+				plane.SizeMode = PlaneMesh.SizeModes.WorldUnits;
+				plane.Width = 100;
+				plane.Height = 50;
+				plane.cornerSize = 1;
+				plane.m_leftSlice = plane.m_rightSlice = 8;
+				plane.m_topSlice = 16;
+				plane.m_bottomSlice = 4;
+			});
+			sprite.addMesh(800);
+			plane.addMesh(800);
+			sprite.horizontalSlice(0.05f);
+			plane.horizontalSlice(0.05f);
+			foreach(Mesh mesh in new[] { sprite.GetComponent<MeshFilter>().sharedMesh, plane.GetComponent<MeshFilter>().sharedMesh })
+			{
+				// Rows run up from the bottom (y -25): the bottom border is 4 high, the top one 16.
+				Assert.Equal(new[] { -21f, 9f, 4 / 64f, 0.75f }, new[] { mesh.vertices[4].y, mesh.vertices[8].y, mesh.uv[4].y, mesh.uv[8].y });
+				// Cut 5 into the left border: every column right of it moves onto the cut.
+				Assert.Equal(-45f, mesh.vertices.Max(v => v.x), 3);
+				Assert.Equal(5 / 64f, mesh.uv.Max(u => u.x), 4);
+			}
+		}
+
+		[Fact]
+		public void ScorePopupFadesOnlyItsOwnText()
+		{
+			TextMesh label = null;
+			AnimatedInfo info = null;
+			Scene(400, (root, cam) =>
+			{
+				// The popup and a label drawn with one font's material.
+				Material font = new Material(Shader.Find("Text"));
+				label = Text("Label", root, 0, 0, "Score");
+				label.renderer.sharedMaterial = font;
+				info = Text("Popup", root, 0, 100, string.Empty).gameObject.AddComponent<AnimatedInfo>();
+				info.renderer.sharedMaterial = font;
+			});
+			info.Show("4500", Color.yellow, Camera.main);
+			Engine.Run(0.1f);
+			Assert.Equal(0.5f, info.renderer.sharedMaterial.color.a, 2);
+			Assert.Equal(Color.white, label.renderer.sharedMaterial.color);
+		}
 	}
 }
