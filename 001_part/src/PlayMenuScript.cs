@@ -177,13 +177,19 @@ public class PlayMenuScript : MonoBehaviour
 		IAPManager.OnBuyProductSucceeded   -= OnBuyProduct;
 		
 		GameFacebook.OnInvite -= HandleInvite;
-
+		CyraRel.GamesWall.OnGamesLoaded -= OnGamesLoaded;
 
 		if(m_hiscoreTables != null)
 		{
 			foreach(HiScoreTableData data in m_hiscoreTables)
 			{
 				data.OnUpdate -= OnTableUpdated;
+				
+				if(GameSocial.Instance != null)
+				{
+					GameSocial.Instance.OnScoresSuccess -= data.OnScoresSuccess;
+					GameSocial.Instance.OnScoresFailed  -= data.OnScoresFailed;
+				}
 			}
 		}
 	}
@@ -194,14 +200,15 @@ public class PlayMenuScript : MonoBehaviour
 		// is still locked, and the mapping below then selects it.
 		if(m_gamePlayed)
 		{
+			bool courtSet = false;
 			for(int i=0; i<locations.Length; ++i)
 			{
 				locations[i].Refresh();
 				
-				if(locations[i].Locked)
+				if(locations[i].Locked && !courtSet)
 				{
 					Settings.Court = locations[i].Court;
-					break;
+					courtSet = true;
 				}
 			}
 		}
@@ -448,7 +455,7 @@ public class PlayMenuScript : MonoBehaviour
 			gamemode.renderer.sharedMaterial = gamemode_materials[ game_mode ];
 		}
 
-		if(m_socialButton != null && m_socialButton.gameObject.activeSelf != GameSocial.Instance.isReady)
+		if(m_socialButton != null && GameSocial.Instance != null && m_socialButton.gameObject.activeSelf != GameSocial.Instance.isReady)
 		{
 			m_socialButton.gameObject.SetActive(GameSocial.Instance.isReady);
 		}
@@ -467,7 +474,8 @@ public class PlayMenuScript : MonoBehaviour
 
 		// After a failed request, up to two retries are made. A mode change or a fresh first
 		// request resets the counter.
-		if (AzurePlatform.Instance.localUser.authenticated && 
+		if (AzurePlatform.Instance != null &&
+			AzurePlatform.Instance.localUser.authenticated && 
 			m_hiscoreTables[(int)Settings.GameType].Errors != HiScoreTableData.ErrorCodes.Success &&
 			m_retries < 2)
 		{

@@ -152,6 +152,10 @@ public class ThrowIndicatorScript : MonoBehaviour
 				this.m_timer = this.m_resetDelay;
 			}
 		}
+		if (this.m_plane == null)
+		{
+			return;
+		}
 		float t = 0f;
 		// Maps error from -1..1 onto gradient 0..1; zero error reads the gradient midpoint.
 		t = Mathf.Clamp01(this.m_error * 0.5f + 0.5f);
@@ -168,6 +172,10 @@ public class ThrowIndicatorScript : MonoBehaviour
 		{
 			this.m_plane.setSize(this.m_pixelsWidth, num);
 			this.m_barSize = num;
+		}
+		if (this.m_sweetSpot == null)
+		{
+			return;
 		}
 		// Without a ball, defaults of 20 and 1.5 still place the sweet spot.
 		float num2 = 20f;

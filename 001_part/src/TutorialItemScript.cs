@@ -47,16 +47,13 @@ public class TutorialItemScript : JourneyItem
 	}
 
 	public override void Hide() {
-		// The listed objects are hidden only when a prompt is assigned.
-		if (m_prompt != null) {
-			if (m_prompt.gameObject.activeSelf) {
-				m_prompt.gameObject.SetActive( false );
-			}
-			if (m_objects != null) {
-				foreach (GameObject it in m_objects) {
-					if (it.activeSelf) {
-						it.SetActive( false );
-					}
+		if (m_prompt != null && m_prompt.gameObject.activeSelf) {
+			m_prompt.gameObject.SetActive( false );
+		}
+		if (m_objects != null) {
+			foreach (GameObject it in m_objects) {
+				if (it.activeSelf) {
+					it.SetActive( false );
 				}
 			}
 		}

@@ -89,6 +89,8 @@ namespace Game.Tests
 				Driver.Wait(0.3f);
 				Assert.Equal("Gym Scene", Application.loadedLevelName);
 				Assert.Equal(5, Settings.NumLives.Value);
+				// The menu is gone: a late answer of the games wall no longer reaches it.
+				Assert.Null(CyraRel.GamesWall.OnGamesLoaded);
 			}
 		}
 
