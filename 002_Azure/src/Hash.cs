@@ -21,15 +21,13 @@ public class Hash
         return MakeHash(name, NullHash);
     }
 	
-	/// <summary>
-	/// A cached name returns the first result even if the parent passed now is different.
-	/// </summary>
 	public static Hash MakeHash(string name, Hash uParentHashValue)
     {
-		//first check to see if it's already in the map
-		if (m_Map.ContainsKey(name)) 
+		//first check to see if it's already in the map, under its parent's hash
+		string key = (uParentHashValue == null ? 0 : uParentHashValue.m_uHash) + ":" + name;
+		if (m_Map.ContainsKey(key)) 
 		{
-			return m_Map[name];
+			return m_Map[key];
 		}
 		
 		Hash newHash = new Hash(uParentHashValue);
@@ -53,7 +51,7 @@ public class Hash
         }
 		
 		//add it to the hash
-		m_Map[name] = newHash;
+		m_Map[key] = newHash;
 		return newHash;
     }
 	

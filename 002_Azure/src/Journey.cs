@@ -55,17 +55,13 @@ public class Journey : ScriptableObject
     }
 
     /// <summary>
-    /// Adds saved counts to those already in memory, so loading twice without clearing doubles
-    /// them.
+    /// Replaces the counts in memory with the saved ones.
     /// </summary>
     public void Load()
     {
         this.IsComplete = PlayerPrefs.GetInt(this.name + "_complete", 0) == 0 ? false : true;
 
-        if (m_droppedCrumbs == null)
-        {
-            m_droppedCrumbs = new Dictionary<string, int>();
-        }
+        m_droppedCrumbs = new Dictionary<string, int>();
         int cCount = PlayerPrefs.GetInt(this.name + "_crumbs", 0);
         for (int i = 0; i < cCount; i++)
         {
@@ -111,14 +107,14 @@ public class JourneyBreadcrumb
 {
     [SerializeField]
     private string m_id;
-    public string ID { get; set; }
+    public string ID { get { return m_id; } set { m_id = value; } }
 }
 
 public class JourneyBreadcrumbSet : ScriptableObject
 {
     [SerializeField]
     private List<JourneyBreadcrumb> m_breadcrumbs;
-    public List<JourneyBreadcrumb> Breadcrumbs { get; set; }
+    public List<JourneyBreadcrumb> Breadcrumbs { get { return m_breadcrumbs; } set { m_breadcrumbs = value; } }
 }
 #endregion JourneyDetails
 

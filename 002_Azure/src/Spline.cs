@@ -119,7 +119,7 @@ public class Spline : MonoBehaviour
 		get
 		{
 			if (m_splineType == SplineType.CatmullRom)
-				return m_controlPoints.Count - 1;
+				return System.Math.Max(m_controlPoints.Count - 1, 0);
 			else
 				return (m_controlPoints.Count - 1)/3;
 		}
@@ -190,16 +190,14 @@ public class Spline : MonoBehaviour
 			// Add the start point if it doesn't already exist
 			if(m_controlPoints.Count == 0)
 			{
-				// This is the world position; since points are transform-relative, the first
-				// anchor ends up offset by transform.position when read back.
-				m_controlPoints.Add(new ControlPoint(this.transform.position));
+				// Points are transform-relative, so the first anchor sits at the object itself.
+				m_controlPoints.Add(new ControlPoint(Vector3.zero));
 			}
 			// First, the new end point, and update it
 			// Next, control points and update them
 			if(CheckForClosure(p))
 			{
-				// When closing, this moves the current last point, not the new anchor added below.
-				UpdatePoint(p); // Update the end point of the spline
+				p = m_controlPoints[0].p; // The closing anchor lands on the start of the spline
 				Closed = true;
 			}
 			
@@ -351,11 +349,11 @@ public class Spline : MonoBehaviour
 		// so two end points are needed to make up the edges.
 		
 		// For creation of the spline, we assume that we are in the non-transformed spline space
-		if (m_splineType == SplineType.CatmullRom)
+		if (m_splineType == SplineType.CatmullRom && m_controlPoints.Count > 1)
 		{
 			numControlPoints = m_controlPoints.Count;
 			// Phantom end points mirror the second and second-last points, so the curve passes
-			// through every real point; this needs at least two points.
+			// through every real point.
 			p0 = m_controlPoints[0].p - (m_controlPoints[1].p - m_controlPoints[0].p);
 			p1 = m_controlPoints[numControlPoints-1].p + (m_controlPoints[numControlPoints-1].p - m_controlPoints[numControlPoints-2].p);
 		}
@@ -567,7 +565,7 @@ public class Spline : MonoBehaviour
 		}
 		else
 		{
-			Quaternion q_u = Quaternion.Slerp(m_controlPoints[cur_section].q, m_controlPoints[cur_section+3].q, u_);
+			Quaternion q_u = Quaternion.Slerp(m_controlPoints[cur_section*3].q, m_controlPoints[cur_section*3+3].q, u_);
 			up = q_u*(Vector3.up); // UP vector
 		}
 		
@@ -597,6 +595,10 @@ public class Spline : MonoBehaviour
 		int n = array.Length-1;
 		Vector3[] u_points;
 		int cur_section = 0;
+		if (m_sections.Length == 0)
+		{
+			return;
+		}
 		
 		// Starts at mid-point for efficiency if possible
 		u_points = getSection(cur_section);

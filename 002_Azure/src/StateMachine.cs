@@ -74,9 +74,9 @@ public abstract class StateMachine<T> : MonoBehaviour where T : StateMachine<T>
                     ctor = state.StateType.GetConstructor(Type.EmptyTypes);
                     instance = ctor.Invoke(null);
                 }
-            } 
-            m_definition2State.Add(state.UniqueID, (State<T>)instance);
-            m_state2Definition.Add((State<T>)instance, state);
+                m_definition2State.Add(state.UniqueID, (State<T>)instance);
+                m_state2Definition.Add((State<T>)instance, state);
+            }
         }
 
         m_initialised = true;
@@ -184,7 +184,8 @@ public abstract class StateMachine<T> : MonoBehaviour where T : StateMachine<T>
         }
         
         if (m_currentState != null) {
-            StateDefinition state = m_state2Definition[m_currentState];
+            StateDefinition state;
+            m_state2Definition.TryGetValue(m_currentState, out state);
             if (state != null) {
                 for (int tIndex = 0; tIndex < state.Transitions.Count; ++tIndex) {
                     if (state.Transitions[tIndex].EventID == evtID) {
@@ -237,9 +238,6 @@ public abstract class StateMachine<T> : MonoBehaviour where T : StateMachine<T>
 
     public virtual bool HandleMessage(Message message)
     {
-        if (m_currentState != null) {
-            return m_currentState.OnMessage(message);
-        }
         return false;
     }
 

@@ -33,12 +33,10 @@ namespace Game.Tests
 		[Fact]
 		public void SplinesAreEvaluatedByArcLength()
 		{
-			// Catmull-Rom needs two points to start (inspector values); an added point is an offset from
-			// the last one: sections of 1 and 2.
+			// Catmull-Rom: each added point after the first is an offset from the last one: sections of 1 and 2.
 			Spline catmull = NewSpline(Spline.SplineType.CatmullRom);
-			catmull.m_controlPoints.Add(new Spline.ControlPoint(0, 0, 0));
-			catmull.m_controlPoints.Add(new Spline.ControlPoint(1, 0, 0));
-			catmull.updateSpline();
+			catmull.addControlPoint(Vector3.zero);
+			catmull.addControlPoint(new Vector3(1, 0, 0));
 			catmull.addControlPoint(new Vector3(2, 0, 0));
 			Assert.Equal(3f, catmull.Length, 3);
 			Vector3 up, dir;
@@ -46,6 +44,9 @@ namespace Game.Tests
 			Near(Vector3.up, up);
 			Assert.True(dir.x > 0);
 			Near(new Vector3(3, 0, 0), catmull.m_points[9]);
+			catmull.removeSection(0);
+			catmull.removeSection(0);
+			Assert.Equal(0, catmull.NumSections);
 
 			// A Bezier section runs from the first anchor to each new one, its controls a third of the way along.
 			Spline bezier = NewSpline(Spline.SplineType.Bezier);
@@ -59,12 +60,29 @@ namespace Game.Tests
 			Vector3 joint = bezier.m_controlPoints[3].p;
 			Near((joint - bezier.m_controlPoints[2].p).normalized, (bezier.m_controlPoints[4].p - joint).normalized);
 			Near(new Vector3(3, 3, 0), bezier.getPosition(1f));
+			// The up vector turns between the anchors of the section the point lies in.
+			Quaternion turned = Quaternion.AngleAxis(90, Vector3.forward);
+			bezier.m_controlPoints[3].q = bezier.m_controlPoints[6].q = turned;
+			bezier.getPosition(0.9f, out up, out dir);
+			Near(turned * Vector3.up, up);
 
 			// The path moves with its object.
 			bezier.transform.position = new Vector3(0, 0, 5);
 			Near(new Vector3(0, 0, 5), bezier.getPosition(0f));
 			bezier.removeSection(1);
 			Assert.Equal(1, bezier.NumSections);
+
+			// Emptied, the path starts again at its object; a point near the start closes it, the last
+			// anchor staying put and the closing one landing on the start.
+			bezier.removeSection(0);
+			Assert.Equal(0, bezier.NumSections);
+			bezier.addControlPoint(new Vector3(3, 0, 5));
+			Near(new Vector3(0, 0, 5), bezier.getPosition(0f));
+			bezier.addControlPoint(new Vector3(3, 3, 5));
+			bezier.addControlPoint(new Vector3(0.05f, 0, 5));
+			Assert.True(bezier.Closed);
+			Near(new Vector3(3, 3, 0), bezier.m_controlPoints[6].p);
+			Near(new Vector3(0, 0, 5), bezier.getPosition(1f));
 		}
 
 		[Fact]

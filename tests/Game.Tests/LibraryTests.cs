@@ -35,7 +35,7 @@ namespace Game.Tests
 			public override bool OnMessage(Message msg)
 			{
 				Owner.Trace.Add("msg " + (msg.Msg == Messages.Reset));
-				return true;
+				return msg.Msg == Messages.Reset;
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace Game.Tests
 			graph.Events.AddRange(new[] { start, stop });
 			StateDefinition idle = new StateDefinition { StateType = typeof(Idle), Transitions = new List<StateTransition>() };
 			StateDefinition running = new StateDefinition { StateType = typeof(Running), Transitions = new List<StateTransition>() };
-			graph.States.AddRange(new[] { idle, running });
+			graph.States.AddRange(new[] { idle, running, new StateDefinition() });
 			// Idle's own "start" wins over the global "start", which leads back to Idle from anywhere else.
 			idle.Transitions.Add(new StateTransition { EventID = start.UniqueID, StateID = running.UniqueID });
 			graph.GlobalTransitions.Add(new StateTransition { EventID = start.UniqueID, StateID = idle.UniqueID });
@@ -72,8 +72,12 @@ namespace Game.Tests
 			Assert.Contains("Unsupported Transition : stop", log);
 			Assert.Contains("Unknown Event : fly", log);
 			walker.SendMessage(Messages.Reset);
+			walker.SendMessage(Messages.HitBall);
 			walker.SendEvent("start");
-			Assert.Equal(new[] { "Idle", "Running", "msg True", "Idle" }, walker.Trace);
+			// A state set in code, not from the graph, takes the global transitions.
+			walker.setState(new Running());
+			walker.SendEvent("start");
+			Assert.Equal(new[] { "Idle", "Running", "msg True", "msg False", "Idle", "Running", "Idle" }, walker.Trace);
 			Assert.Equal("Idle", graph.StateName[walker.m_currentState.GetType().GUID.ToString()]);
 		}
 
@@ -99,6 +103,7 @@ namespace Game.Tests
 			Assert.Equal(2146, Hash.MakeHash("ab").m_uHash);
 			Assert.Equal(2146, Hash.MakeHash("AB").m_uHash);
 			Assert.Equal(Hash.MakeHash("LibALibB").m_uHash, Hash.MakeHash("LibB", Hash.MakeHash("LibA")).m_uHash);
+			Assert.NotEqual(Hash.MakeHash("LibALibB").m_uHash, Hash.MakeHash("LibB").m_uHash);
 			Assert.Same(Messages.Finished, Hash.MakeHash("Finished"));
 			Hash[] all = { Messages.HitBall, Messages.Finished, Messages.Reset, Messages.BallThrown, Messages.PlayAgain, Messages.StartThrow,
 				Messages.Activate, Messages.DeActivate, Messages.BinDiffused, Messages.BinExploded, Messages.GameOver };

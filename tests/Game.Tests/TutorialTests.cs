@@ -192,6 +192,8 @@ namespace Game.Tests
 			manager.CloseModal();
 			manager.Save();
 			Assert.Equal(1, PlayerPrefs.GetInt("First_complete", 0));
+			manager.Reset();
+			Assert.Equal(1, first.CrumbCount("a1"));
 
 			// A fresh start loads the progress saved under each journey's name.
 			Engine.Reset();
