@@ -133,24 +133,22 @@ public class GoogleIAP : IAPManager
 	public override void buyProduct(string product_id, string payload)
 	{
 		// buy product
-		ShowSpinner();
-        m_busy = true;
-
 		if (m_log != null) m_log.Log("buyProduct");
 		if (IAP != null)
 		{
+			ShowSpinner();
+			m_busy = true;
 			IAP.Call("buyProduct", product_id, payload);
 		}
 	}
 
 	public override void buySubscription(string product_id, string payload)
 	{
-		ShowSpinner();
-        m_busy = true;
-
 		if (m_log != null) m_log.Log("buySubscription");
 		if (IAP != null)
 		{
+			ShowSpinner();
+			m_busy = true;
 			IAP.Call("buySubscription", product_id, payload);
 		}
 	}

@@ -113,6 +113,8 @@ public abstract class IAPManager : MonoBehaviour {
 
             if(normalItems.Count > 0)
                 queryProducts(normalItems.ToArray(), showSpinner);
+            if(subscriptionItems.Count > 0)
+                querySubscriptions(subscriptionItems.ToArray());
         }
     }
 

@@ -19,9 +19,10 @@ public class JSON : MonoBehaviour {
 		string currStr = string.Empty;
 		string tempKey = string.Empty;
 		bool isArray = false;
-		// Starts at 1 and stops before the last character, so the text must be wrapped in one
-		// outer { }, whose braces are skipped. Text shorter than two characters gives an empty
-		// table.
+		// Past the surrounding whitespace, starts at 1 and stops before the last character, so the
+		// text must be wrapped in one outer { }, whose braces are skipped. Text shorter than two
+		// characters gives an empty table.
+		json = json.Trim();
 		for(int i=1; i<json.Length-1; i++) {
 			char chr = json[i];
 			// Inside quotes every character, including {}[]:, is kept as text.
@@ -123,7 +124,7 @@ public class JSON : MonoBehaviour {
 						currStr = string.Empty;
 					}
 				}
-				else {
+				else if(!char.IsWhiteSpace(chr)) {
 					currStr += chr; //must be a value, let's add it
 				
 				}

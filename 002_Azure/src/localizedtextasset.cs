@@ -73,7 +73,7 @@ public class LocalizedTextAsset : ScriptableObject
 		
 		LocalizedText translation = null;
 		
-		if(m_text != null)
+		if(m_text != null && m_text.Count > 0)
 		{
 			// Out-of-range indexes are clamped to the first or last entry instead of failing.
 			index =  Mathf.Clamp(index, 0, m_text.Count-1);
@@ -81,7 +81,7 @@ public class LocalizedTextAsset : ScriptableObject
 			// A literal backslash-n in the data becomes a real line break.
 			return translation.m_values[lang].Replace("\\n","\n");
 		}
-		// Only reached when m_text is null.
+		// Only reached when m_text is null or empty.
 		return "out-of-range";
 	}
 	

@@ -121,6 +121,13 @@ namespace Game.Tests
 			Assert.Equal("v", ((Hashtable)root["o"])["k"]);
 			Assert.Equal("z", root["last"]);
 			Assert.Empty(JSON.ParseJSON("{}"));
+
+			// Formatted text: the spaces and line breaks between tokens stay out of the values.
+			Hashtable formatted = JSON.ParseJSON("{\n  \"n\": 12,\n  \"o\": { \"k\": \"v\" },\n  \"l\": [ 1, \"x y\" ]\n}\n");
+			Assert.Equal(3, formatted.Count);
+			Assert.Equal("12", formatted["n"]);
+			Assert.Equal("v", ((Hashtable)formatted["o"])["k"]);
+			Assert.Equal(new object[] { "1", "x y" }, ((ArrayList)formatted["l"]).ToArray());
 		}
 
 		[Fact]

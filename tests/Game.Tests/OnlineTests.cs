@@ -94,22 +94,19 @@ namespace Game.Tests
 				Azure.Leaderboard board = Board("arcade_leaderboard", UserScope.Global);
 
 				// Not on the board yet: the first page.
-				board.maxRange = 0;
 				Load(board, false);
 				Assert.Null(board.localUserScore);
 				Assert.Equal(1, board.range.from);
 
-				// 15 is 17th of 18: the page from 15, pulled back to end at the board's end.
-				Send("tables/score", "userid", id, "leaderboardid", "arcade_leaderboard", "value", "15");
-				board.maxRange = 0;
+				// 5 is last, 18th of 18: the page from 15, pulled back to end at the board's end.
+				Send("tables/score", "userid", id, "leaderboardid", "arcade_leaderboard", "value", "5");
 				Load(board, false);
-				Assert.Equal(17, board.localUserScore.rank);
+				Assert.Equal(18, board.localUserScore.rank);
 				Assert.Equal(18u, board.maxRange);
-				Assert.Equal(new int[] { 13, 14, 15, 16, 17 }, Array.ConvertAll(board.scores, s => s.rank));
+				Assert.Equal(new int[] { 14, 15, 16, 17, 18 }, Array.ConvertAll(board.scores, s => s.rank));
 
 				// 115 is 7th: the page from 5.
 				Send("tables/score", "userid", id, "leaderboardid", "arcade_leaderboard", "value", "115");
-				board.maxRange = 0;
 				Load(board, false);
 				Assert.Equal(7, board.localUserScore.rank);
 				Assert.Equal(115, board.localUserScore.value);
@@ -119,6 +116,11 @@ namespace Game.Tests
 				Load(board, true);
 				Assert.Equal(170, board.scores[0].value);
 				Assert.Equal(5, board.scores.Length);
+
+				// Users asked again come from the cache.
+				IUserProfile[] users = null;
+				AzurePlatform.Instance.LoadUsers(new string[] { "p17" }, u => users = u);
+				Assert.Equal("Name p17", users[0].userName);
 			}
 		}
 

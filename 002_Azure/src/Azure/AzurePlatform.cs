@@ -72,22 +72,23 @@ public class AzurePlatform : MonoBehaviour, ISocialPlatform
 	}
 
 	/// <summary>
-	/// Only unknown ids are cached and returned; ids already in the cache are left out of the
-	/// callback array. The id is stored as the user name, and the profile id stays unset.
+	/// Unknown ids are cached as new profiles holding the id, with the id as the user name; the
+	/// callback gets the cached profile of every id asked.
 	/// </summary>
 	public void LoadUsers (string[] userIDs, System.Action<IUserProfile[]> callback)
 	{
-		List<Profile> list = new List<Profile>();
+		List<IUserProfile> list = new List<IUserProfile>();
 		foreach (string userID in userIDs)
 		{
 			if (!Users.ContainsKey(userID))
 			{
 				Profile newUser = new Profile();
+				newUser.id = userID;
 				newUser.userName = userID;
 				
 				Users.Add(userID,newUser);
-				list.Add(newUser);
 			}
+			list.Add(Users[userID]);
 		}
 		
 		if(callback != null)
@@ -124,6 +125,11 @@ public class AzurePlatform : MonoBehaviour, ISocialPlatform
 		newScore.userID = Social.localUser.id;
 		newScore.leaderboardID = board;
 		newScore.value = score;
+		if(Service == null)
+		{
+			if(callback != null) callback(false);
+			return;
+		}
 		// Any non-empty reply string counts as success.
 		Service.ReportScore(newScore, result => {
 			if(callback != null)

@@ -52,9 +52,9 @@ namespace Azure
             Range lastRange = this.range;
 
             complete = 0;
-            // maxRange is a uint, so this tests for zero. The total count is fetched only while it
-            // is zero.
-            if (this.maxRange <= 0)
+            // The window around the player's rank is clamped to the board's end, so the total
+            // count is fetched each time the window is placed.
+            if (!showTop)
             {
                 complete++;
                 GetMaxRange((bool result) =>
@@ -79,17 +79,17 @@ namespace Azure
                     int userRank = localUserScore.rank;
 
                     // Snaps the window to a multiple of the page size, then clamps it to the end
-                    // of the board. With rank 17, page 5 and maxRange 18: 17/5*5 = 15, end 20 >=
-                    // 18, so top becomes 13 and the range is (13, 5). A rank under 5 gives 0,
+                    // of the board. With rank 17, page 5 and maxRange 18: 17/5*5 = 15, end 20 >
+                    // 18, so top becomes 14 and the range is (14, 5). A rank under 5 gives 0,
                     // which is bumped to 1 because ranks are 1-based. numScoresToGet must be
                     // positive, since zero throws DivideByZeroException.
                     int top_pos = (userRank / numScoresToGet) * numScoresToGet;
                     if (top_pos == 0)
                         top_pos++;
                     int end_pos = top_pos + numScoresToGet;
-                    if (end_pos >= maxRange)
+                    if (end_pos > maxRange)
                     {
-                        top_pos = (int)maxRange - numScoresToGet;
+                        top_pos = (int)maxRange - numScoresToGet + 1;
                         if (top_pos < 1)
                             top_pos = 1;
                     }

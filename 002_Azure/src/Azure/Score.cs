@@ -26,10 +26,8 @@ namespace Azure
                     name = ht["name"].ToString();
                 }
                 userID = ht["userid"].ToString();
-                // Value is parsed as int, so a score beyond the int range throws here even though
-                // the property is a long.
                 rank = int.Parse(ht["rank"].ToString());
-                value = int.Parse(ht["value"].ToString());
+                value = long.Parse(ht["value"].ToString());
                 
                 IUserProfile profile;
                 // Reuses a cached profile or adds a new one, so every score from one user shares a
