@@ -95,11 +95,11 @@ public class BallHistory : MonoBehaviour
 
 	public void Reset()
 	{
+		// m_time keeps running across resets, so the replay of the next recording starts from the
+		// newest sample of the last one.
+		this.ReplayStartTime = this.RecordTime;
 		this.m_playIndex = 0;
 		this.m_recordIndex = 0;
-		// ReplayStartTime is read after the indices are cleared, so it always becomes 0, and
-		// m_time keeps running across resets.
-		this.ReplayStartTime = this.RecordTime;
 	}
 
 	public void StartRecording()

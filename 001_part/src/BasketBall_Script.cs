@@ -345,7 +345,7 @@ public class BasketBall_Script : StateMachine<BasketBall_Script>
 					xpos -= scoreLocation.transform.position.x;
 					zpos -= scoreLocation.transform.position.z;
 	                float radius = Mathf.Sqrt((xpos * xpos) + (zpos * zpos));
-	                if (radius < horzSize)
+	                if (radius < horzSize && m_vLastPosition.y >= distance)
 					{
 	                    m_bScored = true;
                 	    
@@ -1212,9 +1212,7 @@ public class BasketBall_Script : StateMachine<BasketBall_Script>
             }
             else
             {
-                // Shot time grows at 1/1000 of real seconds, so the rest condition needs about
-                // 1000 s of flight time. Only the height check ends a throw sooner.
-                Owner.m_fShotTime += Time.deltaTime/1000.0f;
+                Owner.m_fShotTime += Time.deltaTime;
 
                 // A tap on the ball during flight triggers the dunk, but only before the score has
                 // been decided.

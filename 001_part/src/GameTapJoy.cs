@@ -171,7 +171,7 @@ public class GameTapJoy : MonoBehaviour
 			{
 				m_pointsDirty = false;
 				TapjoyPlugin.GetTapPoints();
-				ChangeState(TapJoyState.AwaitingSpendPoints);
+				ChangeState(TapJoyState.AwaitingGetPoints);
 			}
 			break;
 
@@ -203,8 +203,8 @@ public class GameTapJoy : MonoBehaviour
 
 	private void HandleEarnedPoints(int balls)
 	{
-		// Points reported as earned are credited as balls right away.
-		BallManager.Instance.OwnedBalls.Value+=balls;
+		// Earned points are already in the balance, so they are credited by the fetch-then-spend cycle.
+		m_pointsDirty = true;
 		
 		TapjoyPlugin.ShowDefaultEarnedCurrencyAlert();
 	}

@@ -829,7 +829,7 @@ public class Game_Script : BaseGameScript<Game_Script>
 		{
 			Owner.m_fShotDelay -= Time.deltaTime;
 			
-			if( Settings.Statistics.LostBalls >= BallManager.Instance.OwnedBalls.Value && !BallManager.Instance.InfiniteBalls )
+			if( BallManager.Instance != null && Settings.Statistics.LostBalls >= BallManager.Instance.OwnedBalls.Value && !BallManager.Instance.InfiniteBalls )
 			{
 				Owner.PlayEndOfGameSound();
 
@@ -871,8 +871,8 @@ public class Game_Script : BaseGameScript<Game_Script>
 					if( Owner.countDown != null )
 					{
 						Owner.countDown.setText( TextTranslateScript.Translate( "fe_finished" ) );
-						Owner.ChangeState( Game_Script.EndOfGame );
 					}
+					Owner.ChangeState( Game_Script.EndOfGame );
 				}
 			}
 			else if( Owner.m_fGameTimer < 0 )
@@ -1146,7 +1146,7 @@ public class Game_Script : BaseGameScript<Game_Script>
 
 			if( Owner.countDown != null )
 			{
-				if( Settings.Statistics.LostBalls >= BallManager.Instance.OwnedBalls.Value && !BallManager.Instance.InfiniteBalls )
+				if( BallManager.Instance != null && Settings.Statistics.LostBalls >= BallManager.Instance.OwnedBalls.Value && !BallManager.Instance.InfiniteBalls )
 				{
 					Owner.countDown.setText( TextTranslateScript.Translate( "fe_no_more_balls" ) );
 				}

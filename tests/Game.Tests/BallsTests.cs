@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -109,6 +110,12 @@ namespace Game.Tests
 			TapjoyPlugin.TestAwardPoints(7);
 			PlayMenu.Open();
 			Assert.Equal("17", Driver.TextOf("OwnedBallsValue"));
+
+			// The plugin reports the fetched increase as earned: the points are not credited again.
+			Action<int> earned = (Action<int>)typeof(TapjoyPlugin).GetField("tapPointsEarned", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			earned(7);
+			Driver.Wait(1.0f);
+			Assert.Equal(17, BallManager.Instance.OwnedBalls.Value);
 
 			// The balance is spent: a new start finds nothing more.
 			PlayMenu.Open();

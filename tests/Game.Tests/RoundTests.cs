@@ -216,12 +216,37 @@ namespace Game.Tests
 			for(int i = 1; i <= 25; i++)
 			{
 				Shoot(0.4f);
+				// A ball back from the pool records on from its last sample; its replay starts there.
+				BallHistory history = Game.Ball.History;
+				Assert.InRange(history.Samples[0].m_time - history.ReplayStartTime, 0.0f, 0.05f);
 				Settle();
 				Assert.Equal(i + "/25", Driver.TextOf("Shots"));
 			}
 			Assert.Equal("Finished!", Driver.TextOf("CountDown"));
 			WaitForScores(5.0f);
 			Assert.Equal(25, Settings.Statistics.ShotsTaken);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void TwentyFiveShotsEndWithNoBallManagerAndNoCountdown()
+		{
+			// The venue with no ball manager (ten lives) and a HUD without its countdown.
+			Driver.Start();
+			Driver.Wait(6.0f);
+			UnityEngine.Object.Destroy(BallManager.Instance.gameObject);
+			Settings.GameType = Settings.GameTypes.Traditional;
+			Application.LoadLevel("Gym Scene");
+			Driver.Wait(0.5f);
+			SceneKit.Set(HudEventsScript.Instance, "m_countDown", null);
+			Driver.Tap(240, 400);
+			Driver.Wait(3.5f);
+			for(int i = 1; i <= 25; i++)
+			{
+				Shoot(0.4f);
+				Settle();
+			}
+			Assert.Equal(Game_Script.EndOfGame, Game.m_currentState);
 			NoExceptions();
 		}
 
