@@ -12,10 +12,6 @@ public class BaseGameScript<entity_type> : StateMachine<entity_type>, IGameScrip
 
 	protected float m_fGameTimer;
 
-	public BaseGameScript()
-	{
-	}
-
 	public LivesScript Lives
 	{
 		get
