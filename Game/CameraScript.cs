@@ -77,15 +77,15 @@ public class CameraScript : MonoBehaviour
 		float y2 = m_target2.transform.position.y + 1.5f;
 		// 0 at target1's height and 1 at 1.5 above target2. It is clamped and eased before use as
 		// the slerp factor.
-		float diff = (m_lookAt.y - y1) / (y2 - y1);
+		float blend = (m_lookAt.y - y1) / (y2 - y1);
 
-		diff = Utils.EaseInOut(Mathf.Clamp01(diff));
+		blend = Utils.EaseInOut(Mathf.Clamp01(blend));
 
 		transform.rotation =
 			Quaternion.Slerp(
 				m_frame1.m_Quat,
 				m_frame2.m_Quat,
-				diff);
+				blend);
 	}
 	#endregion
 }

@@ -127,12 +127,12 @@ public class ReplayScript : MonoBehaviour {
     {
 	    // Picks a random unused position; with no child CameraPos the list is empty and this
 	    // throws.
-	    int n = UnityEngine.Random.Range( 0, m_cameraPos.Count ) ;
-	    CameraPos it = m_cameraPos[ n ];
-	    m_cameraPos.RemoveAt(n);
+	    int index = UnityEngine.Random.Range( 0, m_cameraPos.Count ) ;
+	    CameraPos cameraPos = m_cameraPos[ index ];
+	    m_cameraPos.RemoveAt(index);
 
-        m_camera.transform.position = it.transform.position;
-        m_camera.transform.rotation = it.transform.rotation;
+        m_camera.transform.position = cameraPos.transform.position;
+        m_camera.transform.rotation = cameraPos.transform.rotation;
         // Rewinds ball history to the replay start so each angle shows the same shot.
         Ball.History.PlayTime = Ball.History.ReplayStartTime;
 
