@@ -1797,7 +1797,7 @@ public class Game_Script : BaseGameScript<Game_Script>
 	public AudioClip powerUpAward;
 	
 	
-	private TextMesh ballTimeExtention;
+	private TextMesh ballTimeExtension;
 	private ScoringRun m_CurrentRun;
 	private bool m_bEndOfGameSoundPlayed;
 	private int m_nScoresReceived;
