@@ -21,10 +21,6 @@ public class BallHistory : MonoBehaviour
 
 	private float m_playTime;
 
-	public BallHistory()
-	{
-	}
-
 	public BallHistory.BallTransform[] Samples
 	{
 		get;

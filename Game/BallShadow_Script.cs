@@ -6,10 +6,6 @@ public class BallShadow_Script : MonoBehaviour
 
 	private Quaternion startRotation;
 
-	public BallShadow_Script()
-	{
-	}
-
 	private void Start()
 	{
 		this.startRotation = base.transform.rotation;

@@ -51,10 +51,6 @@ public class ThrowIndicatorScript : MonoBehaviour
 
 	private float m_pixelsHeight = 1f;
 
-	public ThrowIndicatorScript()
-	{
-	}
-
 	public static ThrowIndicatorScript Instance
 	{
 		get;
