@@ -15,7 +15,7 @@ public class BallHistory : MonoBehaviour
 
 	private float m_time;
 
-	private Vector3 m_velcoity;
+	private Vector3 m_velocity;
 
 	private Vector3 m_spin;
 
@@ -121,7 +121,7 @@ public class BallHistory : MonoBehaviour
 	{
 		// Velocity and spin are saved so EndPlayback can resume the physics where recording
 		// stopped.
-		this.m_velcoity = base.rigidbody.velocity;
+		this.m_velocity = base.rigidbody.velocity;
 		this.m_spin = base.rigidbody.angularVelocity;
 		base.rigidbody.isKinematic = true;
 		this.m_recording = false;
@@ -137,7 +137,7 @@ public class BallHistory : MonoBehaviour
 			base.transform.rotation = this.Samples[this.m_recordIndex - 1].m_rotation;
 			base.rigidbody.isKinematic = false;
 			base.rigidbody.velocity = Vector3.zero;
-			base.rigidbody.AddForce(this.m_velcoity, ForceMode.VelocityChange);
+			base.rigidbody.AddForce(this.m_velocity, ForceMode.VelocityChange);
 			base.rigidbody.angularVelocity = this.m_spin;
 		}
 		this.m_recording = true;

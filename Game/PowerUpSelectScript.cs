@@ -99,7 +99,7 @@ public class PowerUpSelectScript : MonoBehaviour {
             // The extra-life entry (Survival's) has its weight zeroed only for this draw and put
             // back after the pick.
             PowerUp extraLife = list.Find(p => p.m_Type == PowerUpType.ExtraLife);
-            int abilityBoost = extraLife != null ? extraLife.m_bias : 0;
+            int extraLifeBias = extraLife != null ? extraLife.m_bias : 0;
 	        if (extraLife != null && LivesScript.Instance.NumLives >= 10) {
                 // no more extra life power-ups after 10
 		        extraLife.m_bias = 0;
@@ -129,7 +129,7 @@ public class PowerUpSelectScript : MonoBehaviour {
 				    break;
 			    }
             }
-            if (extraLife != null) extraLife.m_bias = abilityBoost;
+            if (extraLife != null) extraLife.m_bias = extraLifeBias;
 		    for (int i = 0; i < list.Count; i++) {
                 if (i != chosen) {
 				    // Every entry not chosen doubles its weight, so a type that keeps missing

@@ -157,45 +157,45 @@ public class ThrowIndicatorScript : MonoBehaviour
 		t = Mathf.Clamp01(this.m_error * 0.5f + 0.5f);
 		Color color = this.m_gradient.Evaluate(t);
 		this.m_plane.renderer.sharedMaterial.color = color;
-		float num = (this.m_swipeSpeed + this.m_deadZone) * this.m_multiplier;
+		float size = (this.m_swipeSpeed + this.m_deadZone) * this.m_multiplier;
 		// Minimum of 30 pixels keeps the bar visible while idle.
-		if (num < 30f)
+		if (size < 30f)
 		{
-			num = 30f;
+			size = 30f;
 		}
 		// The mesh is rebuilt only when the size changes.
-		if (num != this.m_barSize)
+		if (size != this.m_barSize)
 		{
-			this.m_plane.setSize(this.m_pixelsWidth, num);
-			this.m_barSize = num;
+			this.m_plane.setSize(this.m_pixelsWidth, size);
+			this.m_barSize = size;
 		}
 		if (this.m_sweetSpot == null)
 		{
 			return;
 		}
 		// Without a ball, defaults of 20 and 1.5 still place the sweet spot.
-		float num2 = 20f;
-		float num3 = 1.5f;
+		float sweetSpotPercent = 20f;
+		float desiredDistance = 1.5f;
 		if (this.m_sweetSpot != null && this.Ball != null)
 		{
-			num3 = this.m_desiredDistance;
-			num2 = Game_Script.Instance.SweetSpot;
+			desiredDistance = this.m_desiredDistance;
+			sweetSpotPercent = Game_Script.Instance.SweetSpot;
 		}
 		Vector3 localPosition = this.m_sweetSpot.transform.localPosition;
-		localPosition.y = this.m_plane.desiredToWorld((num3 + this.m_deadZone) * this.m_multiplier);
+		localPosition.y = this.m_plane.desiredToWorld((desiredDistance + this.m_deadZone) * this.m_multiplier);
 		this.m_sweetSpot.transform.localPosition = localPosition;
 		// SweetSpot is a percentage of the max swipe distance; for example 20% of 2 units is 0.4
 		// units, then scaled to pixels with a 28-pixel floor.
-		num = num2 * this.MaxSwipeDistance / 100f;
-		num *= this.m_multiplier;
-		if (num < 28f)
+		size = sweetSpotPercent * this.MaxSwipeDistance / 100f;
+		size *= this.m_multiplier;
+		if (size < 28f)
 		{
-			num = 28f;
+			size = 28f;
 		}
-		if (this.m_sweetSpotSize != num)
+		if (this.m_sweetSpotSize != size)
 		{
-			this.m_sweetSpot.setSize(this.m_pixelsWidth, num);
-			this.m_sweetSpotSize = num;
+			this.m_sweetSpot.setSize(this.m_pixelsWidth, size);
+			this.m_sweetSpotSize = size;
 		}
 	}
 }
