@@ -82,8 +82,8 @@ public class BallHistory : MonoBehaviour
 
 	private void Start()
 	{
-		this.Samples = new BallHistory.BallTransform[300];
-		for (int i = 0; i < 300; i++)
+		this.Samples = new BallHistory.BallTransform[c_sampleSize];
+		for (int i = 0; i < c_sampleSize; i++)
 		{
 			this.Samples[i] = default(BallHistory.BallTransform);
 		}
@@ -107,7 +107,7 @@ public class BallHistory : MonoBehaviour
 	private void LateUpdate()
 	{
 		// Recording stops silently once 300 samples are filled.
-		if (this.m_recordIndex < 300 && this.m_recording)
+		if (this.m_recordIndex < c_sampleSize && this.m_recording)
 		{
 			this.Samples[this.m_recordIndex].m_position = base.transform.position;
 			this.Samples[this.m_recordIndex].m_rotation = base.transform.rotation;

@@ -657,7 +657,7 @@ public class BasketBall_Script : StateMachine<BasketBall_Script>
 		// Sideways swipe turns into a yaw angle in degrees, damped by directionAccuracy. A
 		// positive value means the swipe went to the right.
 		float elevationAngle = 
-			Mathf.Atan2(vDiff.x * m_directionMultiplier, Mathf.Abs(vDiff.y)) * 57.29578f; // want the y differnce in the start and end point of the swipe / range is -pi / +pi
+			Mathf.Atan2(vDiff.x * m_directionMultiplier, Mathf.Abs(vDiff.y)) * Mathf.Rad2Deg; // want the y differnce in the start and end point of the swipe / range is -pi / +pi
 
 		float fHoopHeight = targetPoint.y;
 
