@@ -35,14 +35,13 @@ public class BallHistory : MonoBehaviour
 		}
 		set
 		{
-			float num = value;
 			// Walks the index backwards or forwards from its last position, so scrubbing near the
 			// previous time costs little.
-			while (this.m_playIndex > 0 && this.Samples[this.m_playIndex].m_time > num)
+			while (this.m_playIndex > 0 && this.Samples[this.m_playIndex].m_time > value)
 			{
 				this.m_playIndex--;
 			}
-			while (this.m_playIndex + 1 < this.m_recordIndex && this.Samples[this.m_playIndex + 1].m_time < num)
+			while (this.m_playIndex + 1 < this.m_recordIndex && this.Samples[this.m_playIndex + 1].m_time < value)
 			{
 				this.m_playIndex++;
 			}
@@ -56,11 +55,11 @@ public class BallHistory : MonoBehaviour
 			else
 			{
 				// Two samples with equal times would divide by zero here.
-				float t = (num - this.Samples[this.m_playIndex].m_time) / (this.Samples[this.m_playIndex + 1].m_time - this.Samples[this.m_playIndex].m_time);
+				float t = (value - this.Samples[this.m_playIndex].m_time) / (this.Samples[this.m_playIndex + 1].m_time - this.Samples[this.m_playIndex].m_time);
 				base.transform.position = Vector3.Lerp(this.Samples[this.m_playIndex].m_position, this.Samples[this.m_playIndex + 1].m_position, t);
 				base.transform.rotation = Quaternion.Slerp(this.Samples[this.m_playIndex].m_rotation, this.Samples[this.m_playIndex + 1].m_rotation, t);
 			}
-			this.m_playTime = num;
+			this.m_playTime = value;
 		}
 	}
 
