@@ -610,13 +610,13 @@ public class BasketBall_Script : StateMachine<BasketBall_Script>
 	{
 		get
 		{
-			float f =
+			float desiredSwipeDistance =
 				Mathf.Lerp(
 					minSwipeDistance,
 					MaxSwipeDistance,
 					DesiredDistanceNormalised);
 
-			return f;
+			return desiredSwipeDistance;
 		}
 	}
 
