@@ -15,15 +15,11 @@ public class BallHistory : MonoBehaviour
 
 	private float m_time;
 
-	private Vector3 m_velcoity;
+	private Vector3 m_velocity;
 
 	private Vector3 m_spin;
 
 	private float m_playTime;
-
-	public BallHistory()
-	{
-	}
 
 	public BallHistory.BallTransform[] Samples
 	{
@@ -39,14 +35,13 @@ public class BallHistory : MonoBehaviour
 		}
 		set
 		{
-			float num = value;
 			// Walks the index backwards or forwards from its last position, so scrubbing near the
 			// previous time costs little.
-			while (this.m_playIndex > 0 && this.Samples[this.m_playIndex].m_time > num)
+			while (this.m_playIndex > 0 && this.Samples[this.m_playIndex].m_time > value)
 			{
 				this.m_playIndex--;
 			}
-			while (this.m_playIndex + 1 < this.m_recordIndex && this.Samples[this.m_playIndex + 1].m_time < num)
+			while (this.m_playIndex + 1 < this.m_recordIndex && this.Samples[this.m_playIndex + 1].m_time < value)
 			{
 				this.m_playIndex++;
 			}
@@ -60,11 +55,11 @@ public class BallHistory : MonoBehaviour
 			else
 			{
 				// Two samples with equal times would divide by zero here.
-				float t = (num - this.Samples[this.m_playIndex].m_time) / (this.Samples[this.m_playIndex + 1].m_time - this.Samples[this.m_playIndex].m_time);
+				float t = (value - this.Samples[this.m_playIndex].m_time) / (this.Samples[this.m_playIndex + 1].m_time - this.Samples[this.m_playIndex].m_time);
 				base.transform.position = Vector3.Lerp(this.Samples[this.m_playIndex].m_position, this.Samples[this.m_playIndex + 1].m_position, t);
 				base.transform.rotation = Quaternion.Slerp(this.Samples[this.m_playIndex].m_rotation, this.Samples[this.m_playIndex + 1].m_rotation, t);
 			}
-			this.m_playTime = num;
+			this.m_playTime = value;
 		}
 	}
 
@@ -86,8 +81,8 @@ public class BallHistory : MonoBehaviour
 
 	private void Start()
 	{
-		this.Samples = new BallHistory.BallTransform[300];
-		for (int i = 0; i < 300; i++)
+		this.Samples = new BallHistory.BallTransform[c_sampleSize];
+		for (int i = 0; i < c_sampleSize; i++)
 		{
 			this.Samples[i] = default(BallHistory.BallTransform);
 		}
@@ -111,7 +106,7 @@ public class BallHistory : MonoBehaviour
 	private void LateUpdate()
 	{
 		// Recording stops silently once 300 samples are filled.
-		if (this.m_recordIndex < 300 && this.m_recording)
+		if (this.m_recordIndex < c_sampleSize && this.m_recording)
 		{
 			this.Samples[this.m_recordIndex].m_position = base.transform.position;
 			this.Samples[this.m_recordIndex].m_rotation = base.transform.rotation;
@@ -125,7 +120,7 @@ public class BallHistory : MonoBehaviour
 	{
 		// Velocity and spin are saved so EndPlayback can resume the physics where recording
 		// stopped.
-		this.m_velcoity = base.rigidbody.velocity;
+		this.m_velocity = base.rigidbody.velocity;
 		this.m_spin = base.rigidbody.angularVelocity;
 		base.rigidbody.isKinematic = true;
 		this.m_recording = false;
@@ -141,7 +136,7 @@ public class BallHistory : MonoBehaviour
 			base.transform.rotation = this.Samples[this.m_recordIndex - 1].m_rotation;
 			base.rigidbody.isKinematic = false;
 			base.rigidbody.velocity = Vector3.zero;
-			base.rigidbody.AddForce(this.m_velcoity, ForceMode.VelocityChange);
+			base.rigidbody.AddForce(this.m_velocity, ForceMode.VelocityChange);
 			base.rigidbody.angularVelocity = this.m_spin;
 		}
 		this.m_recording = true;
