@@ -27,9 +27,9 @@ public class RankingScript : UnityEngine.MonoBehaviour
         public string level;
         public bool bReceived;
         public bool todays;
-        public int rank = (int)-1;
-        public int rankScore = (int)-1;
-        public int topScore = (int)-1;
+        public int rank = -1;
+        public int rankScore = -1;
+        public int topScore = -1;
         
     }
 
