@@ -54,11 +54,11 @@ public class PlayerRank : MonoBehaviour
 				m_allTimeRank.text = "?";
 				m_allTimeScore.text = "?";
 
-				getTodaysRank(true);
+				getRank(true);
 				break;
 			case RankState.FetchingAllTime:
 
-				getTodaysRank(false);
+				getRank(false);
 				break;
 		}
 
@@ -120,7 +120,7 @@ public class PlayerRank : MonoBehaviour
 
 	}
 
-	void getTodaysRank(bool todays)
+	void getRank(bool todays)
 	{
 		m_todays = todays;
 		m_succeeded = false;

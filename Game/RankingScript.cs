@@ -11,7 +11,7 @@ public class RankingScript : UnityEngine.MonoBehaviour
     private Ranking[] rankings;
     private Ranking requested;
     private int index;
-    private int m_awaitingResponce;
+    private int m_awaitingResponse;
     private int m_numSuccess;
     private int m_updateIndex;
 
@@ -93,7 +93,7 @@ public class RankingScript : UnityEngine.MonoBehaviour
         
         if (m_debug != null)
         {
-            m_debug.text = m_awaitingResponce.ToString();
+            m_debug.text = m_awaitingResponse.ToString();
             if (requested != null)
             {
                 m_debug.text += requested.level;
@@ -144,8 +144,8 @@ public class RankingScript : UnityEngine.MonoBehaviour
     /// </summary>
     private void RegisterResponse()
     {
-        m_awaitingResponce--;
-        if (m_awaitingResponce <= 0)
+        m_awaitingResponse--;
+        if (m_awaitingResponse <= 0)
         {
             if (m_numSuccess >= 2)
             {
@@ -153,7 +153,7 @@ public class RankingScript : UnityEngine.MonoBehaviour
             }
             
             m_numSuccess = 0;
-            m_awaitingResponce = 0;
+            m_awaitingResponse = 0;
             requested = null;
         }
     }
@@ -165,7 +165,7 @@ public class RankingScript : UnityEngine.MonoBehaviour
             requested = ranking;
             // Set before the request is sent, so responses that come back during the call are
             // counted against this card.
-            m_awaitingResponce = 2; // 1 for local player rank and 1 for best score
+            m_awaitingResponse = 2; // 1 for local player rank and 1 for best score
             m_numSuccess = 0;
 
             UnityEngine.SocialPlatforms.TimeScope period = (ranking.todays == true ? UnityEngine.SocialPlatforms.TimeScope.Today : UnityEngine.SocialPlatforms.TimeScope.AllTime);
