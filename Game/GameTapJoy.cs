@@ -53,12 +53,12 @@ public class GameTapJoy : MonoBehaviour
 	/// <summary>
 	/// Opening or closing an offer view may change the balance, so mark it for a fresh fetch.
 	/// </summary>
-	void HandleTapjoyPluginviewOpened (TapjoyViewType obj)
+	void HandleTapjoyPluginviewOpened (TapjoyViewType viewType)
 	{
 		m_pointsDirty = true;
 	}
 
-	void HandleTapjoyPluginviewClosed (TapjoyViewType obj)
+	void HandleTapjoyPluginviewClosed (TapjoyViewType viewType)
 	{
 		m_pointsDirty = true;
 	}
@@ -201,7 +201,7 @@ public class GameTapJoy : MonoBehaviour
 	{
 	}
 
-	private void HandleEarnedPoints(int balls)
+	private void HandleEarnedPoints(int points)
 	{
 		// Earned points are already in the balance, so they are credited by the fetch-then-spend cycle.
 		m_pointsDirty = true;

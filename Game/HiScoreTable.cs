@@ -71,12 +71,12 @@ public class HiScoreTable : MonoBehaviour
 		
 		if(data.Leaderboard != null && data.Leaderboard.scores != null)
 		{
-			int num = m_scoreItems.Length;
+			int rowCount = m_scoreItems.Length;
 			IScore[] scores = data.Leaderboard.scores;
 			
 			// offset selects which slice of the fetched scores fills the rows; rows beyond the
 			// list keep placeholders.
-			for(int i = 0; i < num && i + offset < scores.Length; i++)
+			for(int i = 0; i < rowCount && i + offset < scores.Length; i++)
 			{
 			    IScore score = scores[i + offset];
 				HiScoreItemScript item = m_scoreItems[itemIndex];
@@ -85,7 +85,7 @@ public class HiScoreTable : MonoBehaviour
 				string userID;
 				// When the player ranks below the last visible score, the bottom row is replaced
 				// with the player's own rank and score.
-				if(i == (num-1) && (data.LocalRank > score.rank))
+				if(i == (rowCount-1) && (data.LocalRank > score.rank))
 				{
 					// local score could fit in the bottom slot in this list
 					item.Rank = data.LocalRank;

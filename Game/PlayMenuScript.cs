@@ -359,22 +359,22 @@ public class PlayMenuScript : MonoBehaviour
 			RequestLeaderboard();
 		}
 
-		float x = 0.0f;
+		float targetX = 0.0f;
 
-		int l = location_index;
+		int slot = location_index;
 		
 		// BinChallenge uses slot 4, which sits past the four selectable courts.
 		if( Settings.GameType == Settings.GameTypes.BinChallenge )
 		{
-			l = 4;
+			slot = 4;
 		}
 		
 		// Each court is 400 units apart. For example, index 2 gives a target x of -800.
-		x = (float)l * -400.0f;
+		targetX = (float)slot * -400.0f;
 
-		if(locations != null && l < locations.Length)
+		if(locations != null && slot < locations.Length)
 		{
-			bool isLocked = locations[l].Locked;
+			bool isLocked = locations[slot].Locked;
 			
 			if( !isLocked && playButton != null && !playButton.activeSelf )
 			{
@@ -401,12 +401,12 @@ public class PlayMenuScript : MonoBehaviour
 			
 			if(bJump)
 			{
-				pos.x = x;
+				pos.x = targetX;
 				bJump = false;
 			}
 			else
 			{
-				float dist = x - pos.x;
+				float dist = targetX - pos.x;
 				// Moves 20% of the remaining distance each frame, an ease-out that never exactly
 				// lands. After a mode change, bJump snaps the position straight to the target
 				// instead.

@@ -165,12 +165,12 @@ public class PlayerRank : MonoBehaviour
 
 	void updateScore( bool todays )
 	{
-		TextMesh r = todays ? m_todaysRank : m_allTimeRank;
-		TextMesh s = todays ? m_todaysScore : m_allTimeScore;
+		TextMesh rankText = todays ? m_todaysRank : m_allTimeRank;
+		TextMesh scoreText = todays ? m_todaysScore : m_allTimeScore;
 
 		// A rank or score below 1 means no entry, and is shown as "-".
-		r.text = m_rank >= 1 ? m_rank.ToString() : "-";
-		s.text = m_score >= 1 ? m_score.ToString() : "-"; 
+		rankText.text = m_rank >= 1 ? m_rank.ToString() : "-";
+		scoreText.text = m_score >= 1 ? m_score.ToString() : "-"; 
 	}
 
 	/// <summary>

@@ -391,10 +391,10 @@ public class ScoreMenusScript : MonoBehaviour
 	void OnPurchaseContinue(FrontEndItem item)
 	{
 		// Reads the rated flag fresh from PlayerPrefs instead of the field loaded in Awake.
-		int bRated = 0;
-		bRated = PlayerPrefs.GetInt("rated", bRated);
+		int rated = 0;
+		rated = PlayerPrefs.GetInt("rated", rated);
 
-		if(bRated == 1)
+		if(rated == 1)
 		{
 			item.gotoPanel("ScorePanel");
 		}
