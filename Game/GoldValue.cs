@@ -73,12 +73,12 @@ public class GoldValue : MonoBehaviour
 		// Grouped thousands, and a zero still shows "0".
 		m_text.text = m_value.ToString("#,##0");
 		
-		float w0 = m_title != null ? m_title.renderer.bounds.size.x : 0;
-		float w1 = m_text.renderer.bounds.size.x;
-		float w2 = m_coin.Size.x;
+		float titleWidth = m_title != null ? m_title.renderer.bounds.size.x : 0;
+		float textWidth = m_text.renderer.bounds.size.x;
+		float coinWidth = m_coin.Size.x;
 		
 		// Layout is title, spacing, coin, spacing, value, left to right from the anchor point.
-		float totalwidth = w0 + w1 + w2 + m_spacing * 2;
+		float totalwidth = titleWidth + textWidth + coinWidth + m_spacing * 2;
 		
 		Vector3 pos = Vector3.zero;
 		
@@ -106,15 +106,15 @@ public class GoldValue : MonoBehaviour
 			pos.z = m_title.transform.localPosition.z;
 			m_title.transform.localPosition = pos;
 		}
-		pos.x += m_spacing + w0;
+		pos.x += m_spacing + titleWidth;
 		
 		// The coin is positioned by its centre, so it advances half its width before and after.
-		pos.x += w2 * 0.5f;
+		pos.x += coinWidth * 0.5f;
 		
 		pos.z = m_coin.transform.localPosition.z;
 		m_coin.transform.localPosition = pos;
 		
-		pos.x += w2 * 0.5f + m_spacing;
+		pos.x += coinWidth * 0.5f + m_spacing;
 		pos.z = m_text.transform.localPosition.z;
 		
 		m_text.transform.localPosition = pos;

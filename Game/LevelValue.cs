@@ -36,13 +36,13 @@ public class LevelValue : MonoBehaviour
 		m_statValue.Value = (int)m_level + 1;
 		
 		// One star per four levels: level 7 displays 8 and earns 2 stars.
-		int level = (int)((m_level + 1) / 4);
+		int starCount = (int)((m_level + 1) / 4);
 		
 		if(m_stars != null)
 		{
 			for(int i = 0; i < m_stars.Length; i++)
 			{
-				m_stars[i].SetActive(i < level ? true : false);	
+				m_stars[i].SetActive(i < starCount ? true : false);	
 			}
 		}
 		
@@ -50,7 +50,7 @@ public class LevelValue : MonoBehaviour
 		{
 			for(int i = 0; i < m_emptyStars.Length; i++)
 			{
-				m_emptyStars[i].SetActive(i >= level ? true : false);	
+				m_emptyStars[i].SetActive(i >= starCount ? true : false);	
 			}
 		}
 	}

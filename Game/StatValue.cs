@@ -49,22 +49,22 @@ public class StatValue : MonoBehaviour
 			// Set Units before Value, since the units are appended here and change the measured
 			// width.
 			this.m_value.text = value.ToString() + this.m_units;
-			float x = this.m_value.renderer.bounds.size.x;
+			float valueWidth = this.m_value.renderer.bounds.size.x;
 			if (!this.m_leftToRight)
 			{
 				// Label x = value x minus (value width + spacing); for example 100 - (12 + 5) =
 				// 83.
-				this.m_xPos = this.m_value.transform.position.x - (x + this.m_spacing);
+				this.m_xPos = this.m_value.transform.position.x - (valueWidth + this.m_spacing);
 				Vector3 position = this.m_label.transform.position;
 				position.x = this.m_xPos;
 				this.m_label.transform.position = position;
 			}
 			else
 			{
-				this.m_xPos = this.m_value.transform.position.x + (x + this.m_spacing);
-				Vector3 position2 = this.m_label.transform.position;
-				position2.x = this.m_xPos;
-				this.m_label.transform.position = position2;
+				this.m_xPos = this.m_value.transform.position.x + (valueWidth + this.m_spacing);
+				Vector3 position = this.m_label.transform.position;
+				position.x = this.m_xPos;
+				this.m_label.transform.position = position;
 			}
 		}
 	}

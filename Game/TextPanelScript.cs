@@ -41,56 +41,56 @@ public class TextPanelScript : MonoBehaviour
 	{
 		if (this.text != null && this.panel != null && this.panel.renderer.enabled && this.desiredText != null)
 		{
-			float x = this.panel.renderer.bounds.size.x;
-			float x2 = x * 0.9f;
-			string[] array = this.desiredText.Split(new char[]
+			float panelWidth = this.panel.renderer.bounds.size.x;
+			float maxWidth = panelWidth * 0.9f;
+			string[] words = this.desiredText.Split(new char[]
 			{
 				' '
 			});
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string line = string.Empty;
+			string previousLine = string.Empty;
 			int i = 0;
-			List<string> list = new List<string>();
-			while (i < array.Length)
+			List<string> lines = new List<string>();
+			while (i < words.Length)
 			{
-				text2 = text;
-				text += array[i];
-				this.text.text = text;
-				float x3 = this.text.renderer.bounds.size.x;
+				previousLine = line;
+				line += words[i];
+				this.text.text = line;
+				float lineWidth = this.text.renderer.bounds.size.x;
 				// A word that alone exceeds the width stays on its own line, since a line is
 				// broken only when something precedes it.
-				if (x3 > x2 && text2 != string.Empty)
+				if (lineWidth > maxWidth && previousLine != string.Empty)
 				{
-					list.Add(text2);
+					lines.Add(previousLine);
 					// i is not advanced, so the overflowing word is measured again at the start of
 					// a new line.
-					text = string.Empty;
+					line = string.Empty;
 				}
 				else
 				{
-					text += " ";
+					line += " ";
 					i++;
 				}
 			}
-			if (text != string.Empty)
+			if (line != string.Empty)
 			{
-				list.Add(text);
+				lines.Add(line);
 			}
-			text = string.Empty;
-			foreach (string str in list)
+			line = string.Empty;
+			foreach (string wrappedLine in lines)
 			{
-				text = text + str + "\n";
+				line = line + wrappedLine + "\n";
 			}
-			this.text.text = text;
+			this.text.text = line;
 			// Height gets 4 units of padding with a floor of 10.
-			float num = this.text.renderer.bounds.size.y + 4f;
-			if (num < 10f)
+			float height = this.text.renderer.bounds.size.y + 4f;
+			if (height < 10f)
 			{
-				num = 10f;
+				height = 10f;
 			}
-			if (this.panel != null && this.panel.renderer.bounds.size.y != num)
+			if (this.panel != null && this.panel.renderer.bounds.size.y != height)
 			{
-				this.panel.setActualHeight(num);
+				this.panel.setActualHeight(height);
 			}
 			this.desiredText = null;
 		}
