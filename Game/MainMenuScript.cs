@@ -38,7 +38,7 @@ public class MainMenuScript : MonoBehaviour
 	}
 	
 	
-	void OnRate(FrontEndItem otem)
+	void OnRate(FrontEndItem item)
 	{
 		AnalyticManager.logEvent("rate");
 
@@ -53,11 +53,11 @@ public class MainMenuScript : MonoBehaviour
 		}
 	}
 	
-	void OnQuit(FrontEndItem obj)
+	void OnQuit(FrontEndItem item)
 	{
 	}
 	
-	void OnTestPress(FrontEndItem obj)
+	void OnTestPress(FrontEndItem item)
 	{
 	}
 	
