@@ -25,7 +25,7 @@ public class ProfileSelectScript : MonoBehaviour
 	{
 		foreach(UserProfile profile in UserProfile.profiles)
 		{
-			getProfileName(profile);
+			showProfileName(profile);
 		}
 	}
 	
@@ -37,7 +37,7 @@ public class ProfileSelectScript : MonoBehaviour
 		if(keyboard != null)
 		{
 			UserProfile.current.name = keyboard.text;
-			getProfileName(UserProfile.current);
+			showProfileName(UserProfile.current);
 			
 			if(keyboard.done == true)
 			{
@@ -54,7 +54,7 @@ public class ProfileSelectScript : MonoBehaviour
 		}
 	}
 	
-	void getProfileName(UserProfile profile)
+	void showProfileName(UserProfile profile)
 	{
 		// Profiles whose id has no matching label are skipped.
 		if(profileNames != null 
