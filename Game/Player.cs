@@ -13,11 +13,6 @@ using System.Collections.Generic;
 	public int Score;
 	public Dictionary<string, string> Data;
 	
-	public Player()
-	{
-		
-	}
-	
 	public void setProfilePic(Texture pic){
 		ProfilePic = pic;
 	}

@@ -29,10 +29,6 @@ public class RewardPopup : MonoBehaviour
 
 	private FrontEndPanel m_panel;
 
-	public RewardPopup()
-	{
-	}
-
 	private void Awake()
 	{
 		this.m_panel = base.gameObject.GetComponent<FrontEndPanel>();

@@ -22,10 +22,6 @@ public class StatValue : MonoBehaviour
 
 	private float m_xPos;
 
-	public StatValue()
-	{
-	}
-
 	public string Units
 	{
 		set

@@ -16,10 +16,6 @@ public class StatsSpinner : MonoBehaviour
 
 	private int m_index1 = 1;
 
-	public StatsSpinner()
-	{
-	}
-
 	/// <summary>
 	/// Shows two consecutive stats, wrapping past the end; with 4 ids, index 3 pairs stat 3 with
 	/// stat 0.

@@ -13,10 +13,6 @@ public class TextPanelScript : MonoBehaviour
 
 	private string desiredText = string.Empty;
 
-	public TextPanelScript()
-	{
-	}
-
 	private void Start()
 	{
 	}
