@@ -37,25 +37,25 @@ public class UIItemManager : MonoBehaviour
         if (this.UICamera != null)
         {
             RaycastHit rcHit;
-            UIItem m_item = null;
+            UIItem hitItem = null;
             if (this.getItem(out rcHit))
             {
-                m_item = rcHit.collider.gameObject.GetComponent<UIItem>();
+                hitItem = rcHit.collider.gameObject.GetComponent<UIItem>();
             }
             // Leave is sent to the old item before Enter is sent to the new one, and only when the
             // item under the pointer changes.
-            if (m_item != this.OverItem)
+            if (hitItem != this.OverItem)
             {
                 if (this.OverItem != null)
                 {
                     this.OverItem.OnLeave();
                 }
-                if (m_item != null)
+                if (hitItem != null)
                 {
-                    m_item.OnEnter();
+                    hitItem.OnEnter();
                 }
             }
-            this.OverItem = m_item;
+            this.OverItem = hitItem;
 
             if (this.OverItem != null)
             {
@@ -132,9 +132,9 @@ public class UIItemManager : MonoBehaviour
         List<UIItem> itemGroup;
         if (this.ItemGroups.TryGetValue(group_name, out itemGroup))
         {
-            foreach (UIItem m_item in itemGroup)
+            foreach (UIItem item in itemGroup)
             {
-                m_item.gameObject.SetActive(true);
+                item.gameObject.SetActive(true);
             }
         }
     }
@@ -143,9 +143,9 @@ public class UIItemManager : MonoBehaviour
         List<UIItem> itemGroup;
         if (this.ItemGroups.TryGetValue(group_name, out itemGroup))
         {
-            foreach (UIItem m_item in itemGroup)
+            foreach (UIItem item in itemGroup)
             {
-                m_item.gameObject.SetActive(false);
+                item.gameObject.SetActive(false);
             }
         }
     }
