@@ -72,7 +72,7 @@ public class StartupScreensScript : MonoBehaviour {
 	bool getNextSequence()
 	{
 		// disable previous
-		StartUpSequence c = sequence;
+		StartUpSequence previous = sequence;
 		
 		// get next sequence
 		index++;
@@ -98,9 +98,9 @@ public class StartupScreensScript : MonoBehaviour {
 		}
 		
 		// set current and next start sequences.
-		if (c != null && c.m_gameObject != null)
+		if (previous != null && previous.m_gameObject != null)
 		{
-			c.m_gameObject.SetActive(false);
+			previous.m_gameObject.SetActive(false);
 		}
 		
 		if (sequence != null && sequence.m_gameObject != null)
