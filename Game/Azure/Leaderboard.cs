@@ -104,7 +104,7 @@ namespace Azure
             }
             else
             {
-                range = new Range(1, (int)numScoresToGet);
+                range = new Range(1, numScoresToGet);
             }
 
             // Reload only if the range changed, nothing is loaded yet or an update is forced
