@@ -99,8 +99,7 @@ public class HiScoreData
         {
             form.AddField("device", device);
         }
-        WWW www = new WWW(server_url, form.data);
-        return www;
+        return new WWW(server_url, form.data);
     }
 
     public static HiScoreData[] parseScores(WWW www)
