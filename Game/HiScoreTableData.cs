@@ -14,10 +14,6 @@ public class HiScoreTableData
 
     string m_leaderboardid;
 
-    public HiScoreTableData()
-    {
-    }
-
     public void RequestUpdate(string leaderboardid)
     {
         // Create/Recreate the leaderboard with the new scope
@@ -115,14 +111,8 @@ public class HiScoreTableData
 
 public class HiScoreTableDataGlobal : HiScoreTableData
 {
-    public HiScoreTableDataGlobal()
-    {
-    }
 }
 
 public class HiScoreTableDataTodays : HiScoreTableDataGlobal
 {
-    public HiScoreTableDataTodays()
-    {
-    }
 }

@@ -1,6 +1,3 @@
 public class HiScoreTableDataFriends : HiScoreTableData
 {
-    public HiScoreTableDataFriends()
-    {
-    }
 }
