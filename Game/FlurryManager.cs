@@ -76,53 +76,53 @@ public class FlurryManager : MonoBehaviour {
 	/// </summary>
 	public static void logTimedEventWihParams(string eventName, params string[] values) {
 		if(Application.platform == RuntimePlatform.IPhonePlayer) {	
-			string keys = string.Empty;
-			string valuess = string.Empty;
-			bool b = false;
+			string valueList = string.Empty;
+			string keyList = string.Empty;
+			bool awaitingValue = false;
 			for(int i = 0; i < values.Length; i++) {
-				if(!b) {
+				if(!awaitingValue) {
 					if(i != 0) {
 						// Commas are placed only between items, so list values must not contain
 						// commas themselves.
-						valuess += ",";
+						keyList += ",";
 					}
-					valuess += values[i];
-					b = true;
+					keyList += values[i];
+					awaitingValue = true;
 				} else {
 					if(i !=1) {
-						keys += ",";	
+						valueList += ",";	
 					}
-					keys += values[i];
-					b = false;
+					valueList += values[i];
+					awaitingValue = false;
 				}
 			}
 		
-			_logEventWihParams(eventName, valuess, keys, true);
+			_logEventWihParams(eventName, keyList, valueList, true);
 		}
 	}
 
 	public static void logEventWihParams(string eventName, params string[] values) {
 		if(Application.platform == RuntimePlatform.IPhonePlayer) {
-			string keys = string.Empty;
-			string valuess = string.Empty;
-			bool b = false;
+			string valueList = string.Empty;
+			string keyList = string.Empty;
+			bool awaitingValue = false;
 			for(int i = 0; i < values.Length; i++) {
-				if(!b) {
+				if(!awaitingValue) {
 
 					if(i != 0) {
-						valuess += ",";
+						keyList += ",";
 					}
-					valuess += values[i];
-					b = true;
+					keyList += values[i];
+					awaitingValue = true;
 				} else {
 					if(i !=1) {
-						keys += ",";	
+						valueList += ",";	
 					}
-					keys += values[i];
-					b = false;
+					valueList += values[i];
+					awaitingValue = false;
 				}
 			}
-			_logEventWihParams(eventName, valuess, keys, false);
+			_logEventWihParams(eventName, keyList, valueList, false);
 		}
 	}
 	
@@ -131,25 +131,25 @@ public class FlurryManager : MonoBehaviour {
 	/// </summary>
 	public static void endTimedEvent(string eventName,params string[] values) {
 		if(Application.platform == RuntimePlatform.IPhonePlayer) {	
-			string keys = string.Empty;
-			string valuess = string.Empty;
-			bool b = false;
+			string valueList = string.Empty;
+			string keyList = string.Empty;
+			bool awaitingValue = false;
 			for(int i = 0; i < values.Length; i++) {
-				if(!b) {
+				if(!awaitingValue) {
 					if(i != 0) {
-						valuess += ",";
+						keyList += ",";
 					}
-					valuess += values[i];
-					b = true;
+					keyList += values[i];
+					awaitingValue = true;
 				} else {
 					if(i !=1) {
-						keys += ",";	
+						valueList += ",";	
 					}
-					keys += values[i];
-					b = false;
+					valueList += values[i];
+					awaitingValue = false;
 				}
 			}
-			_endTimedEvent(eventName,valuess, keys);
+			_endTimedEvent(eventName,keyList, valueList);
 		}
 	}
 }
