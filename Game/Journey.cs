@@ -62,16 +62,16 @@ public class Journey : ScriptableObject
         this.IsComplete = PlayerPrefs.GetInt(this.name + "_complete", 0) == 0 ? false : true;
 
         m_droppedCrumbs = new Dictionary<string, int>();
-        int cCount = PlayerPrefs.GetInt(this.name + "_crumbs", 0);
-        for (int i = 0; i < cCount; i++)
+        int crumbTotal = PlayerPrefs.GetInt(this.name + "_crumbs", 0);
+        for (int i = 0; i < crumbTotal; i++)
         {
-            string cName = PlayerPrefs.GetString(this.name + "_crumbname" + i.ToString(), string.Empty);
-            int dCount = PlayerPrefs.GetInt(this.name + "_crumbcount" + i.ToString(), 0);
+            string crumbName = PlayerPrefs.GetString(this.name + "_crumbname" + i.ToString(), string.Empty);
+            int dropCount = PlayerPrefs.GetInt(this.name + "_crumbcount" + i.ToString(), 0);
             
             // Entries with empty names are skipped.
-            if (!string.IsNullOrEmpty(cName))
+            if (!string.IsNullOrEmpty(crumbName))
             {
-                this.AddCrumbDrops(cName, dCount);
+                this.AddCrumbDrops(crumbName, dropCount);
             }
         }
     }
@@ -91,11 +91,11 @@ public class Journey : ScriptableObject
 
             foreach (KeyValuePair<string, int> kvp in m_droppedCrumbs)
             {
-                string cName = kvp.Key;
-                int dCount = kvp.Value;
+                string crumbName = kvp.Key;
+                int dropCount = kvp.Value;
 
-                PlayerPrefs.SetString(this.name + "_crumbname" + i.ToString(), cName);
-                PlayerPrefs.SetInt(this.name + "_crumbcount" + i.ToString(), dCount);
+                PlayerPrefs.SetString(this.name + "_crumbname" + i.ToString(), crumbName);
+                PlayerPrefs.SetInt(this.name + "_crumbcount" + i.ToString(), dropCount);
                 i++;
             }
         }
@@ -260,13 +260,13 @@ public class JourneyManager : MonoBehaviour
             if (listeners == null)
                 return false;
 
-            foreach (JourneyComplete l in listeners)
+            foreach (JourneyComplete listener in listeners)
             {
-                if (l.Journey == journey)
+                if (listener.Journey == journey)
                 {
                     // With no cached items this check is skipped, so completion then relies only
                     // on the rules.
-                    if (l.CompleteIfAllItemsVisited && this.m_items != null && this.m_items.Count > 0)
+                    if (listener.CompleteIfAllItemsVisited && this.m_items != null && this.m_items.Count > 0)
                     {
                         bool isComplete = true;
                         foreach (JourneyItem item in this.m_items)
@@ -285,11 +285,11 @@ public class JourneyManager : MonoBehaviour
                             return isComplete;
                         }
                     }
-                    if (l.Rules != null && l.Rules.Count > 0)
+                    if (listener.Rules != null && listener.Rules.Count > 0)
                     {
                         // Rules are checked against the active journey's counts whatever journey
                         // is passed in, with a null item.
-                        if (CheckRules(l.Rules, null))
+                        if (CheckRules(listener.Rules, null))
                             return true;
                     }
                 }
@@ -469,12 +469,12 @@ public class JourneyManager : MonoBehaviour
             {
                 if (rule.Method == null)
                 {
-                    System.Type iType;
+                    System.Type componentType;
 
-                    iType = rule.MethodComponent.GetType();
+                    componentType = rule.MethodComponent.GetType();
                     // Looks the method up by name once and caches it; it must take one JourneyItem
                     // argument and return int, or the call or cast throws.
-                    rule.Method = iType.GetMethod(rule.MethodName);
+                    rule.Method = componentType.GetMethod(rule.MethodName);
                 }
 
                 if (rule.Method != null)
