@@ -16,12 +16,12 @@ public class Dispatcher {
 	/// </summary>
 	public static void SendMessage(MonoBehaviour from, MonoBehaviour to, Hash msg, Object data)
 	{
-		Message pevent = new Message();
-		pevent.m_Data = data;
-		pevent.m_Sender = from;
-		pevent.m_Receiver = to;
-		pevent.m_Hash = msg;
+		Message message = new Message();
+		message.m_Data = data;
+		message.m_Sender = from;
+		message.m_Receiver = to;
+		message.m_Hash = msg;
 		
-		to.gameObject.SendMessage("ProcessMessage", pevent);
+		to.gameObject.SendMessage("ProcessMessage", message);
 	}
 }

@@ -21,16 +21,16 @@ public class Hash
         return MakeHash(name, NullHash);
     }
 	
-	public static Hash MakeHash(string name, Hash uParentHashValue)
+	public static Hash MakeHash(string name, Hash parentHash)
     {
 		//first check to see if it's already in the map, under its parent's hash
-		string key = (uParentHashValue == null ? 0 : uParentHashValue.m_uHash) + ":" + name;
+		string key = (parentHash == null ? 0 : parentHash.m_uHash) + ":" + name;
 		if (m_Map.ContainsKey(key)) 
 		{
 			return m_Map[key];
 		}
 		
-		Hash newHash = new Hash(uParentHashValue);
+		Hash newHash = new Hash(parentHash);
 		
 		//otherwise go ahead and hash it!
         char[] str = name.ToCharArray();

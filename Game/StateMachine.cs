@@ -190,9 +190,9 @@ public abstract class StateMachine<T> : MonoBehaviour where T : StateMachine<T>
                 for (int tIndex = 0; tIndex < state.Transitions.Count; ++tIndex) {
                     if (state.Transitions[tIndex].EventID == evtID) {
                         string stateID = state.Transitions[tIndex].StateID;
-                        State<T> tmp;
-                        if (m_definition2State.TryGetValue(stateID, out tmp)) {
-                            ChangeState(tmp);
+                        State<T> targetState;
+                        if (m_definition2State.TryGetValue(stateID, out targetState)) {
+                            ChangeState(targetState);
                         }
                         return;
                     }

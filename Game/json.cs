@@ -93,15 +93,15 @@ public class JSON : MonoBehaviour {
 					}
 					// refStack holds the enclosing container of each open element. Whether it is a
 					// Hashtable or a list decides where later values go.
-					object temp = refStack[refStack.Count-1];
+					object container = refStack[refStack.Count-1];
 					refStack.RemoveAt(refStack.Count-1);
 					
-					if(temp is Hashtable) {
-						hash = (Hashtable)temp;
+					if(container is Hashtable) {
+						hash = (Hashtable)container;
 						isArray = false;
 					}
 					else {
-						objectStack = (ArrayList)temp;
+						objectStack = (ArrayList)container;
 						isArray = true; 
 					}
 				}

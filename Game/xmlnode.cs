@@ -26,18 +26,18 @@ public class XMLNode : Hashtable {
 	private object GetObject(string path) {
 		// Example path "items>0>name": after a segment naming a list, the next segment must be an
 		// integer index into it.
-		string[] nodeList = path.Split(">"[0]);
+		string[] pathSegments = path.Split(">"[0]);
 		XMLNode curObject = this;
 		XMLNodeList arrList = null;
 		bool isArray = false;
-		for(int i=0; i<nodeList.Length; i++) {
+		for(int i=0; i<pathSegments.Length; i++) {
 			if(isArray) {
 				// int.Parse throws on a non-numeric segment.
-				curObject = (XMLNode)arrList[int.Parse(nodeList[i])];
+				curObject = (XMLNode)arrList[int.Parse(pathSegments[i])];
 				isArray = false;
 				continue;
 			}
-			object obj = curObject[nodeList[i]];
+			object obj = curObject[pathSegments[i]];
 			if(obj is ArrayList) {
 				arrList = (XMLNodeList)obj;
 				isArray = true;			
@@ -46,11 +46,11 @@ public class XMLNode : Hashtable {
 			else {
 				// A value reached before the last segment ends the search early. The partial path
 				// is logged and that value is returned.
-				if(i != nodeList.Length-1) {
+				if(i != pathSegments.Length-1) {
 					//end our search early if the path didn't find a value
 					string nodePath = string.Empty;
 					for(int c=0; c<=i; c++) {
-						nodePath += ">"+nodeList[c];
+						nodePath += ">"+pathSegments[c];
 					}
 					Debug.Log("xml path search truncated. Wanted: "+path+" got: "+nodePath);
 				}
