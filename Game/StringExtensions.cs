@@ -6,17 +6,15 @@ public static class StringExtensions
 		// Null or empty input is returned as is.
 		if (string.IsNullOrEmpty(s)) return s;
 		
-		string s2 = s;
-
-		s2 = s2.Replace ("&apos;", "'");
-		s2 = s2.Replace ("&quot;", "\"");
-		s2 = s2.Replace ("&gt;", ">");
-		s2 = s2.Replace ("&lt;", "<");
+		s = s.Replace ("&apos;", "'");
+		s = s.Replace ("&quot;", "\"");
+		s = s.Replace ("&gt;", ">");
+		s = s.Replace ("&lt;", "<");
 		// &amp; is decoded last so that "&amp;lt;" becomes "&lt;" rather than "<"; moving this
 		// line earlier would decode such text twice.
-		s2 = s2.Replace ("&amp;", "&");
+		s = s.Replace ("&amp;", "&");
 
-		return s2;
+		return s;
 
 	}
 }
