@@ -1,9 +1,6 @@
 using UnityEngine;
 
 public class Entity : MonoBehaviour {
-	public Entity() {
-	}
-
 	// Update is called once per frame
 	void Update () {
 		// Every Entity writes the global time scale each frame, so pausing stops Time.deltaTime

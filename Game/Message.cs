@@ -11,8 +11,6 @@ public class Message
 
     public Object m_Data;
 
-    public Message() { }
-
 	public MonoBehaviour getSender() { return m_Sender; }
 	public MonoBehaviour getReceiver() { return m_Receiver; }
 	public Hash getMessage() { return m_Hash; }

@@ -22,10 +22,6 @@ public class StateDefinition : GraphNode
 
 	private object m_instance;
 	
-	public StateDefinition()
-	{
-	}
-
 	public object Instance
 	{
 		get

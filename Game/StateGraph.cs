@@ -31,10 +31,6 @@ public class StateGraph : ScriptableObject
         set {  m_smType = value; }
     }
 
-    public StateGraph()
-    {
-    }
-
     public void Initialise()
     {
         UpdateMappings();
