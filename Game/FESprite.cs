@@ -98,8 +98,7 @@ public class FESprite : MonoBehaviour
                     m_imageName = _img.Name;
                     return _img;
                 }
-                AtlasImage img = m_atlas.GetImage(m_imageName);
-                return img;
+                return m_atlas.GetImage(m_imageName);
             }
             return null;
         }

@@ -103,7 +103,7 @@ public class InstanceManager<T> where T : MonoBehaviour  {
                 m_available.Add(m_instances[i]);
             }
             if (m_instances[i].m_object is MonoBehaviour) {
-                MonoBehaviour current = (MonoBehaviour)m_instances[i].m_object;
+                MonoBehaviour current = m_instances[i].m_object;
                 current.gameObject.SetActive(m_active);
             }
         }
@@ -122,7 +122,7 @@ public class InstanceManager<T> where T : MonoBehaviour  {
 				}
 				m_instances[i].m_used = false;
 				if (m_instances[i].m_object is MonoBehaviour) {
-					MonoBehaviour current = (MonoBehaviour)m_instances[i].m_object;
+					MonoBehaviour current = m_instances[i].m_object;
 					current.gameObject.SetActive(m_active);
 				}
             }

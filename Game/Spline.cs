@@ -513,11 +513,10 @@ public class Spline : MonoBehaviour
 		else
 		{
 			// Derivative of the cubic Bezier basis with respect to u.
-			float u_ = u;
-			float A1 =  -3.0f*u_*u_ + 6.0f*u_ - 3.0f;
-			float B1 = 9.0f*u_*u_ -12* u_ + 3.0f;
-			float C1 = -9.0f*u_*u_+6*u_;
-			float D1 = 3.0f*u_*u_;
+			float A1 =  -3.0f*u*u + 6.0f*u - 3.0f;
+			float B1 = 9.0f*u*u -12* u + 3.0f;
+			float C1 = -9.0f*u*u+6*u;
+			float D1 = 3.0f*u*u;
 			Vector3 dpos = p[0]*A1 + 
 						   p[1]*B1 +
 						   p[2]*C1 +
