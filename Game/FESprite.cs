@@ -787,10 +787,10 @@ public class FESprite : MonoBehaviour
                     sliceVerts[i + 1].x = sliceVerts[i + 2].x = sliceVerts[i + 3].x = xPos;
                 }
                 fRatio = (xPos - verts[0].x) / (verts[1].x - verts[0].x);
-                float vetPos = (uvs[1].x - uvs[0].x) * fRatio + uvs[0].x;
+                float cutU = (uvs[1].x - uvs[0].x) * fRatio + uvs[0].x;
                 for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i + 1].x = sliceUvs[i + 2].x = sliceUvs[i + 3].x = vetPos;
+                    sliceUvs[i + 1].x = sliceUvs[i + 2].x = sliceUvs[i + 3].x = cutU;
                 }
             }
             else if (xPos >= verts[1].x && xPos <= verts[2].x)
@@ -800,10 +800,10 @@ public class FESprite : MonoBehaviour
                     sliceVerts[i + 2].x = sliceVerts[i + 3].x = xPos;
                 }
                 fRatio = (xPos - verts[1].x) / (verts[2].x - verts[1].x);
-                float vetPos = (uvs[2].x - uvs[1].x) * fRatio + uvs[1].x;
+                float cutU = (uvs[2].x - uvs[1].x) * fRatio + uvs[1].x;
                 for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i + 2].x = sliceUvs[i + 3].x = vetPos;
+                    sliceUvs[i + 2].x = sliceUvs[i + 3].x = cutU;
                 }
             }
             else
@@ -813,10 +813,10 @@ public class FESprite : MonoBehaviour
                     sliceVerts[i + 3].x = xPos;
                 }
                 fRatio = (xPos - verts[2].x) / (verts[3].x - verts[2].x);
-                float vetPos = (uvs[3].x - uvs[2].x) * fRatio + uvs[2].x;
+                float cutU = (uvs[3].x - uvs[2].x) * fRatio + uvs[2].x;
                 for (int i = 0; i < 16; i += 4)
                 {
-                    sliceUvs[i + 3].x = vetPos;
+                    sliceUvs[i + 3].x = cutU;
                 }
             }
 
@@ -844,9 +844,9 @@ public class FESprite : MonoBehaviour
             sliceVerts[3].x = xPos;
             // The u coordinate is interpolated linearly across the quad's UV range. With UVs from
             // 0 to 1, a ratio of 0.3 gives u = 0.3.
-            float vetPos = (uvs[2].x - uvs[0].x) * fRatio + uvs[0].x;
-            sliceUvs[2].x = vetPos;
-            sliceUvs[3].x = vetPos;
+            float cutU = (uvs[2].x - uvs[0].x) * fRatio + uvs[0].x;
+            sliceUvs[2].x = cutU;
+            sliceUvs[3].x = cutU;
 
             //push our arrays into the vertex attributes
             MeshFilter mf = GetComponent<MeshFilter>();
@@ -882,10 +882,10 @@ public class FESprite : MonoBehaviour
                     sliceVerts[i].y = yPos;
                 }
                 fRatio = (yPos - verts[0].y) / (verts[4].y - verts[0].y);
-                float vetPos = (uvs[4].y - uvs[0].y) * fRatio + uvs[0].y;
+                float cutV = (uvs[4].y - uvs[0].y) * fRatio + uvs[0].y;
                 for (int i = 4; i < 16; ++i)
                 {
-                    sliceUvs[i].y = vetPos;
+                    sliceUvs[i].y = cutV;
                 }
             }
             else if (yPos >= verts[4].y && yPos <= verts[8].y)
@@ -895,10 +895,10 @@ public class FESprite : MonoBehaviour
                     sliceVerts[i].y = yPos;
                 }
                 fRatio = (yPos - verts[4].y) / (verts[8].y - verts[4].y);
-                float vetPos = (uvs[8].y - uvs[4].y) * fRatio + uvs[4].y;
+                float cutV = (uvs[8].y - uvs[4].y) * fRatio + uvs[4].y;
                 for (int i = 8; i < 16; ++i)
                 {
-                    sliceUvs[i].y = vetPos;
+                    sliceUvs[i].y = cutV;
                 }
             }
             else
@@ -908,10 +908,10 @@ public class FESprite : MonoBehaviour
                     sliceVerts[i].y = yPos;
                 }
                 fRatio = (yPos - verts[8].y) / (verts[12].y - verts[8].y);
-                float vetPos = (uvs[12].y - uvs[8].y) * fRatio + uvs[8].y;
+                float cutV = (uvs[12].y - uvs[8].y) * fRatio + uvs[8].y;
                 for (int i = 12; i < 16; ++i)
                 {
-                    sliceUvs[i].y = vetPos;
+                    sliceUvs[i].y = cutV;
                 }
             }
 

@@ -23,10 +23,10 @@ public class InstanceManager<T> where T : MonoBehaviour  {
             m_object = Object.Instantiate(obj) as T;
             m_used = false;
             if (m_object is MonoBehaviour) {
-                MonoBehaviour Tsubclass = m_object as MonoBehaviour;
-                Tsubclass.gameObject.SetActive(active);
+                MonoBehaviour behaviour = m_object;
+                behaviour.gameObject.SetActive(active);
                 if (parent != null) {
-                    Tsubclass.transform.parent = parent;
+                    behaviour.transform.parent = parent;
                 }
             }
         }

@@ -155,18 +155,18 @@ public class PlaneMesh : MonoBehaviour
     public virtual void GetDesiredSize()
     {
         Texture texture = GetTexture();
-        float uScale = 0.0f;
-        float vScale = 0.0f;
+        float texWidth = 0.0f;
+        float texHeight = 0.0f;
 
         if (texture != null)
         {
-            uScale = texture.width;
-            vScale = texture.height;
+            texWidth = texture.width;
+            texHeight = texture.height;
 
             if (atlasImage != null)
             {
-                uScale *= atlasImage.UVs.width;
-                vScale *= atlasImage.UVs.height;
+                texWidth *= atlasImage.UVs.width;
+                texHeight *= atlasImage.UVs.height;
             }
         }
 
@@ -181,8 +181,8 @@ public class PlaneMesh : MonoBehaviour
         else if (m_stretchEdges && (texture != null))
         {
             // slice based size calculation
-            float midWidth = uScale - (m_leftSlice + m_rightSlice);
-            float midHeight = vScale - (m_topSlice + m_bottomSlice);
+            float midWidth = texWidth - (m_leftSlice + m_rightSlice);
+            float midHeight = texHeight - (m_topSlice + m_bottomSlice);
 
             desiredSize.x = m_leftWidth + midWidth + m_rightWidth;
             desiredSize.y = m_topHeight + midHeight + m_bottomHeight;
@@ -262,20 +262,20 @@ public class PlaneMesh : MonoBehaviour
     /// </summary>
     public float CalculateScaleFactor()
     {
-        float fScaleFactor = 1.0f;
+        float scaleFactor = 1.0f;
 
         // In world units mode the factor equals defaultScreenHeight, so desiredToWorld returns the
         // pixel value unchanged.
         if (SizeMode == SizeModes.WorldUnits)
         {
-            fScaleFactor = defaultScreenHeight;
+            scaleFactor = defaultScreenHeight;
         }
         else
         {
             // Determine the dimensions of the camera view at the collider's distance.
             if (GuiCamera.isOrthoGraphic)
             {
-                fScaleFactor = GuiCamera.orthographicSize * 2;
+                scaleFactor = GuiCamera.orthographicSize * 2;
             }
             else
             {
@@ -283,7 +283,7 @@ public class PlaneMesh : MonoBehaviour
                 float dist = Mathf.Abs(Vector3.Dot(delta, GuiCamera.transform.forward));
                 // View height at distance d is 2 * d * tan(fov / 2). For example, fov 60 at
                 // distance 10 gives about 11.55 units.
-                fScaleFactor = Mathf.Tan(Mathf.PI / 180 * (GuiCamera.fov) * 0.5f) * dist * 2;
+                scaleFactor = Mathf.Tan(Mathf.PI / 180 * (GuiCamera.fov) * 0.5f) * dist * 2;
             }
         }
 
@@ -292,10 +292,10 @@ public class PlaneMesh : MonoBehaviour
         {
             // Shrinks the panel on taller screens so that it covers the same count of real pixels.
             // For example, a default of 768 on a 1536 screen halves the factor.
-            fScaleFactor *= (float)defaultScreenHeight / Screen.height;
+            scaleFactor *= (float)defaultScreenHeight / Screen.height;
         }
 
-        return fScaleFactor;
+        return scaleFactor;
     }
 
     /// <summary>

@@ -587,11 +587,11 @@ public class Spline : MonoBehaviour
 		getPositions(m_points, m_orientations, m_directions);
 	}
 	
-	public void getPositions(Vector3[] array, Quaternion[] orientations, Vector3[] directions)
+	public void getPositions(Vector3[] points, Quaternion[] orientations, Vector3[] directions)
 	{
 		// Samples run from u = 0 to 1 inclusive, so n intervals span n+1 points and the last point
 		// is the curve end.
-		int n = array.Length-1;
+		int n = points.Length-1;
 		Vector3[] u_points;
 		int cur_section = 0;
 		if (m_sections.Length == 0)
@@ -622,7 +622,7 @@ public class Spline : MonoBehaviour
 			// u is the same as the section's u (if it's stretched out to be 01)
 			u = m_sections[cur_section].ConvertLinear(u); // convert to a centripetal/chordal-section
 			
-			array[i] = getPosition(u_points, u);
+			points[i] = getPosition(u_points, u);
 			directions[i] = getTangent(u_points, u); // forwards vectors
 
 			// get quaternion orientation
