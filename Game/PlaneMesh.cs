@@ -283,7 +283,7 @@ public class PlaneMesh : MonoBehaviour
                 float dist = Mathf.Abs(Vector3.Dot(delta, GuiCamera.transform.forward));
                 // View height at distance d is 2 * d * tan(fov / 2). For example, fov 60 at
                 // distance 10 gives about 11.55 units.
-                scaleFactor = Mathf.Tan(Mathf.PI / 180 * (GuiCamera.fov) * 0.5f) * dist * 2;
+                scaleFactor = Mathf.Tan(Mathf.Deg2Rad * (GuiCamera.fov) * 0.5f) * dist * 2;
             }
         }
 
