@@ -30,8 +30,4 @@ public class MaterialQueue
     /// Left null until assigned, unlike Materials which starts empty.
     /// </summary>
     public List<string> MaterialNames   { get; set; }
-
-    public MaterialQueue()
-    {
-    }
 }

@@ -68,8 +68,6 @@ public class Spline : MonoBehaviour
 		/// </summary>
 		[SerializeField] public float[] m_splitL;
 		
-		public Section() { }
-		
 		/// <summary>
 		/// Maps a 0..1 fraction of section length to the curve parameter by walking the chord
 		/// table. With 20 chords of 1, 1, 2, ... and u = 0.075 of a length of 20, length 1.5 lies
