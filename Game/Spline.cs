@@ -68,8 +68,6 @@ public class Spline : MonoBehaviour
 		/// </summary>
 		[SerializeField] public float[] m_splitL;
 		
-		public Section() { }
-		
 		/// <summary>
 		/// Maps a 0..1 fraction of section length to the curve parameter by walking the chord
 		/// table. With 20 chords of 1, 1, 2, ... and u = 0.075 of a length of 20, length 1.5 lies
@@ -513,11 +511,10 @@ public class Spline : MonoBehaviour
 		else
 		{
 			// Derivative of the cubic Bezier basis with respect to u.
-			float u_ = u;
-			float A1 =  -3.0f*u_*u_ + 6.0f*u_ - 3.0f;
-			float B1 = 9.0f*u_*u_ -12* u_ + 3.0f;
-			float C1 = -9.0f*u_*u_+6*u_;
-			float D1 = 3.0f*u_*u_;
+			float A1 =  -3.0f*u*u + 6.0f*u - 3.0f;
+			float B1 = 9.0f*u*u -12* u + 3.0f;
+			float C1 = -9.0f*u*u+6*u;
+			float D1 = 3.0f*u*u;
 			Vector3 dpos = p[0]*A1 + 
 						   p[1]*B1 +
 						   p[2]*C1 +
@@ -588,11 +585,11 @@ public class Spline : MonoBehaviour
 		getPositions(m_points, m_orientations, m_directions);
 	}
 	
-	public void getPositions(Vector3[] array, Quaternion[] orientations, Vector3[] directions)
+	public void getPositions(Vector3[] points, Quaternion[] orientations, Vector3[] directions)
 	{
 		// Samples run from u = 0 to 1 inclusive, so n intervals span n+1 points and the last point
 		// is the curve end.
-		int n = array.Length-1;
+		int n = points.Length-1;
 		Vector3[] u_points;
 		int cur_section = 0;
 		if (m_sections.Length == 0)
@@ -623,7 +620,7 @@ public class Spline : MonoBehaviour
 			// u is the same as the section's u (if it's stretched out to be 01)
 			u = m_sections[cur_section].ConvertLinear(u); // convert to a centripetal/chordal-section
 			
-			array[i] = getPosition(u_points, u);
+			points[i] = getPosition(u_points, u);
 			directions[i] = getTangent(u_points, u); // forwards vectors
 
 			// get quaternion orientation
