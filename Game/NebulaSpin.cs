@@ -1,31 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns this object every frame, in edit mode too, so its forward axis points at the camera.
-/// </summary>
-[ExecuteInEditMode]
-public class FaceCamera : MonoBehaviour
-{
-	public Camera cam;
-	
-	// Use this for initialization
-	void Start ()
-	{
-	
-	}
-	
-	// Update is called once per frame
-	void Update()
-	{
-		if(cam != null)
-		{
-			Vector3 delta = (cam.transform.position - this.transform.position);
-			
-			transform.rotation = Quaternion.LookRotation(delta);
-		}
-	}
-}
-/// <summary>
 /// Spins the object about its Z axis, in edit mode too, one full turn every orbitTime seconds.
 /// </summary>
 [ExecuteInEditMode]
