@@ -77,7 +77,7 @@ public class BaseGameScript<entity_type> : StateMachine<entity_type>, IGameScrip
 	/// <summary>
 	/// Returns the same hoop count as getHoopsScored.
 	/// </summary>
-	public int getSuccesfull()
+	public int getSuccessful()
 	{
 		return Settings.Statistics.HoopsScored;
 	}

@@ -440,7 +440,7 @@ public class BasketBall_Script : StateMachine<BasketBall_Script>
 		return power; // returns velocity
 	} // end getVelocity
 	
-	public void CalculatedThrow_origonal(bool bAuto)
+	public void CalculatedThrow_original(bool bAuto)
 	{
 		Vector3 targetPoint = ((Game_Script)MainGameScript).currentCourt.scoreLocation.transform.position;
 		

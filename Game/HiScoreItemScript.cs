@@ -83,11 +83,11 @@ public class HiScoreItemScript : MonoBehaviour {
 	{ 
 		set
 		{
-			ScoreFormated = value.ToString();
+			ScoreFormatted = value.ToString();
 		}
 	}
 	
-	public string ScoreFormated
+	public string ScoreFormatted
 	{
 		set
 		{

@@ -156,20 +156,20 @@ public class HiScoreTable : MonoBehaviour
 					// byte; a value of 0x07000000 from Azure shows 7 hits.
 					if(azLeaderboard != null)
 					{
-						item.ScoreFormated = string.Format("{0}/{1:00}", (numScore >> 24) & 0xFF, Settings.shotsTraditional);
+						item.ScoreFormatted = string.Format("{0}/{1:00}", (numScore >> 24) & 0xFF, Settings.shotsTraditional);
 					}
 					else
 					{
-						item.ScoreFormated = string.Format("{0}/{1:00}", (numScore & 0xFF), Settings.shotsTraditional);
+						item.ScoreFormatted = string.Format("{0}/{1:00}", (numScore & 0xFF), Settings.shotsTraditional);
 					}
 				}
 				else if(gameType == Settings.GameTypes.BinChallenge)
 				{
-					item.ScoreFormated = numScore.ToString();
+					item.ScoreFormatted = numScore.ToString();
 				}
 				else if(gameType == Settings.GameTypes.Arcade || gameType == Settings.GameTypes.Survival)
 				{
-					item.ScoreFormated = numScore.ToString("#,0");
+					item.ScoreFormatted = numScore.ToString("#,0");
 				}
 
 				itemIndex++;
