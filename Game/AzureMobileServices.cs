@@ -251,7 +251,7 @@ public class AzureMobileServices
 	/// <summary>
 	/// The result is only logged; no caller learns whether login worked.
 	/// </summary>
-	public void FabebookAuthenticate ()
+	public void FacebookAuthenticate ()
 	{
 		WWWForm form = new WWWForm ();
  
