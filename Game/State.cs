@@ -30,10 +30,7 @@ public class State<entity_type> where entity_type : StateMachine<entity_type>
 
     // Helper functions...
     public void SendEvent(string name) { Owner.SendEvent(name); }
-    /// <summary>
-    /// Owner must be a MonoBehaviour, or this cast throws.
-    /// </summary>
-    public void SendMessage(MonoBehaviour receiver, Hash msg) { Dispatcher.SendMessage((MonoBehaviour)Owner, receiver, msg); }
+    public void SendMessage(MonoBehaviour receiver, Hash msg) { Dispatcher.SendMessage(Owner, receiver, msg); }
 	public void Start() { Owner.StartEvent(); }
 	public void Finish() { Owner.Finish(); }
 	
