@@ -25,7 +25,7 @@ namespace Azure
 
 		private Action<bool> m_callback         = null;
 		private int m_count                     = 0;
-		private volatile int complete;
+		private volatile int pending;
 
 		public void Dispose()
 		{
@@ -43,7 +43,7 @@ namespace Azure
         }
 
         /// <summary>
-        /// Coroutine body. The `complete` counter holds the number of requests still awaiting their
+        /// Coroutine body. The `pending` counter holds the number of requests still awaiting their
         /// callback. Each wait loop yields frames until every one has called back, whether it
         /// succeeded or not.
         /// </summary>
@@ -51,23 +51,23 @@ namespace Azure
         {
             Range lastRange = this.range;
 
-            complete = 0;
+            pending = 0;
             // The window around the player's rank is clamped to the board's end, so the total
             // count is fetched each time the window is placed.
             if (!showTop)
             {
-                complete++;
+                pending++;
                 GetMaxRange((bool result) =>
                 {
-                    complete--;
+                    pending--;
                 });
             }
-            complete++;
+            pending++;
             LoadUserScore((bool result) => 
             {
-                complete--;
+                pending--;
             });
-            while (complete > 0)
+            while (pending > 0)
                 yield return null;
 
             // The player's rank is needed before the window can be placed, so the window is
@@ -110,13 +110,13 @@ namespace Azure
             // Reload only if the range changed, nothing is loaded yet or an update is forced
             if (range.from != lastRange.from || range.count != lastRange.count || scores == null || scores.Length == 0 || forceUpdate)
             {
-                complete++;
+                pending++;
                 LoadScores((bool result) =>
                 {
-                    complete--;
+                    pending--;
                 });
             }
-            while (complete > 0)
+            while (pending > 0)
                 yield return null;
 
             // Always reports true, even when a load failed. Callers should check scores for null.
